@@ -5,6 +5,7 @@ using UnityEngine;
 /// downward pull builds at 30 per second squared up to a cap of 30.
 /// </summary>
 public class Player_Jump : MonoBehaviour {
+    public enum AnimState { Ground, Crawl = 3, Climb, Victory }
 
     private static Player_Jump instance = null;
 

@@ -42,12 +42,12 @@ public class StartGame : MonoBehaviour {
 
                 // Field scene name plus the stage number, for example the field scene name
                 // followed by "1". The battle scene loads additively afterwards.
-                _sceneManager.SceneLoadAsync(INI._sFieldScene + 1);
+                _sceneManager.SceneLoadAsync(INI._sFieldScene + 1, LoadSceneMode.Single);
                 _sceneManager.setNextLoad(INI._sBattleScene, LoadSceneMode.Additive);
             }
             else
             {
-                _sceneManager.SceneLoadAsync(INI._sMainScene);
+                _sceneManager.SceneLoadAsync(INI._sMainScene, LoadSceneMode.Single);
             }
         }
     }

@@ -1,0 +1,59 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class BootTests : World
+{
+    [Fact]
+    public void FirstBootWritesSettingsAndNewAccountThenSecondBootReadsItBack()
+    {
+        Boot();
+        foreach (string f in new[] { "INI.csv", "CatMaskSave.csv", "StageClear.csv" })
+            Assert.True(File.Exists(Path.Combine(m_sDataPath, f)), f);
+        cAcount acount = MainSystem.m_pAcount;
+        Assert.Equal(eCHARACTER_TYPE.PLAYER, acount.m_pPlayerCharacter.eType);
+        Assert.Equal(100, acount.m_pListStageClear.Count);
+        Assert.True(acount.m_pListStageClear[1].Buy);
+        Assert.False(acount.m_pListStageClear[2].Buy);
+        Assert.Empty(acount.m_ListCats);
+        AudioSource bgm = Manager_Sound.getInstance.GetComponent<AudioSource>();
+        Assert.Same(Manager_Sound.getInstance.m_pClip[(int)eBGM.Logo], bgm.clip);
+        Assert.Empty(EngineHost.Exceptions);
+
+        acount.money = 7;
+        Utillity.SetCat(3);
+        acount.m_pListStageClear[1].BestTime = 12.5f;
+        Utillity.SaveAcount();
+
+        EngineHost.Reset("LogoScene");
+        Boot();
+        Assert.NotSame(acount, MainSystem.m_pAcount);
+        Assert.Equal(7, MainSystem.m_pAcount.money);
+        Assert.Equal(3, Assert.Single(MainSystem.m_pAcount.m_ListCats).ID);
+        Assert.Equal(12.5f, MainSystem.m_pAcount.m_pListStageClear[1].BestTime);
+        Assert.False(MainSystem.m_pAcount.m_pListStageClear[2].Buy);
+    }
+
+    [Fact]
+    public void DebugModeGrantsTwoCatsAndMoney()
+    {
+        INI.m_bDubugMode = true;
+        Utillity.SaveINI();
+        INI.m_bDubugMode = false;
+        Boot();
+        Assert.True(INI.m_bDubugMode);
+        Assert.Equal(new[] { 2, 3 }, MainSystem.m_pAcount.m_ListCats.ConvertAll(c => c.ID));
+        Assert.Equal(50, MainSystem.m_pAcount.money);
+    }
+
+    [Fact]
+    public void SoundSettingsFromIniMuteTheSources()
+    {
+        INI.m_bBGMPlay = false;
+        Utillity.SaveINI();
+        INI.m_bBGMPlay = true;
+        Boot();
+        Assert.True(Manager_Sound.getInstance.GetComponent<AudioSource>().mute);
+        Assert.False(Manager_Sound.getInstance.transform.FindChild("Effect").GetComponent<AudioSource>().mute);
+    }
+}
