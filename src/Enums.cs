@@ -149,5 +149,5 @@ public enum SoundName
 /// </summary>
 public enum Text_List
 {
-    STAGE_NUMBER = 200
+    STAGE_NUMBER = 700
 }
