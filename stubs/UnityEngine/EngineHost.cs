@@ -1,7 +1,7 @@
 // The host's side of the engine stand-in (not a Unity API): steps frames (Start, FixedUpdate, Update,
 // Invoke timers, coroutines, engine components, LateUpdate, OnGUI, then end-of-frame destroys and scene
 // loads), lets the host build a scene's root objects when it loads, send NGUI taps and physics contacts,
-// and resets the world between tests.
+// draw the gizmos, and resets the world between tests.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -79,6 +79,13 @@ namespace UnityEngine
             return target.SendMessage(message, arg, false);
         }
 
+        /// <summary>Draws the gizmos as the editor's scene view does: Gizmos then holds what the active, enabled scripts' OnDrawGizmos drew.</summary>
+        public static void DrawGizmos()
+        {
+            Gizmos.Reset();
+            foreach (MonoBehaviour mb in ActiveComponents<MonoBehaviour>()) if (mb.m_bEnabled) Message(mb, "OnDrawGizmos");
+        }
+
         internal static string SceneForNewObject() { return m_sLoadingScene ?? m_sActiveScene; }
 
         internal static IEnumerable<T> ActiveComponents<T>() where T : Component
@@ -125,6 +132,7 @@ namespace UnityEngine
                 if (!c.m_bDestroyed && c.gameObject.Live && c.IsEnabled) c.OnEngineFrame();
             }
             Phase(all, "LateUpdate");
+            GUI.labels.Clear();
             Phase(all, "OnGUI");
             EndOfFrame();
         }

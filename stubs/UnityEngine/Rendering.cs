@@ -172,7 +172,7 @@ namespace UnityEngine
             internal GUIStyle style;
         }
 
-        // The labels drawn since the last reset.
+        // The labels the last frame's OnGUI drew.
         internal static readonly List<LabelDraw> labels = new List<LabelDraw>();
 
         public static void Label(Rect position, string text, GUIStyle style)
@@ -193,7 +193,7 @@ namespace UnityEngine
             internal Color color;
         }
 
-        // The shapes drawn since the last reset; a sphere's size holds its diameter.
+        // The shapes the last EngineHost.DrawGizmos drew; a sphere's size holds its diameter.
         internal static readonly List<Shape> shapes = new List<Shape>();
 
         public static Color color { get; set; } = Color.white;
