@@ -6,7 +6,7 @@ using System.Text;
 /// Holds one section/key/value text file in memory, in the plain INI form:
 /// "[Section]" lines, then "key=value" lines. Blank lines and lines starting with ';' or '#' are
 /// skipped. Values are kept as text: a value is the rest of its line after the first '=', and
-/// keys and values are line.
+/// keys and values are trimmed.
 /// </summary>
 public class Registry {
 

@@ -19,6 +19,7 @@ public class UserData : MonoBehaviour
     void Start()
     {
         FileIO.isEncrypt = false;
+        LoadSystemData();
     }
 
     void OnApplicationQuit()
@@ -165,7 +166,7 @@ public class UserData : MonoBehaviour
     {
         string targetFile = fileName + ".json";
         string sourceFile = resourceDataPath + "catmaskmapdata_empty.json";
-        gamedataReg = new JsonRegistry(targetFile, sourceFile, false);
+        gamedataReg = new JsonRegistry(targetFile, sourceFile, true);
 
         // 파일을 구하지 못한 경우, 암호화 중이라면 
         if (FileIO.isEncrypt)
