@@ -53,7 +53,7 @@ public class Object_Door : MonoBehaviour
         _effectPrefab = Resources.Load("Effects/Fx/ClearFx") as GameObject;
 
         //스테이지 넘버 및 텍스트 다시 불러오기
-        GameObject.Find("UI Root/StageNumber").GetComponent<UILabel>().text = UI_Table.GetIns.GetString((int)Text_List.STAGE_NUMBER) + MainSystem.m_iSelectSceneID;
+        TextLoad();
         // Registers the door so its text is refreshed when the language changes.
         TextReload.GetIns._texts.Add(this.gameObject);
 
@@ -79,6 +79,12 @@ public class Object_Door : MonoBehaviour
         _timeAtk = GameObject.Find("UI Root/TimeAttack").GetComponent<UI_TimeAttack>();
 
         Tutorial();
+    }
+
+    // TextReload.Reload sends this after a language change.
+    void TextLoad()
+    {
+        GameObject.Find("UI Root/StageNumber").GetComponent<UILabel>().text = UI_Table.GetIns.GetString((int)Text_List.STAGE_NUMBER) + MainSystem.m_iSelectSceneID;
     }
 
     IEnumerator OpeningStart()

@@ -169,6 +169,7 @@ namespace UnityEngine
         internal List<Component> m_listComponent = new List<Component>();
         internal bool m_bActive = true;
         internal bool m_bInWorld;
+        internal bool m_bPending;
         internal string m_sScene;
         public int layer;
         public string tag = "Untagged";
@@ -194,8 +195,9 @@ namespace UnityEngine
             if (m_pTransform.m_pParent == null) m_sScene = scene;
             List<GameObject> tree = new List<GameObject>();
             Collect(tree);
-            foreach (GameObject go in tree) { go.m_bInWorld = true; EngineHost.m_listObjects.Add(go); }
-            foreach (GameObject go in tree) if (go.activeInHierarchy) go.Activate();
+            foreach (GameObject go in tree) { go.m_bInWorld = true; go.m_bPending = true; EngineHost.m_listObjects.Add(go); }
+            // An object an earlier Awake has already activated (SetActive) is not activated twice.
+            foreach (GameObject go in tree) if (go.m_bPending && go.activeInHierarchy) go.Activate();
         }
 
         internal void Collect(List<GameObject> list)
@@ -206,6 +208,7 @@ namespace UnityEngine
 
         void Activate()
         {
+            m_bPending = false;
             foreach (Component c in m_listComponent.ToArray()) c.Activate();
         }
 
