@@ -46,7 +46,7 @@ public class Obstacle_MoveStone : MonoBehaviour
         if (_curTime > _waitTime)
         {
             _curTime = 0;
-            StartCoroutine("Move");
+            Move();
             _isMove = true;
         }  
     }

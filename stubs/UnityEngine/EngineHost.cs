@@ -11,7 +11,7 @@ namespace UnityEngine
     public static partial class EngineHost
     {
         public static float FrameTime = 1f / 30f;
-        /// <summary>Builds the root objects of the named scene while it loads (scenes have no files).</summary>
+        /// <summary>Builds the root objects of the named scene while it loads (scenes have no files); as in Unity, their Awake runs once it returns.</summary>
         public static Action<string> BuildScene;
         /// <summary>Exceptions the game's callbacks threw; like Unity, the frame goes on after logging them.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -27,6 +27,8 @@ namespace UnityEngine
         internal static string m_sActiveScene = "Boot";
         internal static string m_sLoadingScene;
         internal static List<KeyValuePair<int, Action>> m_listSceneLoad = new List<KeyValuePair<int, Action>>();
+        // Objects made while BuildScene builds a scene; they wake after it returns.
+        internal static List<GameObject> m_listBuilding;
         static Dictionary<string, MethodInfo> s_dicMethod = new Dictionary<string, MethodInfo>();
 
         static partial void ResetEngineParts();
@@ -45,6 +47,7 @@ namespace UnityEngine
             m_listLoadedScene.Add(sceneName);
             m_sActiveScene = sceneName;
             m_sLoadingScene = null;
+            m_listBuilding = null;
             Exceptions.Clear();
             Log.Clear();
             QuitRequested = false;
@@ -192,9 +195,13 @@ namespace UnityEngine
             }
             if (!m_listLoadedScene.Contains(name)) m_listLoadedScene.Add(name);
             m_sLoadingScene = name;
+            m_listBuilding = new List<GameObject>();
             try { if (BuildScene != null) BuildScene(name); }
             catch (Exception e) { Report(e); }
             finally { m_sLoadingScene = null; }
+            List<GameObject> built = m_listBuilding;
+            m_listBuilding = null;
+            foreach (GameObject go in built) go.Wake();
             Debug.Log("[Engine] scene loaded: " + name);
         }
 

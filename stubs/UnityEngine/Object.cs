@@ -195,7 +195,15 @@ namespace UnityEngine
             List<GameObject> tree = new List<GameObject>();
             Collect(tree);
             foreach (GameObject go in tree) { go.m_bInWorld = true; EngineHost.m_listObjects.Add(go); }
+            if (EngineHost.m_listBuilding != null) { EngineHost.m_listBuilding.AddRange(tree); return; }
             foreach (GameObject go in tree) if (go.activeInHierarchy) go.Activate();
+        }
+
+        // Wakes the components a scene build held back (as Unity, once every object of the scene exists).
+        internal void Wake()
+        {
+            if (!Live) return;
+            foreach (Component c in m_listComponent.ToArray()) if (!c.m_bAwoken) c.Activate();
         }
 
         internal void Collect(List<GameObject> list)
@@ -244,7 +252,10 @@ namespace UnityEngine
             c.gameObject = this;
             c.InitSerialized();
             m_listComponent.Add(c);
-            if (m_bInWorld && activeInHierarchy) c.Activate();
+            if (m_bInWorld && activeInHierarchy)
+            {
+                if (EngineHost.m_listBuilding != null) EngineHost.m_listBuilding.Add(this); else c.Activate();
+            }
             return c;
         }
 
@@ -298,7 +309,9 @@ namespace UnityEngine
                 if (m == null) continue;
                 received = true;
                 ParameterInfo[] ps = m.GetParameters();
-                EngineHost.Call(c, m, ps.Length == 0 ? null : new object[] { arg });
+                // A physics contact sent with the other collider reaches OnCollision* as a Collision.
+                object a = arg is Collider && ps.Length == 1 && ps[0].ParameterType == typeof(Collision) ? new Collision((Collider)arg) : arg;
+                EngineHost.Call(c, m, ps.Length == 0 ? null : new object[] { a });
             }
             if (!received && requireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
             return received;
