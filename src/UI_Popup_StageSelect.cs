@@ -102,7 +102,7 @@ public class UI_Popup_StageSelect : MonoBehaviour
 
                 int stars = 0;
                 // Zero best time means never cleared; a smaller time earns more stars, with
-                // timeRate[1] as the 2-star limit and timeRate[0] as the 1-star limit.
+                // timeRate[0] as the 2-star limit and timeRate[1] as the 1-star limit.
                 if (Besttime == 0)
                 {
                     stars = 0;
@@ -111,11 +111,11 @@ public class UI_Popup_StageSelect : MonoBehaviour
                 {
                     stars = 3;
                 }
-                else if (Besttime < stage.RewardTime * INI.timeRate[1])
+                else if (Besttime < stage.RewardTime * INI.timeRate[0])
                 {
                     stars = 2;
                 }
-                else if (Besttime < stage.RewardTime * INI.timeRate[0])
+                else if (Besttime < stage.RewardTime * INI.timeRate[1])
                 {
                     stars = 1;
                 }
