@@ -1,5 +1,8 @@
-// Stand-in for UnityEngine's physics: collider boxes, raycasts against them, rigidbodies moved by velocity and forces (no collision response).
+// Stand-in for UnityEngine's physics: collider boxes, raycasts against them, rigidbodies moved by velocity and forces
+// and pushed out of the solid colliders they overlap, with OnCollisionEnter/Stay/Exit to both sides (no gravity;
+// trigger contacts are the host's to send).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -165,6 +168,9 @@ namespace UnityEngine
         internal float mass = 1f;
         internal bool sleeping;
         internal Vector3 pendingForce;
+        internal List<Collider> contacts = new List<Collider>();
+        // Unity's default contact offset: boxes this close touch.
+        internal const float ContactOffset = 0.01f;
 
         public Vector3 velocity
         {
@@ -194,7 +200,7 @@ namespace UnityEngine
         public void WakeUp() { sleeping = false; }
 
         // No gravity: Player_Jump moves the player by hand and CsPlayer pulls itself down while
-        // falling, and with no collision response gravity would only sink bodies through floors.
+        // falling.
         internal override void OnEngineFrame()
         {
             float dt = Time.deltaTime;
@@ -205,6 +211,58 @@ namespace UnityEngine
             m_Velocity += force / mass * dt;
             m_Velocity *= Math.Max(0f, 1f - drag * dt);
             transform.position += m_Velocity * dt;
+            Collide();
+        }
+
+        // The body's solid colliders leave the other solid colliders they overlap along the shallowest axis (the
+        // velocity into them is dropped). Both sides hear OnCollisionExit from the ones apart now, then
+        // OnCollisionEnter from the new ones touching (within ContactOffset) and OnCollisionStay from the others.
+        void Collide()
+        {
+            List<Collider> touching = new List<Collider>(), mine = new List<Collider>();
+            foreach (Collider other in EngineHost.ActiveComponents<Collider>())
+            {
+                if (!other.enabled || other.isTrigger || IsMine(other.transform))
+                    continue;
+                foreach (Component k in gameObject.m_listComponent.ToArray())
+                {
+                    Collider c = k as Collider;
+                    if (c == null || !c.enabled || c.isTrigger || touching.Contains(other))
+                        continue;
+                    Bounds a = c.bounds, b = other.bounds;
+                    Vector3 o = Vector3.Min(a.max, b.max) - Vector3.Max(a.min, b.min);
+                    if (o.x < -ContactOffset || o.y < -ContactOffset || o.z < -ContactOffset)
+                        continue;
+                    touching.Add(other);
+                    mine.Add(c);
+                    float d = Math.Min(o.x, Math.Min(o.y, o.z));
+                    if (d <= 0f)
+                        continue;
+                    Vector3 n = d == o.x ? Vector3.right : (d == o.y ? Vector3.up : Vector3.forward);
+                    if (Vector3.Dot(a.center - b.center, n) < 0f) n = -n;
+                    transform.position += n * d;
+                    if (Vector3.Dot(m_Velocity, n) < 0f) m_Velocity -= n * Vector3.Dot(m_Velocity, n);
+                }
+            }
+            foreach (Collider gone in contacts)
+                if (!touching.Contains(gone) && !IsNull(gone))
+                    Contact("OnCollisionExit", gone, GetComponent<Collider>());
+            for (int i = 0; i < touching.Count; i++)
+                Contact(contacts.Contains(touching[i]) ? "OnCollisionStay" : "OnCollisionEnter", touching[i], mine[i]);
+            contacts = touching;
+        }
+
+        void Contact(string message, Collider other, Collider mine)
+        {
+            gameObject.SendMessage(message, new Collision(other), false);
+            other.gameObject.SendMessage(message, new Collision(mine), false);
+        }
+
+        bool IsMine(Transform t)
+        {
+            for (; t != null; t = t.m_pParent)
+                if (t == transform) return true;
+            return false;
         }
     }
 
