@@ -473,7 +473,7 @@ public class Char_Controller : MonoBehaviour
 			m_iSkillCool++;
 		}
 
-		for( int i=0;i<m_pSkill.Count;++i)
+		for( int i=m_pSkill.Count-1;i>=0;--i)
 		{
 			m_pSkill[i].UpdateCollTime();
 		}
@@ -574,8 +574,6 @@ public class Char_Controller : MonoBehaviour
 		}
 		else
 		{
-			Skill();
-
 			// 발사체면 ㄱ
 			if (m_eSkill == eSKILL_TYPE.SHOT)
 			{
@@ -590,6 +588,7 @@ public class Char_Controller : MonoBehaviour
 				m_eState = eANI_PARAM.IDLE;
 				m_pAniController.SetAnimation(m_eState, 0, 0, 0, 0);
 			}
+			Skill();
 		}
 	}
 

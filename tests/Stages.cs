@@ -28,8 +28,10 @@ public static class Stages
         }
         else if (sceneName == INI._sBattleScene)
         {
-            for (int i = 0; i < 6; i++) Make("Positions/Pos_" + i);
-            Make("CameraPos");
+            // Allies' spots on the left, enemies' on the right, in the camera's view, away from the field.
+            for (int i = 0; i < 6; i++) Make("Positions/Pos_" + i).transform.position = new Vector3(i < 3 ? -3 : 3, -50, (i % 3 - 1) * 3);
+            Make("CameraPos").transform.position = new Vector3(0, -45, -12);
+            Make("CameraPos").transform.LookAt(new Vector3(0, -50, 0));
             foreach (string pick in new[] { "PickImage", "PickImage (1)", "PickImage (2)", "EnemyPick", "EnemyPick (1)", "EnemyPick (2)" })
                 Make("PlayerPick/" + pick).With<SpriteRenderer>();
             Make("UI Root Battle").With<UIRoot>().With<Manager_UI_Battle>();
