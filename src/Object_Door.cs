@@ -194,23 +194,10 @@ public class Object_Door : MonoBehaviour
 			// An id of 0 is skipped; it marks an empty reward slot.
 			if( id == 0 )
 				continue;
-            isMake = false;
-            foreach (ItemData itemData in MainSystem.m_pListStageClear_Reword)
-            {
-                if (itemData.Id == id)
-                {
-                    isMake = true;
-                    itemData.Count += 1;
-                    break;
-                }
-            }
-            if (!isMake)
-            {
-                ItemData item = new ItemData();
-                item.Id = id;
-                item.Count = 1;
-                MainSystem.m_pListStageClear_Reword.Add(item);
-            }
+            ItemData item = new ItemData();
+            item.Id = id;
+            item.Count = 1;
+            MainSystem.m_pListStageClear_Reword.Add(item);
         }
 
         GameObject mainHud = _clearUI.gameObject;
