@@ -45,7 +45,7 @@ public class UI_BackBtn : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // 게임 첫 시작이 아닐때
-            if (MainSystem.m_iSelectSceneID != -1)
+            if (MainSystem.m_iSelectSceneID != 0)
             {
                 // Inside a stage with no popup open, Escape opens the return-to-main popup.
                 if (_myStack.Count == 0)

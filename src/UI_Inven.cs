@@ -237,7 +237,7 @@ public class UI_Inven : MonoBehaviour {
         GameObject objButton = null;
         //닫기버튼 이벤트 생성
         objButton = m_objUI.transform.FindChild("Inven/ReturnBtn").gameObject;
-        Utillity.SetBtnEvent(objButton, new EventDelegate(this, "ClickClose"), null);
+        Utillity.SetBtnEvent(objButton, new EventDelegate(this, "Close"), null);
         //업그레이드 버튼 이벤트 생성
         objButton = m_objUI.transform.FindChild("Inven/UpgradeBtn").gameObject;
         Utillity.SetBtnEvent(objButton, new EventDelegate(this, "ClicKUpGrade"), null);

@@ -64,6 +64,7 @@ public class UI_StageScene : MonoBehaviour
 	{
 		if(_isMapOpen)
 			_miniMap.Close(new CollBackStory(EndTouch));
+		_isMapOpen = false;
 	}
 
 	private void EndTouch()

@@ -9,7 +9,8 @@
 // Plain prefab: one line per object, "<path from the root, '.' is the root>: <Component> <Component(f=v, ...)>".
 // A value is a number, true/false, a word, a "quoted string", "(x,y,z)" for a Vector2/3 or Color, "[a b c]" for
 // an array or list; a field of an Object type takes a Resources path, or "#child/path" ("#." the root) for an
-// object of the prefab itself (the GameObject, or the component of the field's type on it). The pseudo
+// object of the prefab itself (the GameObject, or the component of the field's type on it); an EventDelegate (a
+// button's onClick) takes "#child/path:Component.Method", as the inspector names a target and method. The pseudo
 // component GameObject(tag=..., layer=..., active=false) sets the object's own values. Lines starting with
 // '#' and blank lines are skipped.
 using System;
@@ -236,6 +237,12 @@ namespace UnityEngine
                 if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
                 if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
                 return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f);
+            }
+            if (type == typeof(EventDelegate))
+            {
+                int c = value.IndexOf(':'), d = value.LastIndexOf('.');
+                GameObject go = (GameObject)Parse(root, typeof(GameObject), value.Substring(0, c));
+                return new EventDelegate((MonoBehaviour)go.GetComponent(ComponentType(value.Substring(c + 1, d - c - 1))), value.Substring(d + 1));
             }
             if (typeof(Object).IsAssignableFrom(type))
             {

@@ -1,0 +1,238 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class FieldHudTests : World
+{
+    UI_StageScene m_pHud;
+    Transform m_pLeft, m_pRight;
+
+    static GameObject Child(Transform parent, string name, MonoBehaviour target = null, string method = null)
+    {
+        GameObject go = new GameObject { name = name };
+        go.transform.parent = parent;
+        if (method != null) go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+        return go;
+    }
+
+    static GameObject Find(string name) { return GameObject.Find(name); }
+    static void Tap(string path) { EngineHost.Send(Find(path), "OnClick"); }
+
+    static void Escape()
+    {
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+    }
+
+    /// <summary>Boots, then builds the stage scene's HUD ("UI Root" with its field buttons) and the player.</summary>
+    void Field(int stage)
+    {
+        Boot();
+        MainSystem.m_iSelectSceneID = stage;
+        MainSystem._widthNum = 20;
+        MainSystem._heightNum = 10;
+        MainSystem.m_pFieldPlayer = new GameObject { name = "Player" };
+        MainSystem.m_pFieldPlayer.transform.position = new Vector3(15f, 6.95f, 0f);
+        Transform root = new GameObject { name = "UI Root" }.transform;
+        m_pHud = root.gameObject.AddComponent<UI_StageScene>();
+        Transform img = Child(Child(root, "UIs").transform, "FieldImg").transform;
+        m_pLeft = Child(img, "LeftButtons").transform;
+        m_pRight = Child(img, "RightButtons").transform;
+        m_pLeft.position = new Vector3(-5f, 1f, 0f);
+        m_pRight.position = new Vector3(5f, 1f, 0f);
+        Child(m_pLeft, "PauseBtn", m_pHud, "Pause");
+        Child(m_pLeft, "OptionBtn", m_pHud, "OptionOpen");
+        Child(m_pRight, "mapUI", m_pHud, "MapUITouch");
+        GameObject inven = Child(m_pRight, "InvenBtn");
+        inven.AddComponent<UIButton>().onClick.Add(new EventDelegate(inven.AddComponent<UI_Inven>(), "Open"));
+        UI_BackBtn.getInstance.Clear();
+        EngineHost.Step();
+    }
+
+    static AudioSource Effect() { return Manager_Sound.getInstance.transform.FindChild("Effect").GetComponent<AudioSource>(); }
+
+    [Fact]
+    public void PauseSetsTheFlagTogglesBothSoundsWithTheirMuteMarksAndResumesOnTheSameScreen()
+    {
+        Field(1);
+        Tap("PauseBtn");
+        Assert.True(MainSystem._isPause);
+        GameObject pause = Find("Pause(Clone)");
+        UISprite fxMute = pause.transform.Find("Image/Buttons/Fx_Btn/mute").GetComponent<UISprite>();
+        UISprite bgmMute = pause.transform.Find("Image/Buttons/BGM_Btn/mute").GetComponent<UISprite>();
+        Assert.False(fxMute.enabled || bgmMute.enabled);
+
+        Tap("Fx_Btn");
+        Assert.True(!INI.m_bSFXPlay && Effect().mute && fxMute.enabled);
+        Assert.False(bgmMute.enabled);
+        Tap("BGM_Btn");
+        Assert.True(!INI.m_bBGMPlay && Manager_Sound.getInstance.GetComponent<AudioSource>().mute && bgmMute.enabled);
+
+        Tap("Resume_Btn");
+        Assert.False(MainSystem._isPause);
+        Assert.False(pause.transform.Find("Image").gameObject.activeSelf);
+
+        Tap("PauseBtn");
+        Assert.Same(pause, Find("Pause(Clone)"));
+        Assert.True(MainSystem._isPause && pause.transform.Find("Image").gameObject.activeSelf);
+        Tap("Fx_Btn");
+        Assert.True(INI.m_bSFXPlay && !Effect().mute && !fxMute.enabled && bgmMute.enabled);
+
+        Tap("OptionBtn");
+        Assert.NotNull(Find("Option(Clone)"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MiniMapSlidesTheButtonsOutPlacesTheMarkersAndClosesByItsExitOrByBattle()
+    {
+        Field(3);
+        Tap("mapUI");
+        Assert.Same(Manager_Sound.getInstance.m_pClip[18], Effect().lastOneShot);
+        UITexture map = Find("MiniMap(Clone)").GetComponentInChildren<UITexture>();
+        Assert.Equal(0f, map.alpha);
+        Assert.True(EngineHost.RunUntil(() => map.alpha == 1f, 30));
+        float moved = -5f - m_pLeft.position.x;
+        Assert.True(moved > 0.7f);
+        Assert.Equal(5f + moved, m_pRight.position.x, 4);
+
+        // The blank stage image (64x64) is within the 1100x600 limit: kept, framed 2.5% larger, exit at its corner.
+        Assert.Equal("Stage_3", map.mainTexture.name);
+        Assert.Equal(new[] { 64, 64, 65, 65 }, new[] { map.width, map.height, map.transform.Find("Frame").GetComponent<UISprite>().width, map.transform.Find("Frame").GetComponent<UISprite>().height });
+        Assert.Equal(new Vector3(32f, 32f, 0f), map.transform.Find("Exit").localPosition);
+        Transform marker = map.transform.Find("Player");
+        Assert.Equal(new Vector3(0f, 10f, 0f), marker.localPosition);
+        MainSystem.m_pFieldPlayer.transform.position = new Vector3(30f, 14.45f, 0f);
+        EngineHost.Step();
+        Assert.Equal(32f, marker.localPosition.x, 3);
+        Assert.Equal(42f, marker.localPosition.y, 3);
+
+        EngineHost.Send(map.transform.Find("Exit").gameObject, "OnClick");
+        Assert.True(EngineHost.RunUntil(() => map == null, 30));
+        Assert.Equal(new Vector3(-5f, 1f, 0f), m_pLeft.position);
+        Assert.Equal(new Vector3(5f, 1f, 0f), m_pRight.position);
+
+        // A battle closes the open map; the next tap opens a new one.
+        Tap("mapUI");
+        map = Find("MiniMap(Clone)").GetComponentInChildren<UITexture>();
+        Assert.True(EngineHost.RunUntil(() => map.alpha == 1f, 30));
+        UIButton mapBtn = Find("mapUI").GetComponent<UIButton>();
+        m_pHud.setBattle(true);
+        m_pHud.minimapClose();
+        Assert.False(mapBtn.isEnabled);
+        Assert.False(Find("UI Root").transform.Find("UIs").gameObject.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => map == null, 30));
+        m_pHud.setBattle(false);
+        Assert.True(mapBtn.isEnabled);
+        Tap("mapUI");
+        map = Find("MiniMap(Clone)").GetComponentInChildren<UITexture>();
+        Assert.Equal(0f, map.alpha);
+        Assert.True(EngineHost.RunUntil(() => map.alpha == 1f, 30));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EscapeInAStageOpensTheReturnPopupWhoseYesGoesToMainOnceStageOneIsCleared()
+    {
+        Field(2);
+        Escape();
+        GameObject popup = Find("ReturnPopup(Clone)");
+        Assert.Equal("KR Back to the lobby?", popup.GetComponentInChildren<UILabel>().text);
+        GameObject yes = popup.transform.Find("PopupImg/YesBtn").gameObject;
+        Assert.False(yes.GetComponent<UIButton>().isEnabled);
+        EngineHost.Send(yes, "OnClick");
+        Escape();
+        Assert.True(popup == null);
+
+        MainSystem.m_pAcount.m_pListStageClear[1].BestTime = 30f;
+        Escape();
+        popup = Find("ReturnPopup(Clone)");
+        EngineHost.Send(popup.transform.Find("PopupImg/NoBtn").gameObject, "OnClick");
+        EngineHost.Step();
+        Assert.True(popup == null);
+        Escape();
+        MainSystem._isBattle = true;
+        Tap("YesBtn");
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == INI._sMainScene, 60));
+        Assert.False(MainSystem._isBattle);
+        Assert.Same(Manager_Sound.getInstance.m_pClip[0], Manager_Sound.getInstance.GetComponent<AudioSource>().clip);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EscapeClosesTheTopPopupAndOutsideAStageAsksToQuit()
+    {
+        Field(1);
+        Tap("PauseBtn");
+        Tap("End_Btn");
+        GameObject quit = Find("ClosePopup(Clone)");
+        Assert.Equal("KR Quit the game?", quit.GetComponentInChildren<UILabel>().text);
+        Escape();
+        Assert.True(quit == null);
+        Assert.True(MainSystem._isPause);
+        Escape();
+        Assert.False(MainSystem._isPause);
+        Assert.Null(Find("ReturnPopup(Clone)"));
+
+        MainSystem.m_iSelectSceneID = 0;
+        Escape();
+        Assert.Null(Find("ReturnPopup(Clone)"));
+        Assert.NotNull(Find("ClosePopup(Clone)"));
+        Tap("NoBtn");
+        EngineHost.Step();
+        Assert.Null(Find("ClosePopup(Clone)"));
+        Escape();
+        Tap("YesBtn");
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ShopBuysTheFirstCatOnOpeningThenBuysAndUpgradesATappedCatUntilGoldRunsOut()
+    {
+        Field(1);
+        MainSystem.m_pAcount.money = 7;
+        Tap("InvenBtn");
+        EngineHost.Step(2);
+        Transform inven = Find("UI_Inven").transform.Find("Inven");
+        Transform scroll = inven.Find("Scroll");
+        Assert.Equal(new[] { "NPC_2", "NPC_3", "NPC_4", "NPC_5" }, System.Array.ConvertAll(scroll.GetComponentsInChildren<UIButton>(), b => b.name));
+        Assert.Equal("KR Cats", inven.Find("BackGround/Text").GetComponent<UILabel>().text);
+        Assert.Equal(2, Assert.Single(MainSystem.m_pAcount.m_ListCats).ID);
+        Assert.Equal("5", inven.Find("Gold/Label").GetComponent<UILabel>().text);
+
+        EngineHost.Send(scroll.Find("NPC_3").gameObject, "OnClick");
+        Assert.False(scroll.Find("NPC_3/Exclamation").gameObject.activeSelf);
+        Assert.Equal(3, MainSystem.m_pAcount.money);
+        EngineHost.Send(inven.Find("UpgradeBtn").gameObject, "OnClick");
+        Assert.Equal(2, MainSystem.m_pAcount.m_ListCats.Find(c => c.ID == 3).Level);
+        Assert.Equal("LV 2", inven.Find("Info/SkillLevel").GetComponent<UILabel>().text);
+        Assert.Equal("UI_SKILL_TEAM-HEAL", inven.Find("Info/SkillImg").GetComponent<UISprite>().spriteName);
+        EngineHost.Step();
+        Assert.Single(inven.Find("Info/CreatePos").GetComponentsInChildren<Animator>());
+
+        // One gold left: no upgrade; the popup says so and its button shuts it.
+        EngineHost.Send(inven.Find("UpgradeBtn").gameObject, "OnClick");
+        Assert.Equal(2, MainSystem.m_pAcount.m_ListCats.Find(c => c.ID == 3).Level);
+        Assert.Equal(1, MainSystem.m_pAcount.money);
+        GameObject popup = Find("m_objPopup");
+        Assert.Equal("KR No money", popup.transform.Find("BackGround/Title").GetComponent<UILabel>().text);
+        EngineHost.Send(popup.transform.Find("LackCost").gameObject, "OnClick");
+        EngineHost.Step();
+        Assert.True(popup == null);
+
+        EngineHost.Send(inven.Find("STORY").gameObject, "OnClick");
+        Assert.Equal("KR Story", inven.Find("BackGround/Text").GetComponent<UILabel>().text);
+        Assert.False(inven.Find("UpgradeBtn").gameObject.activeSelf);
+
+        // The return button closes the shop and takes it off the Escape stack.
+        EngineHost.Send(inven.Find("ReturnBtn").gameObject, "OnClick");
+        EngineHost.Step();
+        Assert.True(inven == null);
+        Escape();
+        Assert.NotNull(Find("ReturnPopup(Clone)"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
