@@ -7,14 +7,6 @@ public class FieldHudTests : World
     UI_StageScene m_pHud;
     Transform m_pLeft, m_pRight;
 
-    static GameObject Child(Transform parent, string name, MonoBehaviour target = null, string method = null)
-    {
-        GameObject go = new GameObject { name = name };
-        go.transform.parent = parent;
-        if (method != null) go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-        return go;
-    }
-
     static GameObject Find(string name) { return GameObject.Find(name); }
     static void Tap(string path) { EngineHost.Send(Find(path), "OnClick"); }
 
@@ -26,29 +18,16 @@ public class FieldHudTests : World
         EngineHost.Step();
     }
 
-    /// <summary>Boots, then builds the stage scene's HUD ("UI Root" with its field buttons) and the player.</summary>
+    /// <summary>Boots and loads the stage through the game's own calls; its side buttons stand apart.</summary>
     void Field(int stage)
     {
         Boot();
-        MainSystem.m_iSelectSceneID = stage;
-        MainSystem._widthNum = 20;
-        MainSystem._heightNum = 10;
-        MainSystem.m_pFieldPlayer = new GameObject { name = "Player" };
-        MainSystem.m_pFieldPlayer.transform.position = new Vector3(15f, 6.95f, 0f);
-        Transform root = new GameObject { name = "UI Root" }.transform;
-        m_pHud = root.gameObject.AddComponent<UI_StageScene>();
-        Transform img = Child(Child(root, "UIs").transform, "FieldImg").transform;
-        m_pLeft = Child(img, "LeftButtons").transform;
-        m_pRight = Child(img, "RightButtons").transform;
+        Stages.Load(stage);
+        m_pHud = Find("UI Root").GetComponent<UI_StageScene>();
+        m_pLeft = Find("LeftButtons").transform;
+        m_pRight = Find("RightButtons").transform;
         m_pLeft.position = new Vector3(-5f, 1f, 0f);
         m_pRight.position = new Vector3(5f, 1f, 0f);
-        Child(m_pLeft, "PauseBtn", m_pHud, "Pause");
-        Child(m_pLeft, "OptionBtn", m_pHud, "OptionOpen");
-        Child(m_pRight, "mapUI", m_pHud, "MapUITouch");
-        GameObject inven = Child(m_pRight, "InvenBtn");
-        inven.AddComponent<UIButton>().onClick.Add(new EventDelegate(inven.AddComponent<UI_Inven>(), "Open"));
-        UI_BackBtn.getInstance.Clear();
-        EngineHost.Step();
     }
 
     static AudioSource Effect() { return Manager_Sound.getInstance.transform.FindChild("Effect").GetComponent<AudioSource>(); }
@@ -56,7 +35,7 @@ public class FieldHudTests : World
     [Fact]
     public void PauseSetsTheFlagTogglesBothSoundsWithTheirMuteMarksAndResumesOnTheSameScreen()
     {
-        Field(1);
+        Field(2);
         Tap("PauseBtn");
         Assert.True(MainSystem._isPause);
         GameObject pause = Find("Pause(Clone)");
@@ -89,6 +68,11 @@ public class FieldHudTests : World
     public void MiniMapSlidesTheButtonsOutPlacesTheMarkersAndClosesByItsExitOrByBattle()
     {
         Field(3);
+        // The map is the grid in 1.5-unit cells; the player stands still at its centre.
+        Vector2 size = new Vector2(MainSystem._widthNum, MainSystem._heightNum) * 1.5f;
+        Transform player = MainSystem.m_pFieldPlayer.transform;
+        player.GetComponent<PlayerDecision>().enabled = false;
+        player.position = new Vector3(size.x / 2, size.y / 2 - 0.55f, 1f);
         Tap("mapUI");
         Assert.Same(Manager_Sound.getInstance.m_pClip[18], Effect().lastOneShot);
         UITexture map = Find("MiniMap(Clone)").GetComponentInChildren<UITexture>();
@@ -104,7 +88,7 @@ public class FieldHudTests : World
         Assert.Equal(new Vector3(32f, 32f, 0f), map.transform.Find("Exit").localPosition);
         Transform marker = map.transform.Find("Player");
         Assert.Equal(new Vector3(0f, 10f, 0f), marker.localPosition);
-        MainSystem.m_pFieldPlayer.transform.position = new Vector3(30f, 14.45f, 0f);
+        player.position = new Vector3(size.x, size.y - 0.55f, 1f);
         EngineHost.Step();
         Assert.Equal(32f, marker.localPosition.x, 3);
         Assert.Equal(42f, marker.localPosition.y, 3);
@@ -162,28 +146,32 @@ public class FieldHudTests : World
     }
 
     [Fact]
-    public void EscapeClosesTheTopPopupAndOutsideAStageAsksToQuit()
+    public void EscapeOutsideAStageAsksToQuitAndInOneClosesTheTopPopup()
     {
-        Field(1);
-        Tap("PauseBtn");
-        Tap("End_Btn");
+        Boot();
+        // The lobby (no stage chosen), loaded as the title's tap does.
+        Manager_SceneLoad.getInstance.SceneLoadAsync(INI._sMainScene, LoadSceneMode.Single);
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == INI._sMainScene && UI_Loading.getInstance.GetComponent<UISprite>().alpha == 0, 120));
+        Escape();
         GameObject quit = Find("ClosePopup(Clone)");
         Assert.Equal("KR Quit the game?", quit.GetComponentInChildren<UILabel>().text);
+        Assert.Null(Find("ReturnPopup(Clone)"));
+        Tap("NoBtn");
+        EngineHost.Step();
+        Assert.True(quit == null);
+
+        Stages.Load(2);
+        Tap("PauseBtn");
+        Tap("End_Btn");
+        quit = Find("ClosePopup(Clone)");
         Escape();
         Assert.True(quit == null);
         Assert.True(MainSystem._isPause);
         Escape();
         Assert.False(MainSystem._isPause);
         Assert.Null(Find("ReturnPopup(Clone)"));
-
-        MainSystem.m_iSelectSceneID = 0;
-        Escape();
-        Assert.Null(Find("ReturnPopup(Clone)"));
-        Assert.NotNull(Find("ClosePopup(Clone)"));
-        Tap("NoBtn");
-        EngineHost.Step();
-        Assert.Null(Find("ClosePopup(Clone)"));
-        Escape();
+        Tap("PauseBtn");
+        Tap("End_Btn");
         Tap("YesBtn");
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Exceptions);
@@ -192,7 +180,7 @@ public class FieldHudTests : World
     [Fact]
     public void ShopBuysTheFirstCatOnOpeningThenBuysAndUpgradesATappedCatUntilGoldRunsOut()
     {
-        Field(1);
+        Field(2);
         MainSystem.m_pAcount.money = 7;
         Tap("InvenBtn");
         EngineHost.Step(2);

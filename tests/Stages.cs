@@ -25,6 +25,13 @@ public static class Stages
             GameObject cam = Make("Main Camera").With<Camera>().With<CameraMove>();
             cam.AddComponent<StageResource>().m_pMainCam = cam.GetComponent<Camera>();
             Make("Manager").With<Manager_Waypoint>().With<BattleManager>().With<TouchManager>();
+            // The HUD's field buttons, wired as the scene's inspector does.
+            UI_StageScene hud = GameObject.Find("UI Root").GetComponent<UI_StageScene>();
+            Make("UI Root/mapUI").OnClick(hud, "MapUITouch");
+            Make("UI Root/UIs/FieldImg/LeftButtons/PauseBtn").OnClick(hud, "Pause");
+            Make("UI Root/UIs/FieldImg/LeftButtons/OptionBtn").OnClick(hud, "OptionOpen");
+            GameObject inven = Make("UI Root/UIs/FieldImg/RightButtons/InvenBtn");
+            inven.OnClick(inven.AddComponent<UI_Inven>(), "Open");
         }
         else if (sceneName == INI._sBattleScene)
         {
@@ -74,6 +81,13 @@ public static class Stages
     public static GameObject With<T>(this GameObject go) where T : Component
     {
         go.AddComponent<T>();
+        return go;
+    }
+
+    /// <summary>A tap on the object runs the target's method (a UIButton's onClick, as set in the inspector).</summary>
+    public static GameObject OnClick(this GameObject go, MonoBehaviour target, string method)
+    {
+        (go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate(target, method));
         return go;
     }
 }
