@@ -4,69 +4,15 @@ using System.Linq;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Stages;
 
 public class LobbyTests : World
 {
     static readonly string s_sLang = string.Join(",", Enum.GetNames(typeof(Language)));
-    static readonly Action<GameObject>[] s_Add = { g => g.AddComponent<UILabel>(), g => g.AddComponent<UISprite>(), g => g.AddComponent<UIButton>(),
-        g => g.AddComponent<UIScrollView>(), g => g.AddComponent<TweenScale>(), g => g.AddComponent<UISlider>() };
-
-    // MainScene's part: the objects Scene_Main's fields and FindChild paths name, as "path:components" (L UILabel,
-    // S UISprite, B UIButton, V UIScrollView, T TweenScale, R UISlider); "{a,b}" repeats the rest for each choice.
-    static readonly string[] s_Lobby = { "Main/Btn/{Book,Inven,Info,Start,Option}{:B,/Label:L}", "Main/Money/Label:L",
-        "Main/CatList/Scroll_View{:V,/Icon:B,/Icon/Icon:S,/Icon/Lock:}", "Quit/PopupImg{:T,/MainText/Text:L,/YesBtn:B,/NoBtn:B}",
-        "{Inven,Book}/{Return:B,root/Name:L,root/Decription:L}", "{Inven,Book}/root/ScrollRoot/Scroll_View{:V,/Icon:B,/Icon/Sprite:S}",
-        "Inven/root/Icon:S", "Book/root/Profile:S", "Book/root/{Hp,LV,Skill}{:L,/Label:L}",
-        "Info/ScrollRoot/Scroll_View/Res/{Story0:S,Story1:S,Photo:S,Prograss:R,Return:B,Title:L,DecriptionLabel0:L,DecriptionLabel1:L,DecriptionLabel2:L}",
-        "Info/ScrollRoot/Scroll_View/Res/{Story0,Story1,Fish0,Fish1,Cat0,Cat1,Prograss}/Label:L",
-        "{Option,Trans}/root/bg/Label:L", "Option/root/Btn/{Bgm,Sfx,Home,Trans,Return,Close}:B", "Option/root/Btn/{Bgm,Sfx}/Off:",
-        "Trans/root/Btn/{" + s_sLang + "}{:B,/Label:L}", "Trans/root/Btn/Return:B" };
 
     Scene_Main m_pMain;
     GameObject m_pLobby, m_pCatInfo;
-
-    static IEnumerable<string> Expand(string path)
-    {
-        int a = path.IndexOf('{'), b = path.IndexOf('}');
-        if (a < 0) { yield return path; yield break; }
-        foreach (string s in path.Substring(a + 1, b - a - 1).Split(','))
-            foreach (string e in Expand(path.Substring(0, a) + s + path.Substring(b + 1))) yield return e;
-    }
-
-    static GameObject Build(string name, params string[] lines)
-    {
-        GameObject root = New(name);
-        foreach (string line in lines)
-            foreach (string e in Expand(line))
-            {
-                Transform t = root.transform;
-                foreach (string part in e.Substring(0, e.IndexOf(':')).Split('/'))
-                {
-                    Transform n = t.FindChild(part);
-                    if (n == null) { n = New(part).transform; n.parent = t; }
-                    t = n;
-                }
-                foreach (char k in e.Substring(e.IndexOf(':') + 1)) s_Add["LSBVTR".IndexOf(k)](t.gameObject);
-            }
-        return root;
-    }
-
-    void BuildMainScene()
-    {
-        m_pMain = New("Scene_Main").AddComponent<Scene_Main>();
-        m_pMain.m_UILobby = m_pLobby = Build("UI_Lobby", s_Lobby);
-        m_pMain.m_UICatInfo = m_pCatInfo = Build("UI_Popup_LobbyCatInfo", "Detail/{Close:B,Icon:S,Btn:LB,UpGradeBtn:B,UpGradeBtn/Icon:,Name:L}",
-            "Detail/{Decription,Level,Hp,UpGradeBtn}{:L,/Label:L}");
-        m_pMain.m_UICatSelect = Build("UI_Popup_CatSelect", "Root/{Start,Return}:B");
-        m_pMain.m_UICatSelect.AddComponent<UI_Popup_CatSelect>();
-        m_pMain.m_UIStageSelect = New("UI_Popup_StageSelect");
-        m_pMain.m_pPlayer = Build("Player", "Bip001 Head:");
-        Transform range = (m_pMain.m_colMoveRange = New("MoveRange")).transform;
-        range.position = new Vector3(10, 0, 5);
-        range.localScale = new Vector3(8, 1, 4);
-    }
 
     // Boots, gives the account money, cats (id, level pairs) and items, and loads MainScene.
     void OpenLobby(int money, int[] cats, params int[] items)
@@ -75,22 +21,15 @@ public class LobbyTests : World
         MainSystem.m_pAcount.money = money;
         for (int i = 0; i < cats.Length; i += 2) Utillity.SetCat(cats[i], cats[i + 1]);
         foreach (int id in items) MainSystem.m_pAcount.m_pListItem.Add(new ItemData { Id = id, Count = 1 });
-        EngineHost.BuildScene = name => { if (name == INI._sMainScene) BuildMainScene(); };
-        SceneManager.LoadScene(INI._sMainScene);
-        EngineHost.Step(2);
+        m_pMain = Lobby();
+        m_pLobby = m_pMain.m_UILobby;
+        m_pCatInfo = m_pMain.m_UICatInfo;
     }
 
-    static GameObject New(string name) { GameObject go = new GameObject(); go.name = name; return go; }
-    static GameObject Obj(GameObject root, string path) => root.transform.FindChild(path).gameObject;
-    static bool On(GameObject root, string path) => Obj(root, path).activeSelf;
-    static string Sprite(GameObject root, string path) => Obj(root, path).GetComponent<UISprite>().spriteName;
-    static string[] Labels(GameObject root, string paths) => Expand(paths).Select(p => Obj(root, p).GetComponent<UILabel>().text).ToArray();
-    static string S(int id) => UI_Table.GetIns.GetString(id);
-    static string[] Str(params int[] ids) => Array.ConvertAll(ids, S);
-    static void Tap(GameObject root, string path) => EngineHost.Send(Obj(root, path), "OnClick");
+    static string[] Str(params int[] ids) => Array.ConvertAll(ids, Ui);
     T Field<T>(string name) => (T)typeof(Scene_Main).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_pMain);
     string Saved(string file) => File.ReadAllText(Path.Combine(m_sDataPath, file));
-    string Popup() => Labels(Field<GameObject>("m_objPopup"), "PopupImg/MainText/Text")[0];
+    string Popup() => Read(Field<GameObject>("m_objPopup"), "PopupImg/MainText/Text")[0];
     void TapCat(int id, string btn) { Tap(m_pLobby, "Main/CatList/Scroll_View/" + id); if (btn != null) Tap(m_pCatInfo, "Detail/" + btn); }
 
     [Fact]
@@ -100,9 +39,9 @@ public class LobbyTests : World
         Assert.False(m_pCatInfo.activeSelf || m_pMain.m_UICatSelect.activeSelf || m_pMain.m_UIStageSelect.activeSelf);
         foreach (string p in new[] { "Quit", "Inven", "Info", "Option", "Book", "Trans" }) Assert.False(On(m_pLobby, p), p);
         Assert.Equal(new[] { "25" }.Concat(Str(622, 623, 624, 625)),
-            Labels(m_pLobby, "Main/{Money,Btn/Book,Btn/Inven,Btn/Info,Btn/Start}/Label"));
+            Read(m_pLobby, "Main/{Money,Btn/Book,Btn/Inven,Btn/Info,Btn/Start}/Label"));
         foreach (int id in new[] { 2, 3, 4, 5 })
-            Assert.Equal(("UI_ICON_CAT_" + id, id > 3), (Sprite(m_pLobby, "Main/CatList/Scroll_View/" + id + "/Icon"), On(m_pLobby, "Main/CatList/Scroll_View/" + id + "/Lock")));
+            Assert.Equal(("UI_ICON_CAT_" + id, id > 3), (Read(m_pLobby, "Main/CatList/Scroll_View/" + id + "/Icon")[0], On(m_pLobby, "Main/CatList/Scroll_View/" + id + "/Lock")));
 
         List<GameObject> cats = Field<List<GameObject>>("m_ListFieldCat");
         Assert.Equal(new[] { "2", "3" }, cats.ConvertAll(c => c.name));
@@ -125,14 +64,14 @@ public class LobbyTests : World
         OpenLobby(0, new[] { 2, 0, 3, 5 });
         TapCat(4, null);
         Assert.True(m_pCatInfo.activeSelf && !On(m_pCatInfo, "Detail/UpGradeBtn"));
-        Assert.Equal(new[] { "1", Utillity.BattleInfo(4, 1).MaxHp.ToString(), S(504), S(524), "30" },
-            Labels(m_pCatInfo, "Detail/{Level,Hp,Name,Decription,Btn}"));
+        Assert.Equal(new[] { "1", Utillity.BattleInfo(4, 1).MaxHp.ToString(), Ui(504), Ui(524), "30" },
+            Read(m_pCatInfo, "Detail/{Level,Hp,Name,Decription,Btn}"));
         TapCat(2, null);
         Assert.False(On(m_pCatInfo, "Detail/Btn"));
         Assert.True(On(m_pCatInfo, "Detail/UpGradeBtn/Icon"));
-        Assert.Equal("5", Labels(m_pCatInfo, "Detail/UpGradeBtn")[0]);
+        Assert.Equal("5", Read(m_pCatInfo, "Detail/UpGradeBtn")[0]);
         TapCat(3, null);
-        Assert.Equal(new[] { "5", "250", "0" }, Labels(m_pCatInfo, "Detail/{Level,Hp,UpGradeBtn}"));
+        Assert.Equal(new[] { "5", "250", "0" }, Read(m_pCatInfo, "Detail/{Level,Hp,UpGradeBtn}"));
         Assert.False(On(m_pCatInfo, "Detail/UpGradeBtn/Icon"));
         Assert.Null(m_pMain.m_pPlayer.transform.FindChild("Bip001 Head/Mask"));
         Assert.Empty(EngineHost.Exceptions);
@@ -144,18 +83,16 @@ public class LobbyTests : World
         OpenLobby(37, new[] { 2, 0 });
         TapCat(5, "Btn");
         GameObject popup = Field<GameObject>("m_objPopup");
-        Assert.Equal(S(115), Popup());
+        Assert.Equal(Ui(115), Popup());
         Tap(popup, "PopupImg/YesBtn");
-        EngineHost.Step(1);
         Assert.True(popup == null);
 
         TapCat(4, "Btn");
         popup = Field<GameObject>("m_objPopup");
-        Assert.Equal(S(114), Popup());
+        Assert.Equal(Ui(114), Popup());
         Tap(popup, "PopupImg/YesBtn");
-        EngineHost.Step(1);
         Assert.True(popup == null);
-        Assert.Equal("7", Labels(m_pLobby, "Main/Money/Label")[0]);
+        Assert.Equal("7", Read(m_pLobby, "Main/Money/Label")[0]);
         Assert.False(On(m_pLobby, "Main/CatList/Scroll_View/4/Lock"));
         Assert.Equal("4", Field<List<GameObject>>("m_ListFieldCat")[1].name);
         Assert.Matches("\n1,PLAYER,1,7,.*\n2,NPC,1,.*\n4,NPC,1,", Saved("CatMaskSave.csv"));
@@ -164,7 +101,7 @@ public class LobbyTests : World
         Assert.Matches("\n1,PLAYER,1,2,.*\n2,NPC,2,", Saved("CatMaskSave.csv"));
         TapCat(2, "UpGradeBtn");
         Assert.Equal(2, Utillity.GetCat(2).Level);
-        Assert.Equal(S(115), Popup());
+        Assert.Equal(Ui(115), Popup());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -177,29 +114,28 @@ public class LobbyTests : World
         Tap(m_pLobby, "Main/Btn/Book");
         GameObject book = Obj(m_pLobby, "Book/root");
         Assert.Equal(new Vector3(-545, 106, 0), Obj(book, "ScrollRoot/Scroll_View/3").transform.localPosition);
-        Assert.Equal("UI_ICON_CAT_3", Sprite(book, "ScrollRoot/Scroll_View/3/Sprite"));
-        Assert.Equal(new[] { S(502), "1", "50", S(522), S(512) }, Labels(book, "{Name,LV/Label,Hp/Label,Skill/Label,Decription}"));
+        Assert.Equal("UI_ICON_CAT_3", Read(book, "ScrollRoot/Scroll_View/3/Sprite")[0]);
+        Assert.Equal(new[] { Ui(502), "1", "50", Ui(522), Ui(512) }, Read(book, "{Name,LV/Label,Hp/Label,Skill/Label,Decription}"));
 
         Tap(m_pLobby, "Main/Btn/Inven");
-        EngineHost.Step(1);
         Assert.False(On(m_pLobby, "Book"));
         Assert.Null(book.transform.FindChild("ScrollRoot/Scroll_View/3"));
         GameObject inven = Obj(m_pLobby, "Inven/root");
         Assert.Equal(new Vector3(-215, 104, 0), Obj(inven, "ScrollRoot/Scroll_View/3").transform.localPosition);
-        Assert.Equal(Str(211, 231), Labels(inven, "{Name,Decription}"));
-        Assert.Equal("UI_ICON_STORY_1", Sprite(inven, "Icon"));
+        Assert.Equal(Str(211, 231), Read(inven, "{Name,Decription}"));
+        Assert.Equal("UI_ICON_STORY_1", Read(inven, "Icon")[0]);
 
         Tap(m_pLobby, "Main/Btn/Info");
         GameObject info = Obj(m_pLobby, "Info/ScrollRoot/Scroll_View");
         for (int i = 0; i < 5; i++)
         {
             GameObject page = Obj(info, i.ToString());
-            Assert.Equal(new[] { S(637 + i), S(211 + i), "-20", "480", "1", "1", S(811 + i) },
-                Labels(page, "{Title,Story0/Label,Fish0/Label,Fish1/Label,Cat0/Label,Cat1/Label,DecriptionLabel0}"));
+            Assert.Equal(new[] { Ui(637 + i), Ui(211 + i), "-20", "480", "1", "1", Ui(811 + i) },
+                Read(page, "{Title,Story0/Label,Fish0/Label,Fish1/Label,Cat0/Label,Cat1/Label,DecriptionLabel0}"));
             Assert.False(On(page, "Story1"));
             Assert.Equal(i == 0 ? 0.1f : 0f, Obj(page, "Prograss").GetComponent<UISlider>().value, 3);
         }
-        Assert.Equal("2 / 20", Labels(info, "0/Prograss/Label")[0]);
+        Assert.Equal("2 / 20", Read(info, "0/Prograss/Label")[0]);
         Tap(info, "0/Return");
         Assert.False(On(m_pLobby, "Info"));
         Assert.Empty(EngineHost.Exceptions);
@@ -211,7 +147,7 @@ public class LobbyTests : World
         OpenLobby(0, new int[0]);
         Tap(m_pLobby, "Main/Btn/Option");
         GameObject option = Obj(m_pLobby, "Option");
-        Assert.Equal(Str(105), Labels(option, "root/bg/Label"));
+        Assert.Equal(Str(105), Read(option, "root/bg/Label"));
         Tap(option, "root/Btn/Bgm");
         Tap(option, "root/Btn/Sfx");
         Assert.True(Manager_Sound.getInstance.GetComponent<AudioSource>().mute && Obj(Manager_Sound.getInstance.gameObject, "Effect").GetComponent<AudioSource>().mute);
@@ -223,7 +159,7 @@ public class LobbyTests : World
         Tap(option, "root/Btn/Trans");
         GameObject trans = Obj(m_pLobby, "Trans");
         Assert.True(trans.activeSelf && !option.activeSelf);
-        Assert.Equal(Str(612, 613, 614, 615, 616, 617, 618, 619, 649, 621), Labels(trans, "root/{Btn/" + s_sLang.Replace(",", ",Btn/") + ",bg}/Label"));
+        Assert.Equal(Str(612, 613, 614, 615, 616, 617, 618, 619, 649, 621), Read(trans, "root/{Btn/" + s_sLang.Replace(",", ",Btn/") + ",bg}/Label"));
         Tap(trans, "root/Btn/EN");
         Assert.Equal((int)Language.EN, MainSystem._curLanguage);
         Assert.False(trans.activeSelf);
@@ -233,7 +169,7 @@ public class LobbyTests : World
         Tap(option, "root/Btn/Close");
         GameObject quit = Obj(m_pLobby, "Quit");
         Assert.True(quit.activeSelf && !option.activeSelf);
-        Assert.Equal(Str(401), Labels(quit, "PopupImg/MainText/Text"));
+        Assert.Equal(Str(401), Read(quit, "PopupImg/MainText/Text"));
         for (int i = 0; i < 2; i++)
         {
             EngineHost.SetKey(KeyCode.Escape, true);

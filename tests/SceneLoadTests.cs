@@ -7,12 +7,13 @@ public class SceneLoadTests : World
 {
     GameObject m_pTitle;
 
-    // The title scene's touch button, wired to StartGame as the scene holds it; the stage scenes from Stages.
+    // The title scene's touch button, wired to StartGame as the scene holds it; the stage scenes from Stages (MainScene
+    // left empty: its lobby's own fade-out is not the loader's).
     void BootToTitle()
     {
         EngineHost.BuildScene = name =>
         {
-            if (name != INI._sTitleScene) { Stages.Build(name); return; }
+            if (name != INI._sTitleScene) { if (name != INI._sMainScene) Stages.Build(name); return; }
             m_pTitle = Stages.Make("Touch").With<BoxCollider>().With<StartGame>();
             Stages.Make("Touch/Label").With<UILabel>();
             m_pTitle.AddComponent<UIButton>().onClick.Add(new EventDelegate(m_pTitle.GetComponent<StartGame>(), "TouchToStart"));

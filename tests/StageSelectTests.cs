@@ -5,89 +5,31 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Stages;
 
 public class StageSelectTests : World
 {
     GameObject m_pLobby, m_pStage, m_pCat;
 
-    // Builds a root object from lines "path: Component ..." (the plain prefab syntax without values); "{a,b}" repeats a line.
-    static GameObject Build(string name, params string[] lines)
-    {
-        GameObject root = new GameObject { name = name };
-        List<string> todo = new List<string>(lines);
-        for (int i = 0; i < todo.Count; ++i)
-        {
-            string line = todo[i];
-            int b = line.IndexOf('{'), e = line.IndexOf('}');
-            if (b >= 0)
-            {
-                foreach (string part in line.Substring(b + 1, e - b - 1).Split(',')) todo.Add(line.Substring(0, b) + part + line.Substring(e + 1));
-                continue;
-            }
-            string[] kv = line.Split(':');
-            Transform t = root.transform;
-            foreach (string n in kv[0].Split('/'))
-            {
-                Transform c = n == "." ? t : t.Find(n);
-                if (c == null) { c = new GameObject { name = n }.transform; c.parent = t; }
-                t = c;
-            }
-            foreach (string c in kv[1].Split(' ', StringSplitOptions.RemoveEmptyEntries))
-            {
-                Type type = typeof(Scene_Main).Assembly.GetType(c) ?? typeof(UILabel).Assembly.GetType(c) ?? typeof(UILabel).Assembly.GetType("UnityEngine." + c);
-                typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(t.gameObject, null);
-            }
-        }
-        return root;
-    }
-
     // Boots, then loads MainScene with the objects Scene_Main is wired to, its two popups among them.
     void OpenLobby(params int[] cats)
     {
         Boot();
-        EngineHost.BuildScene = name =>
-        {
-            if (name != INI._sMainScene) return;
-            Scene_Main main = new GameObject { name = "Scene_Main" }.AddComponent<Scene_Main>();
-            main.m_UILobby = m_pLobby = Build("UI_Lobby", "{Quit,Inven,Info,Option,Book,Trans}:", "Main/Btn/{Book,Inven,Info,Start,Option}: UIButton",
-                "Main/Btn/{Book,Inven,Info,Start}/Label: UILabel", "Main/Money/Label: UILabel",
-                "Option/root/Btn/{Bgm,Sfx,Home,Trans,Return,Close}: UIButton", "Trans/root/Btn/{KR,EN,JP,CN,ES,FR,IT,TR,CN_B,Return}: UIButton",
-                "Main/CatList/Scroll_View: UIScrollView", "Main/CatList/Scroll_View/Icon: UIButton", "Main/CatList/Scroll_View/Icon/Icon: UISprite",
-                "Main/CatList/Scroll_View/Icon/Lock:", "{Inven,Book}/Return: UIButton", "Quit/PopupImg/{YesBtn,NoBtn}: UIButton");
-            main.m_UIStageSelect = m_pStage = Build("UI_Popup_StageSelect", ".: UI_Popup_StageSelect", "Select/Btn/{0,1,2,3,4}: UISprite UIButton", "Select/Return: UIButton",
-                "Select/Scroll/ScrollView/Res: UISprite UIButton", "Select/Scroll/ScrollView/Res/{Star0,Star1,Star2}:",
-                "Select/Scroll/ScrollView/Res/Label: UILabel", "Select/{Label0,Label1}: UILabel", "Select/Icon: UISprite");
-            main.m_UICatSelect = m_pCat = Build("UI_Popup_CatSelect", ".: UI_Popup_CatSelect", "Root/Start: UIButton BoxCollider", "Root/Return: UIButton",
-                "Root/Scroll/Res: UIButton", "Root/Scroll/Res/{Check_Prev,Check_Cur}:", "Root/Scroll/Res/Icon: UISprite", "Root/bg/Text: UILabel",
-                "Root/{Cur,Prev}/{Icon,SkillIcon}: UISprite", "Root/{Cur,Prev}/{Name,LV,LV/Label,Hp,Hp/Label,Skill,Skill/Label}: UILabel");
-            main.m_UICatInfo = Build("UI_Popup_LobbyCatInfo", "Detail/Close: UIButton");
-            main.m_colMoveRange = main.m_pPlayer = new GameObject { name = "MoveRange" };
-        };
-        SceneManager.LoadScene(INI._sMainScene);
-        EngineHost.Step(2);
+        Scene_Main main = Lobby();
+        m_pLobby = main.m_UILobby;
+        m_pStage = main.m_UIStageSelect;
+        m_pCat = main.m_UICatSelect;
         Assert.False(m_pStage.activeSelf);
         // Owned after the lobby's start: its roaming cat models are another job.
         foreach (int id in cats) Utillity.SetCat(id);
     }
 
-    static void Tap(Component c) { Tap(c.gameObject); }
-    static void Tap(GameObject go) { EngineHost.Send(go, "OnClick"); EngineHost.Step(); }
-    static void Tap(GameObject root, string path) { Tap(root.transform.Find(path).gameObject); }
-
     // The shown list items (the hidden template left out).
-    List<Transform> Stages() { return Items(m_pStage, "Select/Scroll/ScrollView"); }
-    List<Transform> Cats() { return Items(m_pCat, "Root/Scroll"); }
-    static List<Transform> Items(GameObject root, string path) { return new List<UIButton>(root.transform.Find(path).GetComponentsInChildren<UIButton>()).ConvertAll(b => b.transform); }
-
-    // The label texts or sprite names at the paths.
-    static string[] Read(GameObject root, params string[] paths)
-    {
-        return Array.ConvertAll(paths, p => { Transform t = root.transform.Find(p); return t.GetComponent<UILabel>() ? t.GetComponent<UILabel>().text : t.GetComponent<UISprite>().spriteName; });
-    }
+    List<GameObject> Stages() { return Items(m_pStage, "Select/Scroll/ScrollView"); }
+    List<GameObject> Cats() { return Items(m_pCat, "Root/Scroll"); }
+    static List<GameObject> Items(GameObject root, string path) { return new List<UIButton>(Obj(root, path).GetComponentsInChildren<UIButton>()).ConvertAll(b => b.gameObject); }
 
     static string Popup(string name) { return GameObject.Find(name + "/PopupImg/MainText/Text").GetComponent<UILabel>().text; }
-    static bool On(Transform item, string child) { return item.Find(child).gameObject.activeSelf; }
-    static string Ui(int id) { return UI_Table.GetIns.GetString(id); }
 
     [Fact]
     public void StageSelectListsAreaStagesWithStarsAndFramesAndReturnClosesIt()
@@ -101,23 +43,23 @@ public class StageSelectTests : World
 
         Tap(m_pLobby, "Main/Btn/Start");
         Assert.True(m_pStage.activeSelf);
-        List<Transform> items = Stages();
+        List<GameObject> items = Stages();
         Assert.Equal(20, items.Count);
         int[] stars = { 3, 2, 1, 0, 0 };
         for (int i = 0; i < 20; ++i)
         {
             Assert.Equal((i + 1).ToString(), items[i].name);
-            Assert.Equal(items[i].name, Read(items[i].gameObject, "Label")[0]);
+            Assert.Equal(items[i].name, Read(items[i], "Label")[0]);
             Assert.Equal(stars[Math.Min(i, 4)], new List<string> { "Star0", "Star1", "Star2" }.FindAll(s => On(items[i], s)).Count);
             Assert.Equal(i < 4 ? "UI_FRAME_R20IS8S3_275787" : i < 10 ? "UI_FRAME_R20IS10S3_93B5DB" : "UI_FRAME_R20IS10S3_EB96AB", items[i].GetComponent<UISprite>().spriteName);
         }
-        Assert.Equal(new[] { "Area1", Ui(637), "UI_MAP_01", "UI_TAB-MENU_ON" }, Read(m_pStage, "Select/Label0", "Select/Label1", "Select/Icon", "Select/Btn/0"));
+        Assert.Equal(new[] { "Area1", Ui(637), "UI_MAP_01", "UI_TAB-MENU_ON" }, Read(m_pStage, "Select/{Label0,Label1,Icon,Btn/0}"));
 
         Tap(m_pStage, "Select/Btn/2");
         Assert.True(items[0] == null);
         items = Stages();
         Assert.Equal(new[] { 20, 41, 60 }, new[] { items.Count, int.Parse(items[0].name), int.Parse(items[19].name) });
-        Assert.Equal(new[] { "Area3", Ui(639), "UI_TAB-MENU_OFF", "UI_TAB-MENU_ON" }, Read(m_pStage, "Select/Label0", "Select/Label1", "Select/Btn/0", "Select/Btn/2"));
+        Assert.Equal(new[] { "Area3", Ui(639), "UI_TAB-MENU_OFF", "UI_TAB-MENU_ON" }, Read(m_pStage, "Select/{Label0,Label1,Btn/0,Btn/2}"));
 
         Tap(m_pStage, "Select/Return");
         Assert.False(m_pStage.activeSelf);
@@ -144,7 +86,7 @@ public class StageSelectTests : World
         Tap(GameObject.Find("2/PopupImg/YesBtn"));
         Assert.True(MainSystem.m_pAcount.money == 5 && MainSystem.m_pAcount.m_pListStageClear[2].Buy);
         Assert.Contains("2,0.00,True", File.ReadAllLines(Path.Combine(m_sDataPath, "StageClear.csv")));
-        List<Transform> items = Stages();
+        List<GameObject> items = Stages();
         Assert.Equal(20, items.Count);
         Assert.Equal("UI_FRAME_R20IS8S3_275787", items[1].GetComponent<UISprite>().spriteName);
 
@@ -159,7 +101,7 @@ public class StageSelectTests : World
         INI.m_bDubugMode = true;
         Tap(items[6]);
         Assert.Equal(7, MainSystem.m_iSelectSceneID);
-        Assert.False(m_pCat.transform.Find("Root").gameObject.activeSelf);
+        Assert.False(On(m_pCat, "Root"));
         AssertStageLoads(7);
     }
 
@@ -170,16 +112,16 @@ public class StageSelectTests : World
         List<CChacter> cats = MainSystem.m_pAcount.m_ListCats;
         Tap(m_pLobby, "Main/Btn/Start");
         Tap(Stages()[0]);
-        List<Transform> items = Cats();
+        List<GameObject> items = Cats();
         Assert.Equal(cats.ConvertAll(c => c.m_Uid.ToString()), items.ConvertAll(t => t.name));
-        Assert.Equal(new[] { "UI_ICON_CAT_2", "UI_ICON_CAT_3", "UI_ICON_CAT_4" }, items.ConvertAll(t => Read(t.gameObject, "Icon")[0]));
+        Assert.Equal(new[] { "UI_ICON_CAT_2", "UI_ICON_CAT_3", "UI_ICON_CAT_4" }, items.ConvertAll(t => Read(t, "Icon")[0]));
         Assert.DoesNotContain(items, t => On(t, "Check_Cur") || On(t, "Check_Prev"));
-        Assert.Equal(new[] { Ui(648), "", Ui(632) }, Read(m_pCat, "Root/bg/Text", "Root/Cur/Name", "Root/Cur/LV"));
+        Assert.Equal(new[] { Ui(648), "", Ui(632) }, Read(m_pCat, "Root/{bg/Text,Cur/Name,Cur/LV}"));
 
         Tap(items[0]);
         Assert.True(On(items[0], "Check_Cur"));
         Assert.Equal(new[] { Ui(502), cats[0].m_iHP.ToString(), "1", Ui(522), Utillity.SkillImg(eSKILL_TYPE.HEAL) },
-            Read(m_pCat, "Root/Cur/Name", "Root/Cur/Hp/Label", "Root/Cur/LV/Label", "Root/Cur/Skill/Label", "Root/Cur/SkillIcon"));
+            Read(m_pCat, "Root/Cur/{Name,Hp/Label,LV/Label,Skill/Label,SkillIcon}"));
         Tap(items[1]);
         Tap(items[2]);
         Tap(items[1]);
@@ -188,7 +130,7 @@ public class StageSelectTests : World
         Assert.True(On(items[2], "Check_Prev") && On(items[1], "Check_Cur"));
 
         Tap(m_pCat, "Root/Start");
-        Assert.False(m_pCat.transform.Find("Root/Start").GetComponent<BoxCollider>().enabled);
+        Assert.False(Obj(m_pCat, "Root/Start").GetComponent<BoxCollider>().enabled);
         AssertStageLoads(1);
     }
 
@@ -208,7 +150,7 @@ public class StageSelectTests : World
         Tap(m_pLobby, "Main/Btn/Start");
         Assert.True(m_pStage.activeSelf);
         Tap(Stages()[0]);
-        List<Transform> items = Cats();
+        List<GameObject> items = Cats();
         Tap(items[1]);
         Tap(items[0]);
         Assert.True(m_pCat.activeSelf && !m_pStage.activeSelf);
