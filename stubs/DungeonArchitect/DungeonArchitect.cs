@@ -25,12 +25,12 @@ namespace DungeonArchitect.Utils
 
 namespace DungeonArchitect.Builders.Grid
 {
-    public class GridDungeonBuilder { }
+    public static class GridDungeonBuilder { }
 }
 
 namespace DungeonArchitect.Builders.SimpleCity
 {
-    public class SimpleCityDungeonBuilder { }
+    public static class SimpleCityDungeonBuilder { }
 
     /// <summary>Marker names of the city builder.</summary>
     public static class SimpleCityDungeonConstants
@@ -53,15 +53,15 @@ namespace DungeonArchitect.Builders.SimpleCity
 
 namespace DungeonArchitect.Builders.FloorPlan
 {
-    public class FloorPlanBuilder { }
+    public static class FloorPlanBuilder { }
 }
 
 namespace DungeonArchitect.Builders.Isaac
 {
-    public class IsaacDungeonBuilder { }
+    public static class IsaacDungeonBuilder { }
 }
 
 namespace DungeonArchitect.Builders.Snap
 {
-    public class SnapBuilder { }
+    public static class SnapBuilder { }
 }

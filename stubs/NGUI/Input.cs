@@ -50,7 +50,7 @@ public class UIButton : UIButtonColor
         }
     }
 
-    public void OnPress(bool isPressed)
+    internal void OnPress(bool isPressed)
     {
         if (!isEnabled) return;
         UISprite sp = Sprite();
@@ -60,7 +60,7 @@ public class UIButton : UIButtonColor
         if (!string.IsNullOrEmpty(s)) sp.spriteName = s;
     }
 
-    public void OnClick()
+    internal void OnClick()
     {
         if (isEnabled) EventDelegate.Execute(onClick);
     }

@@ -7,7 +7,7 @@ public abstract class UITweener : MonoBehaviour
     public AnimationCurve animationCurve;   // null: linear
     public float delay = 0f;
     public float duration = 1f;
-    public int tweenGroup = 0;
+    internal int tweenGroup = 0;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mStarted;
@@ -154,8 +154,8 @@ public class TweenAlpha : UITweener
 
 public class TweenScale : UITweener
 {
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
+    internal Vector3 from = Vector3.one;
+    internal Vector3 to = Vector3.one;
 
     internal Vector3 value
     {
@@ -184,8 +184,8 @@ public class TweenScale : UITweener
 
 public class TweenPosition : UITweener
 {
-    public Vector3 from;
-    public Vector3 to;
+    internal Vector3 from;
+    internal Vector3 to;
 
     internal Vector3 value
     {
@@ -201,7 +201,7 @@ public class TweenPosition : UITweener
 
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
+    internal GameObject tweenTarget;
     public int tweenGroup = 0;
 
     // Plays, forward or reverse, every tween of the group on the target (default: this object) and its children.

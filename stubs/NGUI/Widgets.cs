@@ -30,7 +30,7 @@ public class UIWidget : UIRect
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally }
 
     public Flip flip = Flip.Nothing;
     float mFillAmount = 1f;

@@ -82,7 +82,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Screen
+    public static class Screen
     {
         internal const int DefaultWidth = 1280;
         internal const int DefaultHeight = 720;
@@ -99,7 +99,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SleepTimeout
+    public static class SleepTimeout
     {
         public const int NeverSleep = -1;
         internal const int SystemSetting = -2;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public sealed class Input
+    public static class Input
     {
         // Held keys, each with the frame it went down in.
         static readonly Dictionary<KeyCode, int> s_Down = new Dictionary<KeyCode, int>();

@@ -97,7 +97,6 @@ namespace UnityEngine
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
-        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
         internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
@@ -299,13 +298,11 @@ namespace UnityEngine
     {
         internal const float PI = (float)Math.PI;
         internal const float Deg2Rad = PI / 180f;
-        internal const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         internal static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-        internal static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public struct Ray

@@ -70,22 +70,19 @@ namespace UnityEngine
     {
         internal float duration = 1f;
         internal float elapsed;
-        internal bool stopped;
         int lastFrame = int.MinValue;
 
         // Alive until its duration has passed since it last became active; withChildren also asks the child systems.
         public bool IsAlive(bool withChildren)
         {
-            if (!stopped && elapsed < duration)
+            if (elapsed < duration)
                 return true;
             if (withChildren)
                 foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
-                    if (p != this && !p.stopped && p.elapsed < p.duration)
+                    if (p != this && p.elapsed < p.duration)
                         return true;
             return false;
         }
-
-        internal void Stop() { stopped = true; }
 
         // A frame without a tick means the object was inactive: it plays again from the start.
         internal override void OnEngineFrame()
@@ -93,7 +90,6 @@ namespace UnityEngine
             if (lastFrame != Time.frameCount - 1)
             {
                 elapsed = 0f;
-                stopped = false;
             }
             else
             {
@@ -105,7 +101,6 @@ namespace UnityEngine
         internal override void OnEngineCloned(Component source)
         {
             elapsed = 0f;
-            stopped = false;
             lastFrame = int.MinValue;
         }
     }

@@ -172,7 +172,7 @@ namespace UnityEngine
         internal bool m_bPending;
         internal string m_sScene;
         public int layer;
-        public string tag = "Untagged";
+        internal string tag = "Untagged";
 
         public GameObject() : this("New Game Object", true) { }
         internal GameObject(string name, bool inWorld)
@@ -363,7 +363,7 @@ namespace UnityEngine
         internal bool m_bAwoken;
 
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } internal set { gameObject.tag = value; } }
         public bool CompareTag(string t) { return gameObject.tag == t; }
         public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -545,13 +545,12 @@ namespace UnityEngine
 
         internal Vector3 lossyScale { get { return m_pParent == null ? m_vLocalScale : Mul(m_pParent.lossyScale, m_vLocalScale); } }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value, Vector3.up); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         internal Transform root { get { return m_pParent == null ? this : m_pParent.root; } }
         internal int childCount { get { return m_listChild.Count; } }
-        internal Transform GetChild(int i) { return m_listChild[i]; }
 
         internal Vector3 TransformPoint(Vector3 p)
         {
@@ -564,8 +563,6 @@ namespace UnityEngine
             Vector3 v = m_pParent == null ? p : m_pParent.InverseTransformPoint(p);
             return Div(Inverse(m_qLocalRotation) * (v - m_vLocalPosition), m_vLocalScale);
         }
-
-        internal Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
         public Transform parent
         {

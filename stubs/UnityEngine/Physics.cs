@@ -90,7 +90,7 @@ namespace UnityEngine
         public Vector3 point { get { return m_Point; } }
     }
 
-    public class Physics
+    public static class Physics
     {
         internal const int IgnoreRaycastLayer = 1 << 2;
         internal const int DefaultRaycastLayers = ~IgnoreRaycastLayer;

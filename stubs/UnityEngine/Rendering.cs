@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-        internal Texture2D(int width, int height) : base(width, height) { }
     }
 
     public class Material : Object
@@ -117,7 +116,7 @@ namespace UnityEngine
         public Texture2D lightmapFar;
     }
 
-    public sealed class LightmapSettings
+    public static class LightmapSettings
     {
         static LightmapData[] s_Lightmaps = new LightmapData[0];
 
@@ -130,7 +129,7 @@ namespace UnityEngine
         internal static void Reset() { s_Lightmaps = new LightmapData[0]; }
     }
 
-    public sealed class RenderSettings
+    public static class RenderSettings
     {
         internal static readonly Color DefaultFogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
@@ -163,7 +162,7 @@ namespace UnityEngine
         public GUIStyle() { }
     }
 
-    public class GUI
+    public static class GUI
     {
         internal struct LabelDraw
         {
@@ -183,7 +182,7 @@ namespace UnityEngine
         internal static void Reset() { labels.Clear(); }
     }
 
-    public sealed class Gizmos
+    public static class Gizmos
     {
         internal struct Shape
         {
