@@ -117,7 +117,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!engine && (!f.IsPublic || f.IsInitOnly || f.IsNotSerialized || !Serializable(f.FieldType))) continue;
-                    f.SetValue(dst, CopyValue(f.GetValue(src), map, engine));
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
             dst.OnEngineCloned(src);
@@ -132,7 +132,7 @@ namespace UnityEngine
                 || (t.IsClass && t.Assembly == typeof(Object).Assembly && !typeof(Delegate).IsAssignableFrom(t));
         }
 
-        static object CopyValue(object v, Dictionary<Object, Object> map, bool deep)
+        static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v == null || v is string || v.GetType().IsValueType || v is Delegate) return v;
             if (v is Object)
@@ -143,13 +143,13 @@ namespace UnityEngine
             if (v is Array)
             {
                 Array a = (Array)((Array)v).Clone();
-                for (int i = 0; i < a.Length; i++) a.SetValue(CopyValue(a.GetValue(i), map, deep), i);
+                for (int i = 0; i < a.Length; i++) a.SetValue(CopyValue(a.GetValue(i), map), i);
                 return a;
             }
             if (v is IList && v.GetType().IsGenericType)
             {
                 IList l = (IList)Activator.CreateInstance(v.GetType());
-                foreach (object e in (IList)v) l.Add(CopyValue(e, map, deep));
+                foreach (object e in (IList)v) l.Add(CopyValue(e, map));
                 return l;
             }
             if (v.GetType().Assembly != typeof(Object).Assembly && !v.GetType().IsSerializable) return v;
@@ -157,7 +157,7 @@ namespace UnityEngine
             for (Type t = v.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(c, CopyValue(f.GetValue(v), map, deep));
+                    f.SetValue(c, CopyValue(f.GetValue(v), map));
             }
             return c;
         }
