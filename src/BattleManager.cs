@@ -299,6 +299,7 @@ public class BattleManager : MonoBehaviour {
         m_ftime = 0;
         m_bInitBattle = false;
         m_pUnit.Clear();
+        m_pTrackingEnemy = null;
         Destroy(MainSystem.m_pBattleCamera.gameObject);
 
     }

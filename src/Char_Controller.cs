@@ -631,16 +631,11 @@ public class Char_Controller : MonoBehaviour
 		m_iShild -= Damage;
 
 
-		int curShiled = m_iShild;
 		// Damage beyond the shield carries into HP, and the shield is floored at 0.
 		if (m_iShild < 0)
 		{
 			m_pCharData.m_iHP += m_iShild;
 			m_iShild = 0;
-		}
-		else
-		{
-			m_pCharData.m_iHP -= curShiled;
 		}
 
 

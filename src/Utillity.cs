@@ -442,6 +442,7 @@ public static class Utillity
                 _Chacter.ID = (int.Parse(_SplitValue[0]));
                 _Chacter.eType = (eCHARACTER_TYPE)System.Enum.Parse(typeof(eCHARACTER_TYPE), _SplitValue[1]);
                 _Chacter.Level = (int.Parse(_SplitValue[2]));
+                _Chacter.m_iHP = Character_Table.Getins.pDic[_Chacter.ID].Hp;
                 int _Money = (int.Parse(_SplitValue[3]));
 
                 List<ItemData> _pItemList = new List<ItemData>();

@@ -218,6 +218,15 @@ public class BattleTests : World
         Assert.Equal(new Vector3(10, 1, -2), MainSystem.m_pFieldPlayer.transform.position);
         Assert.True(MainSystem.m_pFieldEnemy.activeSelf && MainSystem.m_pFieldPlayer.activeSelf);
         Assert.Empty(MainSystem.m_pListStageClear_Reword);
+
+        // Meeting the enemy again starts a battle whose enemy turn runs.
+        m_pManager.ReadyBattle(FieldEnemy(), m_iStage, false);
+        Until(() => Is(PlayerTurn)() && m_pManager.m_objLoading == null, 300);
+        hero = Unit(PLAYER);
+        Tap(hero);
+        Menu("Rest");
+        Until(Is(EnemyTurn), 3);
+        Until(Is(PlayerTurn), 400);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -250,6 +259,8 @@ public class BattleTests : World
         Assert.Equal(10, healer.m_pController.m_iShild);
         Assert.Equal(0.8f, healer.m_pController.m_pHpSprite.fillAmount, 3);
         Assert.Equal(1f, healer.m_pController.m_pShiled.fillAmount, 3);
+        healer.m_pController.SetDamage(4);
+        Assert.Equal(new[] { 6, 40 }, new[] { healer.m_pController.m_iShild, healer.m_iHP });
         Assert.Empty(EngineHost.Exceptions);
 
         // ALL_HEAL (no pick) heals every ally; ATTACK_UP raises its caster once per ally for its cool time;

@@ -29,7 +29,8 @@ public class BootTests : World
         Boot();
         Assert.NotSame(acount, MainSystem.m_pAcount);
         Assert.Equal(7, MainSystem.m_pAcount.money);
-        Assert.Equal(3, Assert.Single(MainSystem.m_pAcount.m_ListCats).ID);
+        CChacter cat = Assert.Single(MainSystem.m_pAcount.m_ListCats);
+        Assert.Equal(new[] { 3, 50, 100 }, new[] { cat.ID, cat.m_iHP, MainSystem.m_pAcount.m_pPlayerCharacter.m_iHP });
         Assert.Equal(12.5f, MainSystem.m_pAcount.m_pListStageClear[1].BestTime);
         Assert.False(MainSystem.m_pAcount.m_pListStageClear[2].Buy);
     }

@@ -199,6 +199,7 @@ namespace UnityEngine
                     if (go.transform.m_pParent == null && go.m_sScene != DDOL) Kill(go, true);
                 }
                 m_listLoadedScene.Clear();
+                RenderSettings.Reset();
                 m_sActiveScene = name;
             }
             if (!m_listLoadedScene.Contains(name)) m_listLoadedScene.Add(name);
