@@ -231,10 +231,26 @@ public class BattleTests : World
     }
 
     [Fact]
-    public void BossWinOnStage100AddsTheBossRewardAndStartsTheEndingInsteadOfRestoringTheField()
+    public void BossOnStage100MetOnTheFieldFightsAndItsWinAddsTheBossRewardAndStartsTheEnding()
     {
-        m_iStage = 100;
-        Battle(true);
+        Stage(100);
+        PlayerPrefs.SetInt("BattleTutorial", 1);
+        GameObject boss = FieldEnemy();
+        Collider sight = boss.GetComponent<Collider>(), player = MainSystem.m_pFieldPlayer.GetComponent<Collider>();
+        // Past the map's block the player runs at the boss with the stage's button; physics reports the player while
+        // its capsule is inside the boss's trigger.
+        player.transform.position = new Vector3(4.5f, 0.2f, 1);
+        EngineHost.Send(GameObject.Find("FForward_Front"), "OnPress", true);
+        Until(() =>
+        {
+            Bounds a = sight.bounds, b = player.bounds;
+            Vector3 o = Vector3.Min(a.max, b.max) - Vector3.Max(a.min, b.min);
+            if (o.x > 0 && o.y > 0 && o.z > 0) EngineHost.Send(boss, "OnTriggerStay", player);
+            return m_pManager.battleStart();
+        }, 60);
+        Assert.True(player.transform.position.x < boss.transform.position.x - 1.5f);
+        Assert.True(m_pManager.m_bBoss);
+        Until(() => Is(PlayerTurn)() && m_pManager.m_objLoading == null, 300);
         Unit(ENEMY).m_pController.SetDamage(30);
         EngineHost.Send(Result().Find("Root/TouchBtn").gameObject, "OnClick");
         Until(Is(Ready), 30);

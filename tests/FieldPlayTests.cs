@@ -4,10 +4,13 @@ using Xunit;
 using H = PlayerDecision.HorizontalMove;
 using V = PlayerDecision.VerticalMove;
 
-// Field play on the stage scene's part built here: a floor (top at y 0), the "Player" and the move buttons
-// under "UI Root/UIs/FieldImg"; NGUI presses and drags go to the buttons, the game's scripts do the rest.
+// Field play on stage 2 as Stages.Load builds it: its floor (tops at y 0.2: row 3's cells are 1.5 high, centred at
+// y -0.55), its block at x 3 ahead of the spawn (x 0), its "Player" and the move buttons under "UI Root/UIs/FieldImg";
+// NGUI presses and drags go to the buttons, the game's scripts do the rest.
 public class FieldPlayTests : World
 {
+    const float Floor = 0.2f;
+
     GameObject m_pPlayer;
     Animator m_pAnim;
     readonly List<string> m_listSound = new List<string>();
@@ -41,35 +44,16 @@ public class FieldPlayTests : World
         return cam.AddComponent<Camera>();
     }
 
-    // The player (capsule radius 0.3: the crawl capsule centred at 0.3 rests on the floor) and the buttons
-    // wake together, as a scene's objects do; then the player settles on the floor.
-    void Field()
+    // Loads stage 2; the player stands on the floor at the spawn, or at x past the block.
+    void Field(float x = 0)
     {
-        Manager_Sound.getInstance.Load();
-        Box("BG_Floor", new Vector3(0, -0.5f, 1), new Vector3(40, 1, 2));
-        GameObject root = Go("UI Root");
-        root.SetActive(false);
-        m_pPlayer = Go("Player", root.transform);
-        m_pPlayer.tag = "Player";
-        m_pPlayer.transform.position = new Vector3(0, 0, 1);
-        m_pPlayer.AddComponent<Rigidbody>();
-        m_pPlayer.AddComponent<CapsuleCollider>().radius = 0.3f;
-        m_pAnim = m_pPlayer.AddComponent<Animator>();
-        m_pPlayer.AddComponent<PlayerDecision>();
-        Go("CameraTarget", m_pPlayer.transform);
-        Transform img = Go("FieldImg", Go("UIs", root.transform).transform).transform;
-        foreach (H h in new[] { H.FBack, H.Back, H.Forward, H.FForward })
-            foreach (V v in new[] { V.Front, V.Down })
-            {
-                SixButton s = Go(h + "_" + v, img).AddComponent<SixButton>();
-                s.gameObject.AddComponent<UISprite>();
-                s.gameObject.AddComponent<BoxCollider2D>();
-                s._horDir = h;
-                s._verDir = v;
-            }
-        root.SetActive(true);
-        m_pPlayer.transform.parent = null;
+        Boot();
+        Stages.Load(2);
+        m_pPlayer = GameObject.Find("Player");
+        m_pAnim = m_pPlayer.GetComponent<Animator>();
+        if (x != 0) m_pPlayer.transform.position = new Vector3(x, Floor, 1);
         Frames(5);
+        Assert.Equal(Floor, Pos.y, 3);
         m_listSound.Clear();
         m_listState.Clear();
     }
@@ -115,12 +99,12 @@ public class FieldPlayTests : World
     [Fact]
     public void HeldButtonsWalkThenRunAndReleaseStops()
     {
-        Field();
+        Field(4.5f);
         Press(H.FForward, V.Front, true);
         Assert.Equal("BTN_180X180_PURPLE", Btn(H.FForward, V.Front).GetComponent<UISprite>().spriteName);
         Frames(15);
         float x = Pos.x;
-        Assert.InRange(m_pAnim.GetFloat("MoveSpeed"), 1.5f, 2f);
+        Assert.InRange(m_pAnim.GetFloat("MoveSpeed"), 2f, 3f);
         Frames(30);
         Assert.Equal(5f, m_pAnim.GetFloat("MoveSpeed"));
         Assert.InRange(Pos.x - x, 3.5f, 4.5f);
@@ -148,24 +132,23 @@ public class FieldPlayTests : World
         Frames(45);
         Assert.Equal(new[] { "Fx20", "Fx14", "Fx15" }, m_listSound);
         Assert.Equal(new[] { 0, 1, 2, 0 }, m_listState);
-        Assert.InRange(m_fTop, 1f, 1.2f);
-        Assert.Equal(0f, Pos.y, 3);
+        Assert.InRange(m_fTop - Floor, 1f, 1.2f);
+        Assert.Equal(Floor, Pos.y, 3);
         Assert.InRange(Pos.x - x, 0.9f, 1.3f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // The climb's rise is the missing animation's root motion: the player holds at the rock meanwhile.
+    // The climb's rise is the missing animation's root motion: the player holds at the block meanwhile.
     [Fact]
     public void DragUpBeforeAnObstacleClimbsInsteadOfJumping()
     {
         Field();
-        Box("BG_Floor", new Vector3(4.5f, 0.5f, 1), new Vector3(1, 1, 2));
         Press(H.Forward, V.Front, true);
         Frames(60);
         Drag(H.Forward, V.Front, 120);
         Frames(10);
         Assert.Equal(4, m_pAnim.GetInteger("AnimState"));
-        Assert.InRange(Pos.x, 3.5f, 3.6f);
+        Assert.InRange(Pos.x, 1.75f, 1.85f);
         Assert.True(Capsule.isTrigger);
         Frames(75);
         Assert.Equal(new[] { 0, 4, 0 }, m_listState);
@@ -177,19 +160,19 @@ public class FieldPlayTests : World
     [Fact]
     public void DownButtonCrawlsUnderACeilingAndDragDownOnARunButtonSlides()
     {
-        Field();
-        Box("BG_Wall", new Vector3(3, 1.3f, 1), new Vector3(2, 1, 2));
+        Field(4.1f);
+        Box("BG_Wall", new Vector3(4.5f, Floor + 1.3f, 1), new Vector3(1.4f, 1, 2));
         Press(H.Forward, V.Down, true);
-        Frames(90);
-        Assert.InRange(Pos.x, 2.8f, 3.2f);
+        Frames(15);
+        Assert.InRange(Pos.x, 4.4f, 4.7f);
         Press(H.Forward, V.Down, false);
         Frames(5);
         Assert.Equal(new[] { 0, 3 }, m_listState);
         Assert.Equal(0.5f, Capsule.height);
         Press(H.FForward, V.Front, true);
-        Frames(45);
+        Frames(30);
         Assert.Equal(new[] { 0, 3, 0 }, m_listState);
-        Assert.InRange(Pos.x, 4f, 5.5f);
+        Assert.InRange(Pos.x, 5.5f, 6.5f);
 
         Drag(H.FForward, V.Front, -120);
         Frames(23);
@@ -204,7 +187,7 @@ public class FieldPlayTests : World
     [Fact]
     public void PauseFreezesAMoveStoneCarriesThePlayerAndStageClearStopsIt()
     {
-        Field();
+        Field(4.5f);
         Press(H.FForward, V.Front, true);
         Frames(10);
         MainSystem._isPause = true;
@@ -217,8 +200,8 @@ public class FieldPlayTests : World
         Assert.True(Pos.x > x + 0.2f);
         Press(H.FForward, V.Front, false);
 
-        GameObject stone = Box("MoveStone", new Vector3(-5, 0.25f, 1), new Vector3(2, 0.5f, 2));
-        m_pPlayer.transform.position = new Vector3(-5, 0.5f, 1);
+        GameObject stone = Box("MoveStone", new Vector3(8, Floor + 0.25f, 1), new Vector3(2, 0.5f, 2));
+        m_pPlayer.transform.position = new Vector3(8, Floor + 0.5f, 1);
         Frames(3);
         Assert.Same(stone.transform, m_pPlayer.transform.parent);
         for (int i = 0; i < 10; i++)
@@ -226,11 +209,11 @@ public class FieldPlayTests : World
             stone.transform.position += new Vector3(0.05f, 0, 0);
             Frames(1);
         }
-        Assert.Equal(-4.5f, Pos.x, 3);
+        Assert.Equal(8.5f, Pos.x, 3);
         Press(H.FBack, V.Front, true);
         Frames(40);
         Assert.Null(m_pPlayer.transform.parent);
-        Assert.Equal(0f, Pos.y, 3);
+        Assert.Equal(Floor, Pos.y, 3);
 
         MainSystem._stageClear = true;
         x = Pos.x;
@@ -246,32 +229,18 @@ public class FieldPlayTests : World
     public void CameraFollowsThePlayerAndTheHudKeepsUp()
     {
         EngineHost.SetScreen(2400, 1080);
-        Field();
-        Transform aim = m_pPlayer.transform.Find("CameraTarget");
-        aim.position = Pos + new Vector3(0, 2, -8);
-        aim.rotation = Quaternion.Euler(10, 0, 0);
-        Camera c = MainCamera(new Vector3(0, 2, -7));
+        Field(4.5f);
+        Camera c = MainSystem.m_pInGameCamara;
         Transform cam = c.transform;
         GameObject scissor = Go("BackScissor");
         scissor.AddComponent<Camera>();
-        c.gameObject.SetActive(false);
-        c.gameObject.AddComponent<StageResource>().m_pMainCam = c;
         c.gameObject.AddComponent<MyCameraSeting>().m_objBackScissor = scissor;
-        CameraMove move = c.gameObject.AddComponent<CameraMove>();
-        move._moveSpeed = 3;
-        move._moveDis = 0.05f;
-        c.gameObject.SetActive(true);
-        Assert.Same(c, MainSystem.m_pInGameCamara);
-        Camera ui = Go("Camera", GameObject.Find("UI Root").transform).AddComponent<Camera>();
-        ui.orthographic = true;
-        ui.orthographicSize = 1;
-        GameObject emotion = Go("EmotionIcon", ui.transform.parent);
-        UISprite img = emotion.AddComponent<UISprite>();
-        UI_PlayerEmotion icon = emotion.AddComponent<UI_PlayerEmotion>();
+        GameObject emotion = GameObject.Find("EmotionIcon");
+        UISprite img = emotion.GetComponent<UISprite>();
+        UI_PlayerEmotion icon = emotion.GetComponent<UI_PlayerEmotion>();
         Transform sign = Go("Sign").AddComponent<BillBoard>().transform;
         MyCamera follow = Go("Follow").AddComponent<MyCamera>();
         follow.m_target = m_pPlayer;
-        TouchManager touch = Go("Manager").AddComponent<BattleManager>().gameObject.AddComponent<TouchManager>();
         Frames(1);
         Assert.Equal(new Rect(0.1f, 0, 0.8f, 1), c.rect);
         Assert.Equal(new Rect(0, 0, 0.1f, 1), GameObject.Find("BackScissor(Clone)").GetComponent<Camera>().rect);
@@ -290,8 +259,8 @@ public class FieldPlayTests : World
         icon.TalkIcon(true, "KeyItem");
         Assert.Equal(1f, img.alpha);
         Assert.Equal("UI_ICON_NOTE", img.spriteName);
-        touch.setBattle(true);
-        Assert.False(move.enabled);
+        GameObject.Find("Manager").GetComponent<TouchManager>().setBattle(true);
+        Assert.False(c.GetComponent<CameraMove>().enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 

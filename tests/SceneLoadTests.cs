@@ -41,6 +41,9 @@ public class SceneLoadTests : World
         // Stage 1 keeps the screen dark after its load, until its door plays the opening.
         Assert.True(Manager_SceneLoad.getInstance.isEndFade());
         Assert.True(EngineHost.RunUntil(() => FadeAlpha() == 0, 30));
+        // The player, set one cell above its tile, has landed on the built floor (tops at y 0.2) and stays there.
+        EngineHost.Step(30);
+        Assert.True(new Vector3(0, 0.2f, 1) == GameObject.Find("Player").transform.position);
         List<string> loads = EngineHost.Log.FindAll(l => l.StartsWith("[Engine] scene loaded: "));
         Assert.Equal("TitleScene StageScene battleScene", string.Join(" ", loads.ConvertAll(l => l.Substring(23))));
         Assert.Empty(EngineHost.Exceptions);

@@ -7,12 +7,12 @@
 //   folder or a parent folder, else a blank of the asked type (a prefab's Texture, Material or AudioClip
 //   field), else an empty GameObject named after the path's last part.
 // Plain prefab: one line per object, "<path from the root, '.' is the root>: <Component> <Component(f=v, ...)>".
-// A value is a number, true/false, a word, a "quoted string", "(x,y,z)" for a Vector2/3 or Color, "[a b c]" for
-// an array or list; a field of an Object type takes a Resources path, or "#child/path" ("#." the root) for an
-// object of the prefab itself (the GameObject, or the component of the field's type on it); an EventDelegate (a
-// button's onClick) takes "#child/path:Component.Method", as the inspector names a target and method. The pseudo
-// component GameObject(tag=..., layer=..., active=false) sets the object's own values. Lines starting with
-// '#' and blank lines are skipped.
+// A value is a number, true/false, a word, a "quoted string", "(x,y,z)" for a Vector2/3 or Color, "(x,y,z,w)" for a
+// Quaternion, "[a b c]" for an array or list; a field of an Object type takes a Resources path, or "#child/path"
+// ("#." the root) for an object of the prefab itself (the GameObject, or the component of the field's type on it);
+// an EventDelegate (a button's onClick) takes "#child/path:Component.Method", as the inspector names a target and
+// method. The pseudo component GameObject(tag=..., layer=..., active=false) sets the object's own values. Lines
+// starting with '#' and blank lines are skipped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -231,9 +231,10 @@ namespace UnityEngine
             }
             if (type == typeof(string)) return value;
             if (type.IsEnum) return Enum.Parse(type, value);
-            if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color))
+            if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color) || type == typeof(Quaternion))
             {
                 float[] n = Array.ConvertAll(value.Trim('(', ')').Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
+                if (type == typeof(Quaternion)) return new Quaternion(n[0], n[1], n[2], n[3]);
                 if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
                 if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
                 return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f);
