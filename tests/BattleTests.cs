@@ -7,7 +7,6 @@ using static eCHARACTER_TYPE;
 public class BattleTests : World
 {
     BattleManager m_pManager;
-    int m_iStage = 2;
 
     // Boots with the cats selected, then loads the stage.
     void Stage(int stage, params int[] cats)
@@ -22,14 +21,22 @@ public class BattleTests : World
 
     static GameObject FieldEnemy() { return GameObject.Find("Layer_Enemy").GetComponentInChildren<Enemy_Field>().gameObject; }
 
-    // A battle from the field's call, run to the player's first turn with the loading screen gone.
+    // A battle on stage 2 from the field's call, run to the player's first turn.
     void Battle(bool boss, params int[] cats)
     {
-        Stage(m_iStage, cats);
+        Stage(2, cats);
         PlayerPrefs.SetInt("BattleTutorial", 1);
-        m_pManager.ReadyBattle(FieldEnemy(), m_iStage, boss);
-        Until(() => Is(PlayerTurn)() && m_pManager.m_objLoading == null, 300);
+        Meet(boss);
     }
+
+    void Meet(bool boss)
+    {
+        m_pManager.ReadyBattle(FieldEnemy(), 2, boss);
+        FirstTurn();
+    }
+
+    // The player's first turn, with the loading screen gone.
+    void FirstTurn() { Until(() => Is(PlayerTurn)() && m_pManager.m_objLoading == null, 300); }
 
     static CChacter Unit(eCHARACTER_TYPE type, int n = 0) { return MainSystem.m_ListCharcters.FindAll(c => c.eType == type)[n]; }
 
@@ -220,8 +227,7 @@ public class BattleTests : World
         Assert.Empty(MainSystem.m_pListStageClear_Reword);
 
         // Meeting the enemy again starts a battle whose enemy turn runs.
-        m_pManager.ReadyBattle(FieldEnemy(), m_iStage, false);
-        Until(() => Is(PlayerTurn)() && m_pManager.m_objLoading == null, 300);
+        Meet(false);
         hero = Unit(PLAYER);
         Tap(hero);
         Menu("Rest");
@@ -250,7 +256,7 @@ public class BattleTests : World
         }, 60);
         Assert.True(player.transform.position.x < boss.transform.position.x - 1.5f);
         Assert.True(m_pManager.m_bBoss);
-        Until(() => Is(PlayerTurn)() && m_pManager.m_objLoading == null, 300);
+        FirstTurn();
         Unit(ENEMY).m_pController.SetDamage(30);
         EngineHost.Send(Result().Find("Root/TouchBtn").gameObject, "OnClick");
         Until(Is(Ready), 30);

@@ -28,20 +28,23 @@ public static class Stages
             player.tag = "Player";
             // Radius 0.3: the crawl's low capsule, centred at 0.3, rests on the floor.
             player.GetComponent<CapsuleCollider>().radius = 0.3f;
-            Make("Player/CameraTarget").transform.localPosition = new Vector3(0, 2, -8);
-            Make("Player/CameraTarget").transform.localRotation = Quaternion.Euler(10, 0, 0);
+            Transform aim = Make("Player/CameraTarget").transform;
+            aim.localPosition = new Vector3(0, 2, -8);
+            aim.localRotation = Quaternion.Euler(10, 0, 0);
             GameObject cam = Make("Main Camera").With<Camera>().With<CameraMove>();
             cam.tag = "MainCamera";
-            cam.GetComponent<CameraMove>()._moveSpeed = 3;
-            cam.GetComponent<CameraMove>()._moveDis = 0.05f;
+            CameraMove follow = cam.GetComponent<CameraMove>();
+            follow._moveSpeed = 3;
+            follow._moveDis = 0.05f;
             cam.AddComponent<StageResource>().m_pMainCam = cam.GetComponent<Camera>();
             // The six move buttons, three a side (run, walk, crawl), named after their directions.
             foreach (string btn in new[] { "LeftButtons/FBack_Front", "LeftButtons/Back_Front", "LeftButtons/Back_Down",
                 "RightButtons/FForward_Front", "RightButtons/Forward_Front", "RightButtons/Forward_Down" })
             {
                 SixButton six = Make("UI Root/UIs/FieldImg/" + btn).With<UISprite>().With<BoxCollider2D>().AddComponent<SixButton>();
-                six._horDir = Enum.Parse<PlayerDecision.HorizontalMove>(six.name.Split('_')[0]);
-                six._verDir = Enum.Parse<PlayerDecision.VerticalMove>(six.name.Split('_')[1]);
+                string[] dir = six.name.Split('_');
+                six._horDir = Enum.Parse<PlayerDecision.HorizontalMove>(dir[0]);
+                six._verDir = Enum.Parse<PlayerDecision.VerticalMove>(dir[1]);
             }
             Make("Manager").With<Manager_Waypoint>().With<BattleManager>().With<TouchManager>();
             // The HUD's field buttons, wired as the scene's inspector does.
