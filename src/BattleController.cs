@@ -135,10 +135,12 @@ public class BattleController : MonoBehaviour
             case "Rest":
                 // Resting marks the character as having acted, so later taps on it return early.
                 Utillity.GetCharacterData( m_SelectUID ).m_pController.m_bAttacked = true;
+                Utillity.GetCharacterData( m_SelectUID ).m_pController.SetSelectUI( false );
                 m_eTouch = eTOUCH_STATE.NONE;
                 Active( null );
                 break;
             case "Return":
+                Utillity.GetCharacterData( m_SelectUID ).m_pController.SetSelectUI( false );
                 m_eTouch = eTOUCH_STATE.NONE;
                 Active( null );
                 break;
@@ -161,9 +163,8 @@ public class BattleController : MonoBehaviour
         {
             Ray ray = MainSystem.m_pBattleCamera.ScreenPointToRay( Input.mousePosition );
             RaycastHit hit;
-            // The mask is 1 shifted by the OR of the two layer indices, not the OR of two layer
-            // bits, so it may not match both layers.
-            if ( Physics.Raycast( ray, out hit, (1 << (LayerMask.NameToLayer( _sPlayer ) | LayerMask.NameToLayer( "Default" ))) ) )
+            // Only the Player and Default layers take the tap.
+            if ( Physics.Raycast( ray, out hit, float.PositiveInfinity, (1 << LayerMask.NameToLayer( _sPlayer )) | (1 << LayerMask.NameToLayer( "Default" )) ) )
             {
                 string sTag = hit.collider.tag;
                 if ( sTag == BattleController._sPlayer )

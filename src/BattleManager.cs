@@ -258,8 +258,7 @@ public class BattleManager : MonoBehaviour {
         _battleUI.Result(_isWin);
 
         _myState = BattleState.Ready;
-        // The reward id is looked up in Item_Table without checking for 0, so a win on a stage
-        // whose reward id is 0 depends on pDic holding that key.
+        // A reward id of 0 means no item, as on the result screen.
         if (_isWin)
         {
             int id = 0;
@@ -272,10 +271,13 @@ public class BattleManager : MonoBehaviour {
                 id = m_pStageTableData.EenmyReword;
             }
 
-            ItemData data = new ItemData();
-            data.Id = id;
-            data.Count = Item_Table.Getins.pDic[id].Count;
-            MainSystem.m_pListStageClear_Reword.Add(data);
+            if (id != 0)
+            {
+                ItemData data = new ItemData();
+                data.Id = id;
+                data.Count = Item_Table.Getins.pDic[id].Count;
+                MainSystem.m_pListStageClear_Reword.Add(data);
+            }
 
         }
         MainSystem.m_iBattleEnemyID = 0;
@@ -713,12 +715,12 @@ public class BattleManager : MonoBehaviour {
                         }
                         else
                         {
-                            // The skill is used when randpercent (0 to 99) is at most
+                            // The skill is used when randpercent (0 to 99) is below
                             // skillActionPercent; a value of 100 or more means a skill is always
                             // used when it is available.
                             int randpercent = UnityEngine.Random.Range(0, 100);
                             CChacter temp = ListTarget[UnityEngine.Random.Range(0, ListTarget.Count) % ListTarget.Count];
-                            if (m_pTrackingEnemy.m_pController.IsSkill() && randpercent <= pChar.m_pTable.skillActionPercent)
+                            if (m_pTrackingEnemy.m_pController.IsSkill() && randpercent < pChar.m_pTable.skillActionPercent)
                             {
                                 m_pTrackingEnemy.m_pController.SetSkill(temp);
                             }

@@ -102,7 +102,7 @@ public class Char_Controller : MonoBehaviour
 		// has died.
 		if(m_eState == eANI_PARAM.IDLE || m_eState == eANI_PARAM.DIE)
 		{
-			if(m_bAttacked == true)
+			if(m_bAttacked == true || m_eState == eANI_PARAM.DIE)
 			{
 				return true;
 			}

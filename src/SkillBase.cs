@@ -116,11 +116,11 @@ public class SkillBase
             case eSKILL_TYPE.ATTACK_DN:
                 m_pTarget.m_pController.m_iAttack -= (int)fatk;
 
-                // On the last tick an extra fatk * SkillCoolTime is subtracted; with fatk 5 and
-                // cool time 3 the ticks give -5, -5, then -5-15.
+                // On the last tick fatk * SkillCoolTime is given back; with fatk 5 and cool time
+                // 3, -5-5-5+15 nets to 0.
                 if ( m_iCount <= 0 )
                 {
-                    m_pTarget.m_pController.m_iAttack -= (int)fatk * m_pTableData.SkillCoolTime;
+                    m_pTarget.m_pController.m_iAttack += (int)fatk * m_pTableData.SkillCoolTime;
                 }
 
                 // Attack is clamped at 0 so debuffs never push it negative.
@@ -163,7 +163,7 @@ public class SkillBase
                 GameObject.Instantiate( Resources.Load( effectname ), v6, q6 );
                 break;
             case eSKILL_TYPE.SHOT:
-                m_pTarget.m_pController.m_iAttack -= (int)fatk;
+                m_pTarget.m_pController.SetDamage( (int)fatk );
                 Vector3 v7 = m_pTarget.m_objResource.transform.position;
                 Quaternion q7 = m_pTarget.m_objResource.transform.rotation;
                 GameObject.Instantiate( Resources.Load( effectname ), v7, q7 );

@@ -111,6 +111,11 @@ public class BattleTests : World
         Menu("NormalAtk");
         Assert.False(hud.Find("UI_Select/Center").gameObject.activeSelf);
         Assert.True(enemy.m_pController.m_pColorPoint.gameObject.activeSelf);
+        // A block on another layer between the camera and the enemy doesn't take the tap.
+        GameObject block = new GameObject();
+        block.AddComponent<BoxCollider>();
+        block.layer = LayerMask.NameToLayer("Collider");
+        block.transform.position = Vector3.Lerp(MainSystem.m_pBattleCamera.transform.position, enemy.m_objResource.transform.position, 0.5f);
         Tap(enemy);
         Assert.Same(enemy, hero.m_pController.m_pTargetData);
         Until(() => enemy.m_iHP == 0, 100);
@@ -130,7 +135,8 @@ public class BattleTests : World
         Menu("SkillAtk");
         Assert.Equal(eTOUCH_STATE.SKILL_TOENEMY, MainSystem.m_battleControll.m_eTouch);
         Tap(other);
-        Until(() => other.m_pController.m_iAttack == -10, 100);
+        Until(() => other.m_iHP == 0, 100);
+        Assert.Equal(0, other.m_pController.m_iAttack);
         Assert.False(hero.m_pController.IsSkill());
         Until(() => hero.m_pController.m_bAttacked && hero.m_objResource.transform.position == home, 100);
         Assert.Empty(EngineHost.Exceptions);
@@ -174,6 +180,12 @@ public class BattleTests : World
         Assert.All(MainSystem.m_ListCharcters, c => Assert.False(c.m_pController.m_bAttacked));
         Assert.Equal(UIBasicSprite.Flip.Nothing, turn.flip);
         Assert.True(hero.m_pController.IsSkill());
+
+        // A cat killed before it acts has done its turn: the hero's rest hands the turn to the enemy.
+        cat.m_pController.SetDamage(cat.m_iHP);
+        Tap(hero);
+        Menu("Rest");
+        Until(Is(EnemyTurn), 100);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -226,13 +238,19 @@ public class BattleTests : World
         Assert.True(MainSystem.m_pFieldEnemy.activeSelf && MainSystem.m_pFieldPlayer.activeSelf);
         Assert.Empty(MainSystem.m_pListStageClear_Reword);
 
-        // Meeting the enemy again starts a battle whose enemy turn runs.
+        // Meeting the enemy again starts a battle whose enemy turn runs; its win, on a stage with no enemy reward, adds
+        // none.
         Meet(false);
         hero = Unit(PLAYER);
         Tap(hero);
         Menu("Rest");
         Until(Is(EnemyTurn), 3);
         Until(Is(PlayerTurn), 400);
+        Stage_Table.Getins.pDic[2].EenmyReword = 0;
+        MainSystem.m_ListCharcters.FindAll(c => c.eType == ENEMY).ForEach(c => c.m_pController.SetDamage(10));
+        EngineHost.Send(Result().Find("Root/TouchBtn").gameObject, "OnClick");
+        Until(Is(Ready), 30);
+        Assert.Empty(MainSystem.m_pListStageClear_Reword);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -286,7 +304,7 @@ public class BattleTests : World
         Assert.Empty(EngineHost.Exceptions);
 
         // ALL_HEAL (no pick) heals every ally; ATTACK_UP raises its caster once per ally for its cool time;
-        // ATTACK_DN lowers its target each turn update.
+        // ATTACK_DN lowers its target each turn update and gives it all back at its last.
         EngineHost.Reset("LogoScene");
         Battle(false, 3, 4);
         CChacter all = Unit(NPC), up = Unit(NPC, 1);
@@ -300,6 +318,10 @@ public class BattleTests : World
         up.m_pController.IsTurnUpdate();
         Assert.Equal(15 - 5 - 1, up.m_pController.m_iAttack);
         Assert.Single(up.m_pController.m_pSkill);
+        up.m_pController.IsTurnUpdate();
+        up.m_pController.IsTurnUpdate();
+        Assert.Equal(15 - 5, up.m_pController.m_iAttack);
+        Assert.Empty(up.m_pController.m_pSkill);
         Assert.Empty(EngineHost.Exceptions);
     }
 

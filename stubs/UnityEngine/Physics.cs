@@ -105,6 +105,11 @@ namespace UnityEngine
             return Cast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            return Cast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+        }
+
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             RaycastHit hit;
