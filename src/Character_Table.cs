@@ -92,7 +92,7 @@ public class Character_Table
 			tdataCell.price			= int.Parse(words[iBufferNum++]);
 			tdataCell.DefaultLevel	= int.Parse(words[iBufferNum++]);
 			tdataCell.Hp			= int.Parse(words[iBufferNum++]);
-			tdataCell.Atk			= float.Parse(words[iBufferNum++]);
+			tdataCell.Atk			= float.Parse(words[iBufferNum++], System.Globalization.CultureInfo.InvariantCulture);
 			tdataCell.ResPath		= words[iBufferNum++];
 			tdataCell.FieldPrefab	= words[iBufferNum++];
 			tdataCell.IconRes		= words[iBufferNum++];
@@ -103,7 +103,7 @@ public class Character_Table
 			tdataCell.eSkill		= (eSKILL_TYPE)Enum.Parse(typeof(eSKILL_TYPE), words[iBufferNum++]);;
 			tdataCell.SkillName		= words[iBufferNum++];
 			tdataCell.SkillNameID	= int.Parse(words[iBufferNum++]);
-			tdataCell.SkillAtk		= float.Parse(words[iBufferNum++]);
+			tdataCell.SkillAtk		= float.Parse(words[iBufferNum++], System.Globalization.CultureInfo.InvariantCulture);
 			tdataCell.SkillSound	= int.Parse(words[iBufferNum++]);
 			tdataCell.skillActionPercent	= int.Parse(words[iBufferNum++]);
 			tdataCell.SkillText		= words[iBufferNum++];

@@ -68,9 +68,9 @@ public class Level_Table{
 			
 			data_tech.Level					= int.Parse(aryToken[nIndex++]);
 			data_tech.money					= int.Parse(aryToken[nIndex++]);		
-			// float.Parse follows the current culture, so a decimal point may fail to parse under
-			// locales that use a comma.
-			data_tech.DamagePer				= float.Parse(aryToken[nIndex++]);		
+			// Parsed with the invariant culture, so the table's decimal point reads the same under
+			// every locale.
+			data_tech.DamagePer				= float.Parse(aryToken[nIndex++], System.Globalization.CultureInfo.InvariantCulture);		
 			data_tech.text    				= aryToken[nIndex++];		
 		
 			// A repeated Level throws ArgumentException and stops the load partway through.

@@ -80,9 +80,9 @@ public class Stage_Table
 			}
 			iPos++;
 			pNewData.OpenPrice = int.Parse( parseLine[ iPos++] );
-			// float.Parse follows the current culture, so a device using a comma decimal separator
-			// reads this column differently.
-			pNewData.RewardTime = float.Parse( parseLine[ iPos++] );
+			// Parsed with the invariant culture, so a device using a comma decimal separator reads
+			// this column the same.
+			pNewData.RewardTime = float.Parse( parseLine[ iPos++], System.Globalization.CultureInfo.InvariantCulture );
 			pNewData.IconRes = parseLine[ iPos++];
 			pNewData.BGAPrefab = parseLine[ iPos++];
 			pNewData.BGAPrefab_forward = parseLine[ iPos++];

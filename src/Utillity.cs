@@ -302,7 +302,7 @@ public static class Utillity
         {
             _Str = _data.StageId.ToString() + ",";
             // Best time is kept to two decimals, e.g. 12.345 becomes "12.35".
-            _Str += _data.BestTime.ToString("N2") + ",";
+            _Str += _data.BestTime.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + ",";
             _Str += _data.Buy.ToString();
             _pStageClear.Add(_Str);
         }
@@ -485,7 +485,7 @@ public static class Utillity
                 string[] _StrSpt = _Value.Split(',');
                 StageData _Data = new StageData();
                 _Data.StageId = int.Parse(_StrSpt[0]);
-                _Data.BestTime = float.Parse(_StrSpt[1]);
+                _Data.BestTime = float.Parse(_StrSpt[1], System.Globalization.CultureInfo.InvariantCulture);
                 _Data.Buy = bool.Parse(_StrSpt[2]);
                 _pStageCleatDic.Add(_Data.StageId, _Data);
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -33,6 +34,37 @@ public class BootTests : World
         Assert.Equal(new[] { 3, 50, 100 }, new[] { cat.ID, cat.m_iHP, MainSystem.m_pAcount.m_pPlayerCharacter.m_iHP });
         Assert.Equal(12.5f, MainSystem.m_pAcount.m_pListStageClear[1].BestTime);
         Assert.False(MainSystem.m_pAcount.m_pListStageClear[2].Buy);
+    }
+
+    [Fact]
+    public void BestTimesAndTableDecimalsReadBackUnderACommaDecimalLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        string res = EngineHost.ResourcesPath, dir = Path.Combine(m_sDataPath, "Res");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Boot();
+            MainSystem.m_pAcount.m_pListStageClear[1].BestTime = 1234.5f;
+            Utillity.SaveAcount();
+            EngineHost.Reset("LogoScene");
+            Boot();
+            Assert.Equal(1234.5f, MainSystem.m_pAcount.m_pListStageClear[1].BestTime);
+
+            Directory.CreateDirectory(Path.Combine(dir, "Table"));
+            File.WriteAllText(Path.Combine(dir, "Table/Level_Table.csv"), "h\nh\n1,0,1.5,Lv1\n");
+            File.WriteAllText(Path.Combine(dir, "Table/Character_table.csv"), "h\nh\n2,NPC,C,502,10,1,50,2.5,M,M,I,C,512,1,1,HEAL,H,522,0.75,10,0,H,532\n");
+            EngineHost.ResourcesPath = dir;
+            EngineHost.Reset("LogoScene");
+            Level_Table.Getins.Load();
+            Character_Table.Getins.Load();
+            Assert.Equal(new[] { 1.5f, 2.5f, 0.75f }, new[] { Level_Table.Getins.pDic[1].DamagePer, Character_Table.Getins.pDic[2].Atk, Character_Table.Getins.pDic[2].SkillAtk });
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            EngineHost.ResourcesPath = res;
+        }
     }
 
     [Fact]
