@@ -118,8 +118,8 @@ public class fgCSVReader {
                     }
                     else {
 
-                        // A value is only stored at a comma or newline, so a final field with no
-                        // trailing newline is not added.
+                        // A value is stored at a comma or newline; a final field with no trailing
+                        // newline is stored after the loop.
                         line_reader[line_index].Add(value.ToString());
                         value.Length = 0;
                         // A trailing newline leaves one empty row at the end of the result.
@@ -133,6 +133,9 @@ public class fgCSVReader {
                     value.Append(c);
                     break;
             }
+        }
+        if (value.Length > 0 || line_reader[line_index].Count > 0) {
+            line_reader[line_index].Add(value.ToString());
         }
     }
 
@@ -225,6 +228,9 @@ public class fgCSVReader {
                     value.Append(c);
                     break;
             }
+        }
+        if ((value.Length > 0 || line_reader[line_index].Count > 0) && (bWaveFind || wavetotallist[wavecount].Equals(value.ToString()))) {
+            line_reader[line_index].Add(value.ToString());
         }
     }
 }

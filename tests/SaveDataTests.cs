@@ -82,6 +82,16 @@ public class SaveDataTests : World
     }
 
     [Fact]
+    public void CsvReaderKeepsTheLastFieldOfAFileWithNoFinalNewline()
+    {
+        List<List<string>> rows = new List<List<string>>(), wave = new List<List<string>>();
+        new fgCSVReader().LoadFromString("a,b\nc,\"d\"", rows);
+        new fgCSVReader().LoadFromStringCondition("wave1,1\nwave2,2", wave, new List<string> { "wave2" });
+        Assert.Equal(new[] { "a,b", "c,d" }, rows.ConvertAll(r => string.Join(",", r)));
+        Assert.Equal(new[] { "wave2", "2" }, Assert.Single(wave));
+    }
+
+    [Fact]
     public void StageRewardsCountItemsOfLayerThreeAndEnemiesOfLayerTwo()
     {
         Stage_Table.Getins.Load();
