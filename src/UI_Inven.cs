@@ -172,8 +172,9 @@ public class UI_Inven : MonoBehaviour {
                 m_objScrolls.Add(obj1);
             }
             // This throws if no non-enemy, non-player character exists, because index 0 is read
-            // without a count check.
-            ClickBtn(m_objScrolls[0] as GameObject);
+            // without a count check. The first cell is only shown: buying takes the user's own click.
+            selectID = int.Parse((m_objScrolls[0] as GameObject).name.Split('_')[1]);
+            ClickBtn();
         }
         else
         {
@@ -347,8 +348,7 @@ public class UI_Inven : MonoBehaviour {
                 //사용스킬 레벨 적용
 
                 CChacter charCat = null;
-                // Assumes the selected cat is owned. Otherwise charCat stays null and the next
-                // line throws.
+                // An unowned cat leaves charCat null and shows the table's default level.
                 foreach (CChacter pCat in MainSystem.m_pAcount.m_ListCats)
                 {
                     if(pCat.ID == mData.Id)
@@ -358,7 +358,7 @@ public class UI_Inven : MonoBehaviour {
                     }
                 }
 
-                m_label.text = "LV " + charCat.Level.ToString();
+                m_label.text = "LV " + (charCat != null ? charCat.Level : mData.DefaultLevel).ToString();
                 m_objView.transform.FindChild("L_Blue_fire").gameObject.SetActive(false);
 
                 m_objView.transform.localPosition = new Vector3(0f, -55f, -62f);
@@ -428,6 +428,11 @@ public class UI_Inven : MonoBehaviour {
         // Uses the last selected character. The STORY tab hides this button, so selectID is a
         // character ID here.
         CharacterTableData mData = Character_Table.Getins.pDic[selectID];               //선택한 ID 캐릭터 정보
+        // A cat not owned has nothing to upgrade, so no gold is taken.
+        if (mData.type != eCHARACTER_TYPE.PLAYER && Utillity.GetCat(selectID) == null)
+        {
+            return;
+        }
         
         //돈이 없는 경우
         if (MainSystem.m_pAcount.money < INI.m_iCatGrade)

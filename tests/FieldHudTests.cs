@@ -178,18 +178,20 @@ public class FieldHudTests : World
     }
 
     [Fact]
-    public void ShopBuysTheFirstCatOnOpeningThenBuysAndUpgradesATappedCatUntilGoldRunsOut()
+    public void ShopShowsTheFirstCatOnOpeningThenBuysAndUpgradesATappedCatUntilGoldRunsOut()
     {
         Field(2);
-        MainSystem.m_pAcount.money = 7;
+        MainSystem.m_pAcount.money = 5;
         Tap("InvenBtn");
         EngineHost.Step(2);
         Transform inven = Find("UI_Inven").transform.Find("Inven");
         Transform scroll = inven.Find("Scroll");
         Assert.Equal(new[] { "NPC_2", "NPC_3", "NPC_4", "NPC_5" }, System.Array.ConvertAll(scroll.GetComponentsInChildren<UIButton>(), b => b.name));
         Assert.Equal("KR Cats", inven.Find("BackGround/Text").GetComponent<UILabel>().text);
-        Assert.Equal(2, Assert.Single(MainSystem.m_pAcount.m_ListCats).ID);
-        Assert.Equal("5", inven.Find("Gold/Label").GetComponent<UILabel>().text);
+        // The first cat is shown, not bought; Upgrade on it, not owned, takes no gold.
+        EngineHost.Send(inven.Find("UpgradeBtn").gameObject, "OnClick");
+        Assert.Empty(MainSystem.m_pAcount.m_ListCats);
+        Assert.Equal(new[] { "5", "LV 1" }, new[] { inven.Find("Gold/Label").GetComponent<UILabel>().text, inven.Find("Info/SkillLevel").GetComponent<UILabel>().text });
 
         EngineHost.Send(scroll.Find("NPC_3").gameObject, "OnClick");
         Assert.False(scroll.Find("NPC_3/Exclamation").gameObject.activeSelf);
