@@ -175,6 +175,7 @@ public class Scene_Main : MonoBehaviour
 		{
 			Destroy( var );
 		}
+		m_ListCatButton.Clear();
 
 		GameObject totalscroll = m_UILobby.transform.FindChild ("Main/CatList/Scroll_View").gameObject;
 		GameObject icon = totalscroll.transform.FindChild ("Icon").gameObject;

@@ -34,6 +34,7 @@ public class UI_Popup_CatSelect : MonoBehaviour
         if( MainSystem.m_pAcount.m_ListCats.Count == 0 )
         {
             GameObject btn = transform.FindChild("Root/Start").gameObject;
+            m_pCollback = _collback;
             ClickBtn(btn);
             transform.FindChild("Root").gameObject.SetActive( false );            
             return;
@@ -95,9 +96,9 @@ public class UI_Popup_CatSelect : MonoBehaviour
 
             if (check)
             {
-                // The first selected entry gets the previous mark and any later one the current
-                // mark.
-                if (selectCount == 0)
+                // With two selected, the first entry gets the previous mark and the later one the
+                // current mark; a single selection is the current one.
+                if (selectCount == 0 && MainSystem.m_pAcount.m_pSelectCats.Count > 1)
                     checkprev.SetActive(true);
                 else
                     checkcur.SetActive(true);
@@ -194,10 +195,11 @@ public class UI_Popup_CatSelect : MonoBehaviour
                         checkcur.SetActive(true);
             }
 
-            // infos holds Cur first and then Prev, so entry 0 is shown in Cur and entry 1 in Prev.
+            // infos holds Cur first and then Prev, so the newest entry is shown in Cur and an older
+            // one in Prev, as the check marks show them.
             for (int i = 0; i < MainSystem.m_pAcount.m_pSelectCats.Count; ++i)
             {
-                GameObject obj = (GameObject)infos[i];
+                GameObject obj = (GameObject)infos[MainSystem.m_pAcount.m_pSelectCats.Count - 1 - i];
 
                 CharacterTableData cd = Character_Table.Getins.pDic[MainSystem.m_pAcount.m_pSelectCats[i].ID];
                 CChacter ccd = MainSystem.m_pAcount.m_pSelectCats[i];

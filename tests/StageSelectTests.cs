@@ -128,6 +128,7 @@ public class StageSelectTests : World
         Assert.Equal(new[] { 4, 3 }, MainSystem.m_pAcount.m_pSelectCats.ConvertAll(c => c.ID));
         Assert.Equal(new[] { false, true, true }, items.ConvertAll(t => On(t, "Check_Cur") || On(t, "Check_Prev")));
         Assert.True(On(items[2], "Check_Prev") && On(items[1], "Check_Cur"));
+        Assert.Equal(new[] { Ui(503), Ui(504) }, Read(m_pCat, "Root/{Cur,Prev}/Name"));
 
         Tap(m_pCat, "Root/Start");
         Assert.False(Obj(m_pCat, "Root/Start").GetComponent<BoxCollider>().enabled);
