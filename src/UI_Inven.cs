@@ -428,8 +428,10 @@ public class UI_Inven : MonoBehaviour {
         // Uses the last selected character. The STORY tab hides this button, so selectID is a
         // character ID here.
         CharacterTableData mData = Character_Table.Getins.pDic[selectID];               //선택한 ID 캐릭터 정보
-        // A cat not owned has nothing to upgrade, so no gold is taken.
-        if (mData.type != eCHARACTER_TYPE.PLAYER && Utillity.GetCat(selectID) == null)
+        CChacter pCat = Utillity.GetCat(selectID);
+        // A cat not owned has nothing to upgrade, and one at the level table's last level (the
+        // lobby's cap) goes no higher, so no gold is taken.
+        if (mData.type != eCHARACTER_TYPE.PLAYER && (pCat == null || pCat.Level >= Level_Table.Getins.pDic[Level_Table.Getins.pDic.Count].Level))
         {
             return;
         }

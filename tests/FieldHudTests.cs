@@ -212,6 +212,10 @@ public class FieldHudTests : World
         EngineHost.Send(popup.transform.Find("LackCost").gameObject, "OnClick");
         EngineHost.Step();
         Assert.True(popup == null);
+        // At the level table's last level (5) Upgrade takes no more gold.
+        MainSystem.m_pAcount.money = 10;
+        for (int i = 0; i < 4; i++) EngineHost.Send(inven.Find("UpgradeBtn").gameObject, "OnClick");
+        Assert.Equal((5, 4), (MainSystem.m_pAcount.m_ListCats.Find(c => c.ID == 3).Level, MainSystem.m_pAcount.money));
 
         EngineHost.Send(inven.Find("STORY").gameObject, "OnClick");
         Assert.Equal("KR Story", inven.Find("BackGround/Text").GetComponent<UILabel>().text);
