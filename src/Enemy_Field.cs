@@ -306,10 +306,10 @@ public class Enemy_Field : MonoBehaviour
 						Manager_Sound.getInstance.PlaySFX(17);
 					}
                 }
-                else
+                else if (_myState != NPCState.Attack)
                 {
                     // Resetting the timers makes the next Idle or Patrol choose a fresh random
-                    // duration.
+                    // duration; an attack under way keeps its wait.
                     _curTime = 0;
                     _idleTime = -1;
                     _patrolTime = -1;

@@ -78,10 +78,13 @@ public class BattleTests : World
         Assert.True(inside(() => field._myState == Enemy_Field.NPCState.Chase));
         Assert.True(far > stand.x + 2.5f);
         Assert.True(inside(() => field._myState == Enemy_Field.NPCState.Attack));
-        Assert.True(Vector3.Distance(enemy.transform.position, player.transform.position) < 0.8f);
+        // It stops in reach (0.8) and holds there through the half-second wait.
+        Assert.InRange(Vector3.Distance(enemy.transform.position, player.transform.position), 0.7f, 0.8f);
+        Vector3 at = enemy.transform.position;
         inside(() => Time.frameCount % 15 == 0);
         Assert.False(m_pManager.battleStart());
         Assert.True(inside(() => m_pManager.battleStart()));
+        Assert.Equal(at, enemy.transform.position);
         Assert.Equal(Wait, m_pManager._myState);
         Assert.Equal(101, MainSystem.m_iBattleEnemyID);
         Assert.NotNull(GameObject.Find("UI_BattleLoading"));
