@@ -23,6 +23,11 @@ public class Cutscene : MonoBehaviour {
         _callbackFunc=callbackFunc;
     }
     public void SkipFunc() {
+        // A skip stops the page sequence and is ignored once the end has begun, so the end runs
+        // only once.
+        if(_isEnd) return;
+        _isEnd=true;
+        StopCoroutine("StartImage");
         StartCoroutine("SkipCoroutine");
     }
     private void EndFunc() {

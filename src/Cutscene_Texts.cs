@@ -90,12 +90,16 @@ public class Cutscene_Texts : MonoBehaviour {
                 // One character every 0.07 seconds of accumulated frame time.
                 _textLabel[_curLine].text+=_textStr[_curLine][_curChar++];
                 if(_curChar>=_textStr[_curLine].Length) {
-                    // Half-second pause at the end of each line before moving on.
+                    // Half-second pause at the end of each line before moving on, unless a touch in
+                    // the pause has moved on already.
+                    int line=_curLine;
                     yield return new WaitForSeconds(0.5f);
-                    NextLine();
+                    if(line==_curLine)
+                        NextLine();
                 } else {
-                    // Spaces are appended in the same step so they add no visible delay.
-                    while(_textStr[_curLine][_curChar]==' ')
+                    // Spaces are appended in the same step so they add no visible delay; the last
+                    // character is left to the next step, which ends the line.
+                    while(_curChar<_textStr[_curLine].Length-1 && _textStr[_curLine][_curChar]==' ')
                         _textLabel[_curLine].text+=_textStr[_curLine][_curChar++];
                 }
             }

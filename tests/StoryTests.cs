@@ -99,6 +99,24 @@ public class StoryTests : World
     }
 
     [Fact]
+    public void CutsceneLineEndingInSpacesEndsAndATapInItsEndPauseShowsTheNextLine()
+    {
+        Boot();
+        TextAsset table = (TextAsset)Resources.Load("Table/UI_Table");
+        table.m_sText = table.m_sText.Replace("KR Opening 1,", "KR Opening 1  ,");
+        UILabel one = Stages.Make("Page/Labels/One").AddComponent<UILabel>(), two = Stages.Make("Page/Labels/Two").AddComponent<UILabel>();
+        GameObject page = GameObject.Find("Page");
+        page.SetActive(false);
+        page.AddComponent<Cutscene_Texts>()._textID = new[] { 951, 952 };
+        page.OnClick(page.GetComponent<Cutscene_Texts>(), "Touch");
+        page.SetActive(true);
+        Assert.True(EngineHost.RunUntil(() => one.text == "KR Opening 1  ", 90));
+        EngineHost.Send(page, "OnClick");
+        Assert.True(EngineHost.RunUntil(() => two.text == "KR Opening 2", 90));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void StageHundredEndingRunsThroughTheCreditsToTheMainScene()
     {
         Boot();
