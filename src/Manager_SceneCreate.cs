@@ -271,15 +271,15 @@ public class Manager_SceneCreate : MonoBehaviour
                
                 int ID = mapdata[y][x];
 
-                int dircnt = -1;
+                int dircnt = 0;
 
                 mapdata[y][x] = 0;
 
-                // Finds the first direction (right before down) where the next cell has the same
-                // id. If none does, dircnt stays -1.
+                // Finds the first direction (down before right) where the next cell has the same
+                // id. If none does, dircnt stays 0 (down), whose first step ends the run at once.
                 for (int i = 0; i < MoveDir.Length; i++) //찾기 먼저
                 {
-                    if (y + MoveDir[i][1] >= MainSystem._heightNum)
+                    if (y + MoveDir[i][1] >= MainSystem._heightNum || x + MoveDir[i][0] >= MainSystem._widthNum)
                     {
                         continue;
                     }

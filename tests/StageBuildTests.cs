@@ -42,6 +42,25 @@ public class StageBuildTests : World
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // Stage 2 with one enemy tile, and one stone tile moved to the last column (x 9).
+    [Fact]
+    public void LoneEnemyAndStoneTilesStayPutAlsoInTheLastColumn()
+    {
+        Boot();
+        var layers = Tiled_Table.Getins.pDic[2].data;
+        layers[eTiled_Layer.Layer_Enemy].RemoveAt(1);
+        layers[eTiled_Layer.Layer_MoveStone].RemoveAt(1);
+        layers[eTiled_Layer.Layer_MoveStone][0].pos.x = 9;
+        Stages.Load(2);
+        Enemy_Field enemy = Obj("Layer_Enemy/Enemy_Field").GetComponentInChildren<Enemy_Field>();
+        Near(new Vector3(7.5f, 0.45f, 1), enemy._movePoints[0].position);
+        Near(new Vector3(7.5f, 0.45f, 1), enemy._movePoints[1].position);
+        Transform stone = Obj("Layer_MoveStone/MoveStone").transform.Find("Stone");
+        EngineHost.Step(150);
+        Near(new Vector3(13.5f, 2.9f, 1), stone.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void ItemsWaypointDeathFloorAndRemoveStoneReactToThePlayer()
     {
