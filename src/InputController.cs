@@ -44,6 +44,7 @@ public class InputController : MonoBehaviour
 		else if(m_movetPos.y < -INI.DragMoveRange)
 		{
 			m_pDrag(eANI_DIR_PARAM.DN);
+			m_movetPos = Vector3.zero;
 		}
 	}// F : OnDrag
 

@@ -298,6 +298,17 @@ public class FieldPlayTests : World
     }
 
     [Fact]
+    public void ADragPastTheRangeEitherWayCallsBackOnceAndStartsOver()
+    {
+        InputController zone = Go("rightMid").AddComponent<InputController>();
+        List<eANI_DIR_PARAM> drags = new List<eANI_DIR_PARAM>();
+        zone.Init(d => drags.Add(d), (d, down) => { }, eInput_Direction.RIGHT_MID);
+        foreach (float dy in new[] { -310f, -10f, -10f, 330f, 10f })
+            EngineHost.Send(zone.gameObject, "OnDrag", new Vector2(0, dy));
+        Assert.Equal(new[] { eANI_DIR_PARAM.DN, eANI_DIR_PARAM.UP }, drags);
+    }
+
+    [Fact]
     public void TouchZonesDriveTheOtherPlayerControllers()
     {
         Box("BG_Floor", new Vector3(0, -0.5f, 1), new Vector3(40, 1, 2));
