@@ -33,8 +33,9 @@ public class ReverseNormals : MonoBehaviour
             }
         }
 
-        // The collider takes the flipped mesh so hits line up with the inner faces; a MeshCollider
-        // must be present.
-        GetComponent<MeshCollider>().sharedMesh = filter.mesh;
+        // A MeshCollider, where there is one, takes the flipped mesh so hits line up with the inner
+        // faces.
+        if (GetComponent<MeshCollider>() != null)
+            GetComponent<MeshCollider>().sharedMesh = filter.mesh;
     }
 }

@@ -123,6 +123,12 @@ public class SmallComponentsTests : World
         Assert.Equal(new[] { 2, 1, 3, 2, 3, 0 }, mesh.GetTriangles(1));
         Assert.Equal(new[] { 0, 1, 2 }, shared.GetTriangles(0));
         Assert.Equal(Vector3.up, shared.normals[0]);
+        // With no collider it only flips the mesh.
+        GameObject bare = new GameObject();
+        bare.AddComponent<MeshFilter>().sharedMesh = shared;
+        bare.AddComponent<ReverseNormals>();
+        EngineHost.Step(1);
+        Assert.Equal(Vector3.down, bare.GetComponent<MeshFilter>().mesh.normals[0]);
         Assert.Empty(EngineHost.Exceptions);
     }
 
