@@ -151,6 +151,13 @@ public class PlayerController_Ocr : MonoBehaviour
 		if (Physics.Raycast(tempVec, -Vector3.down, MoveVec.y, m_layerMask))
 			m_fPower = 0.0f;
 
+		// As in RUN, a wall within this frame's sideways step stops the sideways move.
+		tempVec = transform.position;
+		tempVec.y += m_pCollider.bounds.size.y * 0.75f;
+		tempVec.x += (transform.right * m_pCollider.bounds.size.x * 0.5f).x;
+		if (Physics.Raycast(tempVec, transform.right, Mathf.Abs(MoveVec.x), m_layerMask))
+			MoveVec.x = 0.0f;
+
 		RaycastHit hit;
 
 		// This only checks while falling. The ray length is this frame's drop, so a floor closer

@@ -330,6 +330,14 @@ public class FieldPlayTests : World
         Assert.Equal(new[] { 0, 1, 3, 4, 0 }, m_listState);
         Assert.InRange(m_fTop, 2f, 3f);
         Assert.Equal(0f, Pos.y, 3);
+        // A wall ahead, its face 0.5 past the player's front, stops the jump's sideways step there.
+        float x = Pos.x;
+        Box("BG_Wall", new Vector3(x + 1.2f, 4, 1), new Vector3(0.4f, 10, 2));
+        EngineHost.Send(zone[1].gameObject, "OnDrag", new Vector2(0, -310));
+        EngineHost.Send(zone[1].gameObject, "OnPress", false);
+        Frames(40);
+        Assert.InRange(Pos.x - x, 0.3f, 0.51f);
+        Assert.Equal(0f, Pos.y, 3);
 
         m_pPlayer = Go("Cs");
         m_pPlayer.AddComponent<Rigidbody>().drag = 5;
@@ -346,7 +354,7 @@ public class FieldPlayTests : World
         Assert.InRange(Pos.x, -2f, -1f);
         EngineHost.Send(zone[4].gameObject, "OnDrag", new Vector2(0, -310));
         EngineHost.Send(zone[4].gameObject, "OnPress", false);
-        float x = Pos.x;
+        x = Pos.x;
         Frames(40);
         Assert.True(Pos.x < x - 1f);
         Assert.Equal(new[] { 0, 1, 5, 0 }, m_listState);
