@@ -103,7 +103,7 @@ public class CsPlayer : MonoBehaviour
 			if( Physics.Raycast(transform.position, Vector3.down, 0.1f, (1 << LayerMask.NameToLayer("Collider"))) )
 			{
 				m_pRigidBody.AddForce(Vector2.up * INI.HigthMovePower);
-				m_pRigidBody.AddForce(Vector3.right * INI.HigthMovePower/2.0f);
+				m_pRigidBody.AddForce(transform.right * INI.HigthMovePower/2.0f);
 				
 				m_eState = eANI_PARAM.JUMP;
 				m_pPlayerAnim.SetAnimation(eANI_PARAM.JUMP, 0.0f, 0.0f, 0.0f, 0.0f);
@@ -158,7 +158,7 @@ public class CsPlayer : MonoBehaviour
 		// Probe starts three quarters up the capsule and a quarter of its width forward, the same
 		// point OnPress uses for the climb check.
 		vStart.y += GetComponent<CapsuleCollider>().bounds.size.y * 0.75f;
-		vStart.x += GetComponent<CapsuleCollider>().bounds.size.x * 0.25f;
+		vStart.x += GetComponent<CapsuleCollider>().bounds.size.x * (transform.rotation.eulerAngles.y == 0.0f ? 0.25f : -0.25f);
 
 		Vector3 vDir = -Vector3.right;
 		// Facing is read from yaw: exactly 0 means facing right, anything else (180) left.
@@ -173,18 +173,20 @@ public class CsPlayer : MonoBehaviour
 
 	private void SLIDING()
 	{
-		// Sliding ends once speed drops under 0.3, and the head check can then keep the low pose
-		// under a ceiling.
-		if(m_pRigidBody.velocity.magnitude < 0.3f)
+		// Sliding ends once speed drops under 0.3, checked from the frame after the push (whose
+		// force moves the body only at the next physics step); the collider then follows the pose
+		// again, and the head check can keep the low pose under a ceiling.
+		if(m_fDelayTime <= 0.0f && m_pRigidBody.velocity.magnitude < 0.3f)
 		{
 			m_eState = eANI_PARAM.IDLE;
 			m_fDelayTime = Time.deltaTime;
 			m_pPlayerAnim.SetAnimation(m_eState, 0.0f, 0.0f, 0.0f, 0.0f);
+			SetCollider(m_pPlayerAnim.CurAnimationDirection());
 			HeadUpCheck();
 		}
 		else
 		{
-			m_fDelayTime = Time.deltaTime;
+			m_fDelayTime -= Time.deltaTime;
 		}
 	}// F : SLIDING()
 
@@ -331,7 +333,7 @@ public class CsPlayer : MonoBehaviour
 				// - 등반 체크
 				Vector3 vStart = transform.position;
 				vStart.y += GetComponent<CapsuleCollider>().bounds.size.y * 0.75f;
-				vStart.x += GetComponent<CapsuleCollider>().bounds.size.x * 0.25f;
+				vStart.x += GetComponent<CapsuleCollider>().bounds.size.x * (bLeft ? 0.25f : -0.25f);
 
 				Vector3 vDir = -Vector3.right;
 				if(bLeft)

@@ -84,7 +84,7 @@ public class Player_Anim_Ocr : MonoBehaviour
 
 			float m_ftime = (m_aniTime / m_pAnilength);
 
-			transform.position = Vector3.Slerp(transform.position, m_vTarget, Time.deltaTime * m_ftime * m_fDis);
+			transform.position = Vector3.Lerp(transform.position, m_vTarget, Time.deltaTime * m_ftime * m_fDis);
 
 			Debug.Log(m_pAnilength);
 		}

@@ -103,8 +103,8 @@ public class UI_MiniMap : MonoBehaviour {
 
             Vector2 imgSize = new Vector2(_curImage.width, _curImage.height);
 
-            // Height is fitted first. An image too tall and too wide is only scaled by height, so
-            // its width may still pass 1100.
+            // Height is fitted first, then width, so an image too tall and too wide ends within both
+            // 600 and 1100.
             if (imgSize.y > Max_MapSize.y)
             {
                 float ratio = Max_MapSize.y / imgSize.y;
@@ -112,7 +112,7 @@ public class UI_MiniMap : MonoBehaviour {
                 imgSize.y = Max_MapSize.y;
                 imgSize.x = imgSize.x * ratio;
             }
-            else if (imgSize.x > Max_MapSize.x)
+            if (imgSize.x > Max_MapSize.x)
             {
                 float ratio = Max_MapSize.x / imgSize.x;
 
