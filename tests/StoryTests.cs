@@ -98,6 +98,7 @@ public class StoryTests : World
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A page of two typed lines, the first ending in two spaces in the loaded table; a tap in the pause after it.
     [Fact]
     public void CutsceneLineEndingInSpacesEndsAndATapInItsEndPauseShowsTheNextLine()
     {
