@@ -203,11 +203,10 @@ public class BattleController : MonoBehaviour
                                 }
                             }
 
-                            CChacter character1 = Utillity.GetCharacterData( m_SelectUID );
-                            ulong uid1 = ulong.Parse( hit.transform.gameObject.name.Split( '_' )[1] );
-                            CChacter target = Utillity.GetCharacterData( uid1 );
-                            character1.m_pController.SetSkill( target );
-                            character1.m_pController.SetSelectUI( false );
+                            CChacter caster = Utillity.GetCharacterData( m_SelectUID );
+                            CChacter target = Utillity.GetCharacterData( ulong.Parse( hit.transform.gameObject.name.Split( '_' )[1] ) );
+                            caster.m_pController.SetSkill( target );
+                            caster.m_pController.SetSelectUI( false );
 
                             m_eTouch = eTOUCH_STATE.NONE;
                             break;
@@ -236,19 +235,19 @@ public class BattleController : MonoBehaviour
                                 }
                             }
 
-                            CChacter character1 = Utillity.GetCharacterData( m_SelectUID );
+                            CChacter attacker = Utillity.GetCharacterData( m_SelectUID );
                             m_eTouch = eTOUCH_STATE.NONE;
 
-                            ulong uid1 = ulong.Parse( hit.transform.gameObject.name.Split( '_' )[1] );
+                            ulong targetUid = ulong.Parse( hit.transform.gameObject.name.Split( '_' )[1] );
 
                             // Dead enemies are not set as targets, but the selection UI still
                             // closes and the state resets.
-                            if ( Utillity.GetCharacterData( uid1 ).m_iHP > 0 )
+                            if ( Utillity.GetCharacterData( targetUid ).m_iHP > 0 )
                             {
-                                character1.m_pController.SetTarget( Utillity.GetCharacterData( uid1 ) );
+                                attacker.m_pController.SetTarget( Utillity.GetCharacterData( targetUid ) );
                             }
 
-                            character1.m_pController.SetSelectUI( false );
+                            attacker.m_pController.SetSelectUI( false );
                             break;
                         case eTOUCH_STATE.SKILL_TOENEMY:
                             foreach ( CChacter d in MainSystem.m_ListCharcters )
@@ -259,16 +258,15 @@ public class BattleController : MonoBehaviour
                                 }
                             }
 
-                            CChacter character2 = Utillity.GetCharacterData( m_SelectUID );
-                            ulong uid2 = ulong.Parse( hit.transform.gameObject.name.Split( '_' )[1] );
-                            CChacter target = Utillity.GetCharacterData( uid2 );
+                            CChacter caster = Utillity.GetCharacterData( m_SelectUID );
+                            CChacter target = Utillity.GetCharacterData( ulong.Parse( hit.transform.gameObject.name.Split( '_' )[1] ) );
                             m_eTouch = eTOUCH_STATE.NONE;
 
                             if ( target.m_iHP > 0 )
                             {
-                                character2.m_pController.SetSkill( target );
+                                caster.m_pController.SetSkill( target );
                             }
-                            character2.m_pController.SetSelectUI( false );
+                            caster.m_pController.SetSelectUI( false );
                             break;
                     }
                 }
