@@ -45,8 +45,7 @@ public class CameraMove : MonoBehaviour
             Move();
         }
         Quaternion lookRot = Quaternion.LookRotation(_rotTarget);
-        Quaternion rot = Quaternion.Lerp(transform.rotation, lookRot, _rotSpeed * Time.deltaTime);
-        transform.rotation = rot;
+        transform.rotation = Quaternion.Lerp(transform.rotation, lookRot, _rotSpeed * Time.deltaTime);
     }
 
 	void CheckDistance( )
@@ -65,7 +64,6 @@ public class CameraMove : MonoBehaviour
 	void Move( )
 	{
 		/* _target의 위치로 Lerp를 통하여 이동 */
-		Vector3 moveDir = Vector3.Lerp( transform.position, _target.position, _moveSpeed * Time.deltaTime );
-		transform.position = moveDir;
+		transform.position = Vector3.Lerp( transform.position, _target.position, _moveSpeed * Time.deltaTime );
 	}	//	void Move( )
 }
