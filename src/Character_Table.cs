@@ -56,9 +56,7 @@ public class Character_Table
 		
 		foreach (string item in words)
 		{
-			string strBuffer = item;
-			
-			listBuffer.Add(strBuffer);
+			listBuffer.Add(item);
 		}
 		
 		// The first two lines are skipped as header rows, so data starts on the third line.
