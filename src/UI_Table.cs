@@ -40,8 +40,7 @@ public class UI_Table
 		System.Collections.ArrayList al = new System.Collections.ArrayList( );
 		foreach(string s in strLine)
 		{
-			string strTemp = s;
-			al.Add( strTemp );
+			al.Add( s );
 		}
 		
 		for(int i = 2; i < al.Count; i++ )
