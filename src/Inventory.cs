@@ -91,13 +91,13 @@ public class Inventory : MonoBehaviour {
         _itemUI.transform.FindChild("Image/Count").GetComponent<UILabel>().text = _itmeTable.Count.ToString();
         _itemUI.transform.FindChild("Image/Title").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(_itmeTable.NameID);
         _itemUI.transform.FindChild("Image/Icon").GetComponent<UISprite>().spriteName = _itmeTable.iConRes;
-        UISprite tmp = _itemUI.transform.FindChild("Image/Icon").GetComponent<UISprite>();
-        tmp.MakePixelPerfect();
+        UISprite icon = _itemUI.transform.FindChild("Image/Icon").GetComponent<UISprite>();
+        icon.MakePixelPerfect();
         // The icon is scaled to a fixed height of 145 with its atlas aspect kept, e.g. a 64x32
         // sprite becomes 290x145.
         float Height = 145;
-        float nowWidth = (float)tmp.GetAtlasSprite().width / (float)tmp.GetAtlasSprite().height;
-        tmp.SetDimensions((int)(Height * nowWidth), (int)Height);
+        float aspect = (float)icon.GetAtlasSprite().width / (float)icon.GetAtlasSprite().height;
+        icon.SetDimensions((int)(Height * aspect), (int)Height);
 
         if(_emotionUI == null)
         {
