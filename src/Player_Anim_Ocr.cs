@@ -82,9 +82,9 @@ public class Player_Anim_Ocr : MonoBehaviour
 		{
 			m_aniTime += Time.deltaTime;
 
-			float m_ftime = (m_aniTime / m_pAnilength);
+			float fProgress = (m_aniTime / m_pAnilength);
 
-			transform.position = Vector3.Lerp(transform.position, m_vTarget, Time.deltaTime * m_ftime * m_fDis);
+			transform.position = Vector3.Lerp(transform.position, m_vTarget, Time.deltaTime * fProgress * m_fDis);
 
 			Debug.Log(m_pAnilength);
 		}
