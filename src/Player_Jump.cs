@@ -106,7 +106,7 @@ public class Player_Jump : MonoBehaviour {
                 }
                 else
                 {
-                    _animNum = 0;
+                    _animNum = (int)AnimState.Ground;
                     Manager_Sound.getInstance.PlaySFX(15);
                 }
             }
@@ -124,7 +124,7 @@ public class Player_Jump : MonoBehaviour {
 		}
         else
         {
-            _animNum = 0;
+            _animNum = (int)AnimState.Ground;
         }
 	}
 
