@@ -27,20 +27,20 @@ public class UI_StageClear : MonoBehaviour {
 
         // Whole minutes and seconds of the clear time, e.g. 125.7 s gives 2 and 5, shown as
         // "02:05".
-        int clearTime   = (int)MainSystem._clearTime / 60;
+        int min         = (int)MainSystem._clearTime / 60;
         int sec         = (int)MainSystem._clearTime % 60;
 
-        string strTime  = clearTime.ToString();
+        string strMin   = min.ToString();
         string strSec   = sec.ToString();
 
-        if (clearTime < 10)    
-            strTime = '0' + clearTime.ToString();        
+        if (min < 10)    
+            strMin = '0' + min.ToString();        
         if (sec < 10)    
             strSec = '0' + sec.ToString();
         
        
         transform.Find("Image/Text/Time").GetComponent<UILabel>().text =
-            strTime + ':' + strSec;
+            strMin + ':' + strSec;
 
 
         var starSpr = transform.Find("Image/Stars").GetComponentsInChildren<UISprite>();
@@ -172,9 +172,9 @@ public class UI_StageClear : MonoBehaviour {
     /// </summary>
     void ClickBuyPopup(GameObject obj)
     {
-        int na          = int.Parse(obj.name);
-        MainSystem.m_pAcount.money  -= Stage_Table.Getins.pDic[na].OpenPrice;
-        MainSystem.m_pAcount.m_pListStageClear[na].Buy = true;
+        int stageId     = int.Parse(obj.name);
+        MainSystem.m_pAcount.money  -= Stage_Table.Getins.pDic[stageId].OpenPrice;
+        MainSystem.m_pAcount.m_pListStageClear[stageId].Buy = true;
         Utillity.SaveAcount();
         NextStage();
         Destroy(m_objPopup);
