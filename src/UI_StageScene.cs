@@ -74,7 +74,7 @@ public class UI_StageScene : MonoBehaviour
 
 	public void OptionOpen()
 	{
-		GameObject option = Instantiate(Resources.Load("UI/Option") as GameObject) as GameObject;
+		GameObject option = Instantiate(Resources.Load("UI/Option") as GameObject);
 	}
 
 	public void Pause()
