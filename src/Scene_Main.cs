@@ -148,7 +148,7 @@ public class Scene_Main : MonoBehaviour
 		CharacterTableData data = Character_Table.Getins.pDic [_id];
 		// The blue-fire child is turned off on the lobby copy. The prefab must contain an
 		// L_Blue_fire child, or FindChild returns null and this throws.
-		GameObject temp = ( UnityEngine.GameObject)Instantiate (Resources.Load (data.ResPath)) as UnityEngine.GameObject;
+		GameObject temp = ( UnityEngine.GameObject)Instantiate (Resources.Load (data.ResPath));
 		temp.transform.FindChild ("L_Blue_fire").gameObject.SetActive (false);
 		m_ListFieldCat.Add (temp);
 		
@@ -331,7 +331,7 @@ public class Scene_Main : MonoBehaviour
             // BuyCat with the popup itself, so the popup must carry the cat id as its name.
             if (MainSystem.m_pAcount.money >= Character_Table.Getins.pDic[id].price)
             { 
-                GameObject popup = ( UnityEngine.GameObject)Instantiate (Resources.Load ("UI/UI_Popup_TwoBtn")) as UnityEngine.GameObject;
+                GameObject popup = ( UnityEngine.GameObject)Instantiate (Resources.Load ("UI/UI_Popup_TwoBtn"));
                 // BuyCat and ClosePopup get this popup as their argument, and BuyCat parses its
                 // name as the cat id.
                 popup.name = _obj.name;
@@ -348,7 +348,7 @@ public class Scene_Main : MonoBehaviour
             } else
             {
                 
-                GameObject popup = ( UnityEngine.GameObject)Instantiate (Resources.Load ("UI/UI_Popup_OneBtn")) as UnityEngine.GameObject;
+                GameObject popup = ( UnityEngine.GameObject)Instantiate (Resources.Load ("UI/UI_Popup_OneBtn"));
                 popup.name = _obj.name;
                 popup.transform.position = m_UILobby.transform.position;
                 GameObject btn = popup.transform.FindChild ("PopupImg/YesBtn").gameObject;
@@ -377,7 +377,7 @@ public class Scene_Main : MonoBehaviour
 						UpdateInfomation ();
 						Utillity.SaveAcount ();
 				} else {
-						GameObject popup = ( UnityEngine.GameObject)Instantiate (Resources.Load ("UI/UI_Popup_OneBtn")) as UnityEngine.GameObject;
+						GameObject popup = ( UnityEngine.GameObject)Instantiate (Resources.Load ("UI/UI_Popup_OneBtn"));
 						popup.name = _obj.name;
 						popup.transform.position = m_UILobby.transform.position;
 						GameObject btn = popup.transform.FindChild ("PopupImg/YesBtn").gameObject;
@@ -560,7 +560,7 @@ public class Scene_Main : MonoBehaviour
 				List<StageTableData>  stageDatas = new List<StageTableData>();
 				for (int jndex = index * 20; jndex < index * 20 + 20; ++jndex)
 				{
-					stageDatas.Add(( Stage_Table.Getins.pDic[jndex + 1] as StageTableData));
+					stageDatas.Add(Stage_Table.Getins.pDic[jndex + 1]);
 				}
 				temp.transform.FindChild("Story0").gameObject.SetActive(false);
 				temp.transform.FindChild("Story1").gameObject.SetActive(false);
@@ -576,7 +576,7 @@ public class Scene_Main : MonoBehaviour
 					items.Add(item);
 				}
 
-				int vcount = 0;
+				int storyCount = 0;
 				foreach (List<int> var in items)
 				{
 					
@@ -584,46 +584,46 @@ public class Scene_Main : MonoBehaviour
 					{
 						// Only the Story0 and Story1 slots exist, so at most two story items are
 						// shown per region. Further entries are skipped.
-						if(vcount >= 2)
+						if(storyCount >= 2)
 							break;
 
-						ItemTableData litem = Item_Table.Getins.pDic[var[jndex]];
-						GameObject soto = temp.transform.FindChild("Story" + vcount.ToString()).gameObject;
-						soto.SetActive(true);
-						Debug.Log(UI_Table.GetIns.GetString(litem.NameID));
-						soto.GetComponent<UISprite>().spriteName = litem.iConRes;
-						soto.transform.FindChild("Label").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(litem.NameID);
+						ItemTableData storyItem = Item_Table.Getins.pDic[var[jndex]];
+						GameObject story = temp.transform.FindChild("Story" + storyCount.ToString()).gameObject;
+						story.SetActive(true);
+						Debug.Log(UI_Table.GetIns.GetString(storyItem.NameID));
+						story.GetComponent<UISprite>().spriteName = storyItem.iConRes;
+						story.transform.FindChild("Label").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(storyItem.NameID);
 
-						++vcount;
+						++storyCount;
 					}
 				}
-				List<int> vser = new List<int>();
+				List<int> pickedCats = new List<int>();
 				// Two distinct random owned cats are picked for the lines below. This needs at
 				// least two owned cats, which is why the branch is guarded by Count > 1.
 				if(MainSystem.m_pAcount.m_ListCats.Count > 1)
 				{
 
-					while(vser.Count < 2)
+					while(pickedCats.Count < 2)
 					{
-						int leg = UnityEngine.Random.Range(0, MainSystem.m_pAcount.m_ListCats.Count);
-						bool over = false;
-						foreach (int t in vser) {
-							if(leg==t)
-								over = true;
+						int pick = UnityEngine.Random.Range(0, MainSystem.m_pAcount.m_ListCats.Count);
+						bool duplicate = false;
+						foreach (int t in pickedCats) {
+							if(pick==t)
+								duplicate = true;
 						}
-						if(over == false)
+						if(duplicate == false)
 						{
-							vser.Add(leg);
+							pickedCats.Add(pick);
 						}
 					}
 				}
 				temp.transform.FindChild("DecriptionLabel0").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(stageDatas[0].explainID);
 				// With fewer than two owned cats, the second and third stage explanations of the
 				// region fill these labels instead.
-				if(vser.Count > 0)
+				if(pickedCats.Count > 0)
 				{
-					temp.transform.FindChild("DecriptionLabel1").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(Character_Table.Getins.pDic[MainSystem.m_pAcount.m_ListCats[vser[0]].ID].CharTextID);
-					temp.transform.FindChild("DecriptionLabel2").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(Character_Table.Getins.pDic[MainSystem.m_pAcount.m_ListCats[vser[1]].ID].CharTextID);
+					temp.transform.FindChild("DecriptionLabel1").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(Character_Table.Getins.pDic[MainSystem.m_pAcount.m_ListCats[pickedCats[0]].ID].CharTextID);
+					temp.transform.FindChild("DecriptionLabel2").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(Character_Table.Getins.pDic[MainSystem.m_pAcount.m_ListCats[pickedCats[1]].ID].CharTextID);
 				}
 				else
 				{
@@ -638,7 +638,7 @@ public class Scene_Main : MonoBehaviour
 				// the enemy layer. Positive counts go to gold.
 				for (int jndex = index * 20; jndex < index * 20 + 20; ++jndex)
 				{
-					StageTableData std = ( Stage_Table.Getins.pDic[ jndex + 1] as StageTableData);
+					StageTableData std = Stage_Table.Getins.pDic[ jndex + 1];
 					foreach (int var in std.StageReword)
 					{
 						if(var == 0)
@@ -654,24 +654,24 @@ public class Scene_Main : MonoBehaviour
 					}
 					CTiledData ctd = Tiled_Table.Getins.pDic[(jndex + 1)];
 					List<CTiledObject> clist = ctd.data[eTiled_Layer.Layer_Object];
-					foreach (CTiledObject llist in clist)
+					foreach (CTiledObject tile in clist)
 					{
 						// Tiled objects whose id has no StageCreate entry are ignored.
-						if(StageCreate_Table.Getins.pDic.ContainsKey(llist.ID) == false)
+						if(StageCreate_Table.Getins.pDic.ContainsKey(tile.ID) == false)
 							continue;
 
-						if(StageCreate_Table.Getins.pDic[llist.ID].Name =="BadItem")
+						if(StageCreate_Table.Getins.pDic[tile.ID].Name =="BadItem")
 							fish += Item_Table.Getins.pDic[2].Count;
-						else if(StageCreate_Table.Getins.pDic[llist.ID].Name =="GoodItem")
+						else if(StageCreate_Table.Getins.pDic[tile.ID].Name =="GoodItem")
 							gold += Item_Table.Getins.pDic[1].Count;
 					}
 
 					clist = ctd.data[eTiled_Layer.Layer_Enemy];
-					foreach (CTiledObject llist in clist)
+					foreach (CTiledObject tile in clist)
 					{
-						if(StageCreate_Table.Getins.pDic.ContainsKey(llist.ID) == false)
+						if(StageCreate_Table.Getins.pDic.ContainsKey(tile.ID) == false)
 							continue;
-						if(StageCreate_Table.Getins.pDic[llist.ID].Name =="Enemy_Normal" || StageCreate_Table.Getins.pDic[llist.ID].Name =="Enemy_Boss")
+						if(StageCreate_Table.Getins.pDic[tile.ID].Name =="Enemy_Normal" || StageCreate_Table.Getins.pDic[tile.ID].Name =="Enemy_Boss")
 						{
 							// For every normal or boss enemy tile, both the enemy reward and the
 							// boss reward are added when they are money items. A 0 id means there
@@ -687,18 +687,18 @@ public class Scene_Main : MonoBehaviour
 				}
 				temp.transform.FindChild("Fish0/Label").GetComponent<UILabel>().text = fish.ToString();
 				temp.transform.FindChild("Fish1/Label").GetComponent<UILabel>().text = gold.ToString();
-				int scount = 0;
+				int upgradedCount = 0;
 				foreach (CChacter var in MainSystem.m_pAcount.m_ListCats)
 				{
 					// A cat whose level differs from its table default counts as upgraded. The
 					// first label shows the cats still at their default level.
 					if( var.Level != Character_Table.Getins.pDic[var.ID].DefaultLevel)
 					{
-						++scount;
+						++upgradedCount;
 					}
 				}
-				temp.transform.FindChild("Cat0/Label").GetComponent<UILabel>().text = (MainSystem.m_pAcount.m_ListCats.Count - scount).ToString();
-				temp.transform.FindChild("Cat1/Label").GetComponent<UILabel>().text = scount.ToString();
+				temp.transform.FindChild("Cat0/Label").GetComponent<UILabel>().text = (MainSystem.m_pAcount.m_ListCats.Count - upgradedCount).ToString();
+				temp.transform.FindChild("Cat1/Label").GetComponent<UILabel>().text = upgradedCount.ToString();
 				// The first stage's map type picks the region title. Any unknown type leaves the
 				// title unchanged.
 				switch(stageDatas[0].mapType)
@@ -722,21 +722,21 @@ public class Scene_Main : MonoBehaviour
 					break;
 				}
 				
-				GameObject email = temp.transform.FindChild("Return").gameObject;
-				Utillity.SetBtnEvent(email, new EventDelegate (this, "CloseCatInfo"), email);
-				int pg = 0;
+				GameObject btn = temp.transform.FindChild("Return").gameObject;
+				Utillity.SetBtnEvent(btn, new EventDelegate (this, "CloseCatInfo"), btn);
+				int clearCount = 0;
 				// A stage counts as cleared only when a clear record exists with a nonzero best
 				// time. The slider value is that count over 20, so 5 cleared gives 0.25.
 				foreach (StageTableData var in stageDatas)
 				{
-					foreach (StageData var2 in MainSystem.m_pAcount.m_pListStageClear.Values)
+					foreach (StageData record in MainSystem.m_pAcount.m_pListStageClear.Values)
 					{
-						if(var2.StageId == var.StageId && var2.BestTime != 0)
-							++pg;
+						if(record.StageId == var.StageId && record.BestTime != 0)
+							++clearCount;
 					}
 				}
-				temp.transform.FindChild("Prograss").GetComponent<UISlider>().value = pg/(float)stageDatas.Count;
-				temp.transform.FindChild("Prograss/Label").GetComponent<UILabel>().text = pg.ToString() + " / " + stageDatas.Count.ToString();
+				temp.transform.FindChild("Prograss").GetComponent<UISlider>().value = clearCount/(float)stageDatas.Count;
+				temp.transform.FindChild("Prograss/Label").GetComponent<UILabel>().text = clearCount.ToString() + " / " + stageDatas.Count.ToString();
 				// The photo sprite names are built from the 1-based page index, giving UI_MAP_01
 				// to UI_MAP_05.
 				temp.transform.FindChild("Photo").GetComponent<UISprite>().spriteName = "UI_MAP_0" + (index + 1).ToString();
@@ -850,18 +850,18 @@ public class Scene_Main : MonoBehaviour
 			}
 			explan = UI_Table.GetIns.GetString(Character_Table.Getins.pDic[id].CharTextID);
 		}
-		GameObject inven = m_UILobby.transform.FindChild ("Book").gameObject;
+		GameObject book = m_UILobby.transform.FindChild ("Book").gameObject;
 		
-		inven.transform.FindChild ("root/Profile").GetComponent<UISprite> ().spriteName = texture;
-		inven.transform.FindChild ("root/Decription").GetComponent<UILabel> ().text = explan;
-		inven.transform.FindChild ("root/Name").GetComponent<UILabel> ().text = name;
-		inven.transform.FindChild("root/Hp").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(635);
-		inven.transform.FindChild("root/Hp/Label").GetComponent<UILabel>().text = hp;
-		inven.transform.FindChild("root/LV").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(632);
+		book.transform.FindChild ("root/Profile").GetComponent<UISprite> ().spriteName = texture;
+		book.transform.FindChild ("root/Decription").GetComponent<UILabel> ().text = explan;
+		book.transform.FindChild ("root/Name").GetComponent<UILabel> ().text = name;
+		book.transform.FindChild("root/Hp").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(635);
+		book.transform.FindChild("root/Hp/Label").GetComponent<UILabel>().text = hp;
+		book.transform.FindChild("root/LV").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(632);
 		
-		inven.transform.FindChild("root/LV/Label").GetComponent<UILabel>().text = level;
-		inven.transform.FindChild("root/Skill").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(633);
-		inven.transform.FindChild("root/Skill/Label").GetComponent<UILabel>().text = decription;
+		book.transform.FindChild("root/LV/Label").GetComponent<UILabel>().text = level;
+		book.transform.FindChild("root/Skill").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(633);
+		book.transform.FindChild("root/Skill/Label").GetComponent<UILabel>().text = decription;
 		
 	}
 	
@@ -874,8 +874,8 @@ public class Scene_Main : MonoBehaviour
 		{
 			// The button name is parsed as the Language member name, so a renamed button throws
 			// here.
-			Language index = (Language)(int)System.Enum.Parse(typeof(Language), _obj.name);
-			MainSystem._curLanguage = (int)index;
+			Language language = (Language)System.Enum.Parse(typeof(Language), _obj.name);
+			MainSystem._curLanguage = (int)language;
 		}
 		
 		ChangeMainPanel (string.Empty);
