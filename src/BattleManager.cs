@@ -153,7 +153,7 @@ public class BattleManager : MonoBehaviour {
                         {
                             ResultText.spriteName = "UI_FONT_WINNER";
                             string text = string.Empty;
-                            string a = null;
+                            string icon = null;
                             // A boss fight shows BossReword and a normal fight shows EenmyReword.
                             // A reward id of 0 means no item, so the icon name stays null and the
                             // text stays empty.
@@ -162,7 +162,7 @@ public class BattleManager : MonoBehaviour {
                                 if (m_pStageTableData.BossReword != 0)
                                 {
                                     
-                                    a = Item_Table.Getins.pDic[m_pStageTableData.BossReword].iConRes;
+                                    icon = Item_Table.Getins.pDic[m_pStageTableData.BossReword].iConRes;
                                     text += UI_Table.GetIns.GetString(Item_Table.Getins.pDic[m_pStageTableData.BossReword].NameID);  
                                     text = text + " ( " + Item_Table.Getins.pDic[m_pStageTableData.BossReword].Count.ToString() + " ) ";
                                     text = text + UI_Table.GetIns.GetString(305) + "\n";
@@ -173,14 +173,14 @@ public class BattleManager : MonoBehaviour {
                             {
                                 if (m_pStageTableData.EenmyReword != 0)
                                 {
-                                    a = Item_Table.Getins.pDic[m_pStageTableData.EenmyReword].iConRes;
+                                    icon = Item_Table.Getins.pDic[m_pStageTableData.EenmyReword].iConRes;
                                     text += UI_Table.GetIns.GetString(Item_Table.Getins.pDic[m_pStageTableData.EenmyReword].NameID);
                                     text = text + " ( " + Item_Table.Getins.pDic[m_pStageTableData.EenmyReword].Count.ToString() + " ) ";
                                     text = text + UI_Table.GetIns.GetString(305) + "\n";
                                     text += UI_Table.GetIns.GetString(306);
                                 }
                             }
-                            m_objResult.transform.FindChild("Root/Item/Icon").GetComponent<UISprite>().spriteName = a;
+                            m_objResult.transform.FindChild("Root/Item/Icon").GetComponent<UISprite>().spriteName = icon;
                             m_objResult.transform.FindChild("Root/Item/Label").GetComponent<UILabel>().text = text;
                         }
                         else
@@ -460,7 +460,7 @@ public class BattleManager : MonoBehaviour {
         GameObject pPrefab = null;
 
         Debug.Log("BattleEnemy:" + MainSystem.m_iBattleEnemyID);
-        CharacterTableData table2= Character_Table.Getins.pDic[MainSystem.m_iBattleEnemyID];
+        CharacterTableData enemyTable= Character_Table.Getins.pDic[MainSystem.m_iBattleEnemyID];
 
         for (int i = 0; i < pBattleDammyPos.Length; i++)
         {
@@ -482,25 +482,25 @@ public class BattleManager : MonoBehaviour {
         }
         for (int i = 0; i < enemynum; i++ )
         {
-            CChacter temp = new CChacter();
-            temp.ID = table2.Id;
-            temp.m_Uid = MainSystem.GetUID();
-            temp.Level = table2.DefaultLevel;
-            temp.eType = table2.type;
-            temp.m_iHP =  table2.Hp;
+            CChacter enemy = new CChacter();
+            enemy.ID = enemyTable.Id;
+            enemy.m_Uid = MainSystem.GetUID();
+            enemy.Level = enemyTable.DefaultLevel;
+            enemy.eType = enemyTable.type;
+            enemy.m_iHP =  enemyTable.Hp;
             
-            pPrefab = GameObject.Instantiate(Resources.Load(table2.ResPath)) as GameObject;
-            pPrefab.name = table2.type.ToString() + "_" + temp.m_Uid.ToString();
+            pPrefab = GameObject.Instantiate(Resources.Load(enemyTable.ResPath)) as GameObject;
+            pPrefab.name = enemyTable.type.ToString() + "_" + enemy.m_Uid.ToString();
             pPrefab.transform.position = _pos[i + 4].position;
             pPrefab.transform.rotation = _pos[i + 4].rotation;
-            temp.m_objResource = pPrefab;
-            temp.m_pController = pPrefab.AddComponent<Char_Controller>();
+            enemy.m_objResource = pPrefab;
+            enemy.m_pController = pPrefab.AddComponent<Char_Controller>();
             hpbar = GameObject.Instantiate(Resources.Load("UI/UI_HPBar")) as GameObject;
             hpbar.transform.parent = MainSystem.m_UIBattleHUD.transform.FindChild("CharInfo");
             hpbar.transform.position = Vector3.zero;
             hpbar.transform.localScale = Vector3.one;
-            temp.m_pController.Init(temp, pBattleDammyPos[i].gameObject, hpbar);
-            MainSystem.m_ListCharcters.Add(temp);
+            enemy.m_pController.Init(enemy, pBattleDammyPos[i].gameObject, hpbar);
+            MainSystem.m_ListCharcters.Add(enemy);
         }
 
         _myState = BattleState.PlayerTurn;
@@ -632,9 +632,9 @@ public class BattleManager : MonoBehaviour {
         if(turnCount == m_pUnit.Count)
         {
             //비비턴 끝나면 초기화
-            foreach(CChacter m_pChar in MainSystem.m_ListCharcters)
+            foreach(CChacter pChar in MainSystem.m_ListCharcters)
             {
-                m_pChar.m_pController.m_bAttacked = false;
+                pChar.m_pController.m_bAttacked = false;
             }
 
             m_pUnit.Clear();
@@ -665,16 +665,16 @@ public class BattleManager : MonoBehaviour {
 
         // Checked every frame independently of turn completion, so killing the last enemy ends the
         // battle immediately.
-        bool iswin = false;
+        bool enemyAlive = false;
         foreach (CChacter enemy in MainSystem.m_ListCharcters)
         {
             if (enemy.eType == eCHARACTER_TYPE.ENEMY && enemy.m_iHP > 0)
             {
-                iswin = true;
+                enemyAlive = true;
                 break;
             }
         }
-        if (!iswin)
+        if (!enemyAlive)
         {
             MakeBattleEnd(true);
         }
@@ -719,14 +719,14 @@ public class BattleManager : MonoBehaviour {
                             // skillActionPercent; a value of 100 or more means a skill is always
                             // used when it is available.
                             int randpercent = UnityEngine.Random.Range(0, 100);
-                            CChacter temp = ListTarget[UnityEngine.Random.Range(0, ListTarget.Count) % ListTarget.Count];
+                            CChacter target = ListTarget[UnityEngine.Random.Range(0, ListTarget.Count) % ListTarget.Count];
                             if (m_pTrackingEnemy.m_pController.IsSkill() && randpercent < pChar.m_pTable.skillActionPercent)
                             {
-                                m_pTrackingEnemy.m_pController.SetSkill(temp);
+                                m_pTrackingEnemy.m_pController.SetSkill(target);
                             }
                             else
                             {    
-                                m_pTrackingEnemy.m_pController.SetTarget(temp);
+                                m_pTrackingEnemy.m_pController.SetTarget(target);
                             }
                         }
                         break;
