@@ -136,10 +136,10 @@ public class Enemy_Field : MonoBehaviour
             _exclamationPos.position = transform.position + _offset;
             // Maps the world position to the game camera's screen, then to the NGUI camera's
             // viewport, and back to a world position on the UI plane at z 0.
-            Vector3 temp = MainSystem.m_pInGameCamara.WorldToScreenPoint(_exclamationPos.position);
-            Vector3 awake = _nguiCamera.ScreenToViewportPoint(temp);
-            awake.z = 0;
-            _atkUI.transform.position = _nguiCamera.ViewportToWorldPoint(awake);
+            Vector3 screenPos = MainSystem.m_pInGameCamara.WorldToScreenPoint(_exclamationPos.position);
+            Vector3 viewportPos = _nguiCamera.ScreenToViewportPoint(screenPos);
+            viewportPos.z = 0;
+            _atkUI.transform.position = _nguiCamera.ViewportToWorldPoint(viewportPos);
         }
     }
 
@@ -185,10 +185,10 @@ public class Enemy_Field : MonoBehaviour
 
     void Chase()
     {
-        float _pTempDis = Vector3.Distance(transform.position, _player.position);
+        float distance = Vector3.Distance(transform.position, _player.position);
 
         // Chase keeps moving toward the player even on the frame it switches to Attack.
-        if (_pTempDis < _atkDis)
+        if (distance < _atkDis)
         {
             _curTime = 0;
             _myState = NPCState.Attack;
@@ -240,8 +240,8 @@ public class Enemy_Field : MonoBehaviour
 
         if (_myState != NPCState.Idle && _myState != NPCState.Attack)
         {
-            Vector3 temp = Vector3.Slerp(transform.forward, _moveDir, _rotSpeed * Time.deltaTime);
-            Quaternion rot = Quaternion.LookRotation(temp, Vector3.up);
+            Vector3 lookDir = Vector3.Slerp(transform.forward, _moveDir, _rotSpeed * Time.deltaTime);
+            Quaternion rot = Quaternion.LookRotation(lookDir, Vector3.up);
 
             // Zeroing x and z of the quaternion without renormalizing keeps only the yaw part.
             rot.x = 0;
