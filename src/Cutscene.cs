@@ -34,11 +34,11 @@ public class Cutscene : MonoBehaviour {
         // The callback runs before the clear alarm is built and before this object is destroyed.
         if(_callbackFunc!=null) _callbackFunc();
         if(MainSystem.m_iSelectSceneID==1) {
-            GameObject _clear=Instantiate(Resources.Load("UI/ClearAlarm") as GameObject) as GameObject;
-            var _textObj=_clear.GetComponentInChildren<UILabel>();
+            GameObject _clear=Instantiate(Resources.Load("UI/ClearAlarm") as GameObject);
+            var label=_clear.GetComponentInChildren<UILabel>();
             // Throws if scene 1 has no entry in the stage table.
             StageTableData stage=Stage_Table.Getins.pDic[MainSystem.m_iSelectSceneID];
-            _textObj.text=UI_Table.GetIns.GetString(stage.stageClearID);
+            label.text=UI_Table.GetIns.GetString(stage.stageClearID);
         }
         Destroy(gameObject);
     }
