@@ -38,10 +38,10 @@ public class MyCameraSeting : MonoBehaviour
 
 			// Two copies of the bar prefab fill the left and right strips the main camera no
 			// longer draws; each call makes new instances.
-			GameObject go = (GameObject)Instantiate(m_objBackScissor);
+			GameObject go = Instantiate(m_objBackScissor);
 			go.GetComponent<Camera>().rect = new Rect(0f, 0, (Screen.width * t_fSize)/Screen.width, 1f);
 
-			GameObject go2 = (GameObject)Instantiate(m_objBackScissor);
+			GameObject go2 = Instantiate(m_objBackScissor);
 			go2.GetComponent<Camera>().rect = new Rect((Screen.width - (Screen.width * t_fSize))/Screen.width, 0, (Screen.width * t_fSize)/Screen.width, 1f);
 		}
 		else if(t_fSourceRatio < t_fTargetRatio)
@@ -56,10 +56,10 @@ public class MyCameraSeting : MonoBehaviour
 				t_camera.rect.width,
 				t_camera.rect.height * (1 - 2 * t_fSize));
 
-			GameObject go = (GameObject)Instantiate(m_objBackScissor);
+			GameObject go = Instantiate(m_objBackScissor);
 			go.GetComponent<Camera>().rect = new Rect(0f, 0, 1f, (Screen.height* t_fSize)/Screen.height);
 
-			GameObject go2 = (GameObject)Instantiate(m_objBackScissor);
+			GameObject go2 = Instantiate(m_objBackScissor);
 			go2.GetComponent<Camera>().rect = new Rect(0f, (Screen.height - (Screen.height* t_fSize))/Screen.height, 1f, (Screen.height* t_fSize)/Screen.height);
 		}
 	}
