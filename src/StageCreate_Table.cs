@@ -44,8 +44,7 @@ public class StageCreate_Table
 		System.Collections.ArrayList al = new System.Collections.ArrayList( );
 		foreach(string s in strLine)
 		{
-			string strTemp = s;
-			al.Add( strTemp );
+			al.Add( s );
 		}
 		
 		// The first two lines of the file are headers and are skipped. Lines shorter than three
