@@ -40,8 +40,7 @@ public class Tiled_Table
 		System.Collections.ArrayList al = new System.Collections.ArrayList( );
 		foreach(string s in strLine)
 		{
-			string strTemp = s;
-			al.Add( strTemp );
+			al.Add( s );
 		}
 		
 		for(int i = 2; i < al.Count; i++ )
@@ -69,18 +68,18 @@ public class Tiled_Table
 			{
 				// Objects in a layer are joined with '_', and each object is "ID|x|y". An empty
 				// layer column gives an empty list for that layer.
-				string[] t = parseLine[ iPos ].Split( '_' );
+				string[] t_entries = parseLine[ iPos ].Split( '_' );
 				List<CTiledObject> t_ListTiledObject = new List<CTiledObject>();
-				foreach( string t_tilde in t )
+				foreach( string t_entry in t_entries )
 				{
 					// Splitting skips empty pieces, so a trailing or doubled '_' does not make a
 					// blank object.
-					if( t_tilde == string.Empty )	continue;
+					if( t_entry == string.Empty )	continue;
 					
 					CTiledObject t_tiled_data = new CTiledObject();
-					string[] t2 = t_tilde.Split( '|' );
-					t_tiled_data.ID = int.Parse( t2[0] );
-					t_tiled_data.pos = new Vector2(float.Parse( t2[1]), float.Parse( t2[2] ) );
+					string[] t_fields = t_entry.Split( '|' );
+					t_tiled_data.ID = int.Parse( t_fields[0] );
+					t_tiled_data.pos = new Vector2(float.Parse( t_fields[1]), float.Parse( t_fields[2] ) );
 					t_ListTiledObject.Add(t_tiled_data);
 				}
 				pNewData.data.Add( (eTiled_Layer)t_k, t_ListTiledObject );
