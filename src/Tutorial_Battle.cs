@@ -30,8 +30,7 @@ public class Tutorial_Battle : MonoBehaviour
 	/// </summary>
 	public static bool IsPlay()
 	{
-		int i_IsPlay = PlayerPrefs.GetInt( "BattleTutorial" );
-		return !System.Convert.ToBoolean( i_IsPlay );
+		return !System.Convert.ToBoolean( PlayerPrefs.GetInt( "BattleTutorial" ) );
 	}
 	
 	public List<GameObject > tutorial;
@@ -43,16 +42,16 @@ public class Tutorial_Battle : MonoBehaviour
 		// Expects children named "0" to "6"; a missing child throws while looking up gameObject.
 		for( int i = 0; i < 7; i++ )
 		{
-			GameObject tempObj = this.gameObject.transform.FindChild(i.ToString()).gameObject;
-			tempObj.SetActive( false );
-			tutorial.Add( tempObj );
+			GameObject stepObj = this.gameObject.transform.FindChild(i.ToString()).gameObject;
+			stepObj.SetActive( false );
+			tutorial.Add( stepObj );
 			// Step 4 is where both attack buttons move the tutorial forward.
 			if( 4 == i )
 			{
-				GameObject temp = tempObj.transform.FindChild( "UI_Select (1)/Center/Imgs/NormalAtk" ).gameObject;
-				Utillity.SetBtnEvent(temp, new EventDelegate( this, "ClickUnit"), temp);
-				temp = tempObj.transform.FindChild( "UI_Select (1)/Center/Imgs/SkillAtk" ).gameObject;
-				Utillity.SetBtnEvent(temp, new EventDelegate( this, "ClickUnit"), temp);
+				GameObject atkBtn = stepObj.transform.FindChild( "UI_Select (1)/Center/Imgs/NormalAtk" ).gameObject;
+				Utillity.SetBtnEvent(atkBtn, new EventDelegate( this, "ClickUnit"), atkBtn);
+				atkBtn = stepObj.transform.FindChild( "UI_Select (1)/Center/Imgs/SkillAtk" ).gameObject;
+				Utillity.SetBtnEvent(atkBtn, new EventDelegate( this, "ClickUnit"), atkBtn);
 			}
 		}
 		
@@ -72,8 +71,7 @@ public class Tutorial_Battle : MonoBehaviour
 			{				
 				// Enemy object names must have the character ID after the first '_'.
 				ulong ID = ulong.Parse( hit.transform.gameObject.name.Split('_')[1] );
-				CChacter EnemyObj = Utillity.GetCharacterData( ID );
-				MainSystem.m_pAcount.m_pPlayerCharacter.m_pController.SetTarget( EnemyObj );
+				MainSystem.m_pAcount.m_pPlayerCharacter.m_pController.SetTarget( Utillity.GetCharacterData( ID ) );
 				Click();
 			}
 		}
