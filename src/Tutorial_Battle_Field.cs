@@ -36,9 +36,9 @@ public class Tutorial_Battle_Field : MonoBehaviour
 		// Expects children named "0" to "3".
 		for( int i = 0; i < 4; i++ )
 		{
-			GameObject tempObj = this.gameObject.transform.FindChild(i.ToString()).gameObject;
-			tempObj.SetActive( false );
-			tutorial.Add( tempObj );
+			GameObject stepObj = this.gameObject.transform.FindChild(i.ToString()).gameObject;
+			stepObj.SetActive( false );
+			tutorial.Add( stepObj );
 		}
 		
 		Click();
