@@ -22,10 +22,10 @@ public class UIEffect
     public void OpenScaling(GameObject obj)
     {
         obj.transform.localScale = Vector3.zero;
-        TweenScale ts = TweenScale.Begin(obj, 0.3f, Vector3.one);
-        ts.duration = 0.3f;
-        ts.delay = 0.1f;
-        ts.animationCurve = openCurve;
+        TweenScale tween = TweenScale.Begin(obj, 0.3f, Vector3.one);
+        tween.duration = 0.3f;
+        tween.delay = 0.1f;
+        tween.animationCurve = openCurve;
     }
 
     AnimationCurve openCurve = new AnimationCurve(
