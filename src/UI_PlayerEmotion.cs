@@ -32,10 +32,10 @@ public class UI_PlayerEmotion : MonoBehaviour {
     {
         // Converts world to screen with the game camera, then to the NGUI camera's space through
         // viewport coordinates. z is zeroed so the icon stays on the UI plane.
-        Vector3 pos = MainSystem.m_pInGameCamara.WorldToScreenPoint(_playerPos.transform.position + new Vector3(1.1f, 1.2f, 0));
-        Vector3 worldPos = _nguiCam.ScreenToViewportPoint(pos);
-        worldPos.z = 0;
-        transform.position = _nguiCam.ViewportToWorldPoint(worldPos);
+        Vector3 screenPos = MainSystem.m_pInGameCamara.WorldToScreenPoint(_playerPos.transform.position + new Vector3(1.1f, 1.2f, 0));
+        Vector3 viewportPos = _nguiCam.ScreenToViewportPoint(screenPos);
+        viewportPos.z = 0;
+        transform.position = _nguiCam.ViewportToWorldPoint(viewportPos);
     }
 
     /// <summary>
