@@ -9,7 +9,7 @@ public class Main_MoveController : MonoBehaviour {
     GameObject m_pColider;
     public float m_fDelaytime;
     public eANI_PARAM m_eParam;
-    Player_Anim_Ocr m_pAim;
+    Player_Anim_Ocr m_pAnim;
     Vector3 m_vTargetPos = Vector3.zero;
 
     public void Init(GameObject _pCol)
@@ -18,8 +18,8 @@ public class Main_MoveController : MonoBehaviour {
         // Starts with a delay of one physics step, so IDLE picks the first target on the first
         // tick, provided m_eParam is IDLE.
         m_fDelaytime = Time.fixedDeltaTime;
-        m_pAim = gameObject.AddComponent<Player_Anim_Ocr>();
-        m_pAim.Init();
+        m_pAnim = gameObject.AddComponent<Player_Anim_Ocr>();
+        m_pAnim.Init();
     }
 
 	void FixedUpdate ()
@@ -34,7 +34,7 @@ public class Main_MoveController : MonoBehaviour {
                 break;
         }
             
-        m_pAim.SetAnimation(m_eParam,0f);                   // 애니메이션 재생
+        m_pAnim.SetAnimation(m_eParam,0f);                  // 애니메이션 재생
 	}
 
     /// <summary>
@@ -42,19 +42,18 @@ public class Main_MoveController : MonoBehaviour {
     /// </summary>
     void RUN()
     {
-        float f = Vector3.Distance(m_vTargetPos, transform.position);
+        float fDistance = Vector3.Distance(m_vTargetPos, transform.position);
 
         // The 0.5 arrival radius must exceed the per-step move of 2 × fixedDeltaTime. With the
         // default 0.02 s step that is 0.04 per tick, so there is no overshoot.
-        if(f < 0.5f)                                            // 타겟과 가까우면
+        if(fDistance < 0.5f)                                     // 타겟과 가까우면
         {
             m_eParam = eANI_PARAM.IDLE;                         // 대기상태로 전환
             m_fDelaytime = Random.Range(1f,2f);                 // 새로운 타겟으로 이동하기 까지의 시간
         }
         else
         {
-            Vector3 v = (m_vTargetPos - transform.position).normalized * Time.fixedDeltaTime * 2.0f;
-            transform.position += v;
+            transform.position += (m_vTargetPos - transform.position).normalized * Time.fixedDeltaTime * 2.0f;
         }      
     }
 
