@@ -6,21 +6,21 @@ using System.Collections;
 /// </summary>
 public class UI_EventPopup : MonoBehaviour {
 
-    private TweenScale ts;
+    private TweenScale pTweenScale;
 
     private float fDelayTime;
     private bool bEndDirection;
 
 	//초기화
 	public void Init (float _delay) {
-        ts = transform.FindChild("Image").GetComponent<TweenScale>();
+        pTweenScale = transform.FindChild("Image").GetComponent<TweenScale>();
         fDelayTime = _delay;
         // The callback is cleared before it is added, so one tween finish fires ClickEnd only
         // once.
-        ts.onFinished.Clear();
-        ts.AddOnFinished(new EventDelegate(this, "ClickEnd"));
+        pTweenScale.onFinished.Clear();
+        pTweenScale.AddOnFinished(new EventDelegate(this, "ClickEnd"));
 
-        ts.PlayForward();
+        pTweenScale.PlayForward();
 	}
 
     //시작시 스타트 애니 끝났을 경우
@@ -40,8 +40,8 @@ public class UI_EventPopup : MonoBehaviour {
         // The flag is set before reversing, so the next finish destroys the popup instead of
         // waiting again.
         bEndDirection = true;
-        ts.PlayReverse();
-        ts.onFinished.Clear();
-        ts.AddOnFinished(new EventDelegate(this, "ClickEnd"));
+        pTweenScale.PlayReverse();
+        pTweenScale.onFinished.Clear();
+        pTweenScale.AddOnFinished(new EventDelegate(this, "ClickEnd"));
     }
 }
