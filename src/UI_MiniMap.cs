@@ -65,7 +65,7 @@ public class UI_MiniMap : MonoBehaviour {
         Vector2 calPlayerPos = new Vector2(_player.position.x / _worldMapSize.x, (_player.position.y + 0.55f) / _worldMapSize.y);
 
         Vector2 calUIPos = new Vector2(calPlayerPos.x * _myTexture.width, calPlayerPos.y * _myTexture.height + 10);
-        _playerPosUI.transform.localPosition = (Vector2)(calUIPos - new Vector2(_myTexture.width, _myTexture.height) * 0.5f);
+        _playerPosUI.transform.localPosition = calUIPos - new Vector2(_myTexture.width, _myTexture.height) * 0.5f;
     }
 
     public void Open(CollBackStory callbackFn)
@@ -127,13 +127,13 @@ public class UI_MiniMap : MonoBehaviour {
             _worldMapSize = new Vector2(MainSystem._widthNum, MainSystem._heightNum) * 1.5f;
             setPlayerPos();
 
-            _myTexture.transform.Find("Exit").localPosition = (Vector2)(new Vector2(_myTexture.width, _myTexture.height) / 2);
+            _myTexture.transform.Find("Exit").localPosition = new Vector2(_myTexture.width, _myTexture.height) / 2;
 
             // The frame is 2.5% larger than the map so it borders the image.
-            float cal = 1.025f;
+            float frameScale = 1.025f;
             UISprite frame = _myTexture.transform.Find("Frame").GetComponent<UISprite>();
-            frame.width = (int)(_myTexture.width * cal);
-            frame.height = (int)(_myTexture.height * cal);
+            frame.width = (int)(_myTexture.width * frameScale);
+            frame.height = (int)(_myTexture.height * frameScale);
         }
         else
             StartCoroutine("OpenAnim");
