@@ -165,7 +165,7 @@ public class Object_Door : MonoBehaviour
 
         //캐릭터 인벤에 업데이트
         int nowStage = MainSystem.m_iSelectSceneID;
-        bool isMake = false;
+        bool isOwned = false;
         // Grants each reward character that exists in Character_Table and is not already owned, at
         // level argument 0.
         for (int i = 0; i < Stage_Table.Getins.pDic[nowStage].StageRewordCharacter.Count; i++)
@@ -173,15 +173,15 @@ public class Object_Door : MonoBehaviour
             if (!Character_Table.Getins.pDic.ContainsKey(Stage_Table.Getins.pDic[nowStage].StageRewordCharacter[i]))
                 continue;
 
-            isMake = false;
+            isOwned = false;
             foreach (CChacter character in MainSystem.m_pAcount.m_ListCats)
             {
                 if(character.ID == Stage_Table.Getins.pDic[nowStage].StageRewordCharacter[i])
                 {
-                    isMake = true;
+                    isOwned = true;
                 }
             }
-            if (!isMake)
+            if (!isOwned)
             {
                 Utillity.SetCat(Stage_Table.Getins.pDic[nowStage].StageRewordCharacter[i], 0);
             }
@@ -200,8 +200,7 @@ public class Object_Door : MonoBehaviour
             MainSystem.m_pListStageClear_Reword.Add(item);
         }
 
-        GameObject mainHud = _clearUI.gameObject;
-        GameObject scroll = mainHud.transform.FindChild("Scroll View").gameObject;
+        GameObject scroll = _clearUI.transform.FindChild("Scroll View").gameObject;
         GameObject resPref = scroll.transform.FindChild("Res").gameObject;
         resPref.SetActive(false);
 
@@ -245,7 +244,6 @@ public class Object_Door : MonoBehaviour
                 child.transform.parent = scroll.transform;
                 child.transform.localScale = Vector3.one;
                 child.transform.localPosition = new Vector3(-171 + cnt * 185, 13, 0);
-                string[] dec = { string.Empty, string.Empty };
                 Debug.Log(data.Count);
                 child.transform.FindChild("Count").GetComponent<UILabel>().text = "X " + data.Count.ToString(); ;
                 child.GetComponent<UISprite>().spriteName = Item_Table.Getins.pDic[data.Id].iConRes;
