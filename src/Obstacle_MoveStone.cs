@@ -9,7 +9,7 @@ public class Obstacle_MoveStone : MonoBehaviour
     private Vector3[] _waypoints;
     private int _curPoint;
     float _moveSpeed = 1.5f;
-    float _distance = 0.1f;
+    float _arriveDistance = 0.1f;
     float _waitTime = 3.0f;
     float _curTime;
     bool _isMove;
@@ -55,7 +55,7 @@ public class Obstacle_MoveStone : MonoBehaviour
     {
         float distance = Vector3.Distance(_moveStone.position, _waypoints[_curPoint]);
         // Arrival counts within 0.1; the index then wraps back to 0 at the end of the path.
-        if (distance < _distance)
+        if (distance < _arriveDistance)
         {
             _isMove = false;
             _curPoint++;
