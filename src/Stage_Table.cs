@@ -40,8 +40,7 @@ public class Stage_Table
 		System.Collections.ArrayList al = new System.Collections.ArrayList( );
 		foreach(string s in strLine)
 		{
-			string strTemp = s;
-			al.Add( strTemp );
+			al.Add( s );
 		}
 		
 		// Header rows are skipped the same way as in the other tables; every column below is
@@ -67,16 +66,16 @@ public class Stage_Table
 			pNewData.BossReword = int.Parse( parseLine[ iPos++] );
 			// A reward list is one column joined with '_', for example "101_102_103" gives three
 			// entries. An empty cell makes int.Parse throw.
-			string[] t = parseLine[ iPos ].Split( '_' );
-			for(int t_i = 0; t_i < t.Length; t_i++ )
+			string[] ids = parseLine[ iPos ].Split( '_' );
+			for(int j = 0; j < ids.Length; j++ )
 			{
-				pNewData.StageReword.Add( int.Parse( t[t_i] ) );
+				pNewData.StageReword.Add( int.Parse( ids[j] ) );
 			}
 			iPos++;
-			t = parseLine[ iPos ].Split( '_' );
-			for(int t_i = 0; t_i < t.Length; t_i++ )
+			ids = parseLine[ iPos ].Split( '_' );
+			for(int j = 0; j < ids.Length; j++ )
 			{
-				pNewData.StageRewordCharacter.Add( int.Parse( t[t_i] ) );
+				pNewData.StageRewordCharacter.Add( int.Parse( ids[j] ) );
 			}
 			iPos++;
 			pNewData.OpenPrice = int.Parse( parseLine[ iPos++] );
