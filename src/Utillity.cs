@@ -17,16 +17,16 @@ public static class Utillity
     public static ArrayList GetStageReword(int stage, JFxData _json)
     {
         ArrayList _List = new ArrayList();
-        StageTableData dData = Stage_Table.Getins.pDic[stage];
+        StageTableData _StageData = Stage_Table.Getins.pDic[stage];
 
-        object _Obj;
-        _json.GetData().TryGetValue("layers", out _Obj);
-        Dictionary<string, object>[] _Value;
-        _Value = _Obj as Dictionary<string, object>[];
+        object _LayersObj;
+        _json.GetData().TryGetValue("layers", out _LayersObj);
+        Dictionary<string, object>[] _Layers;
+        _Layers = _LayersObj as Dictionary<string, object>[];
 
         // Each good item adds 1 and each bad item adds 2 to the list, one entry per placed tile.
-        int[] _CObj = _Value[3]["data"] as int[];
-        foreach (int i in _CObj)
+        int[] _Tiles = _Layers[3]["data"] as int[];
+        foreach (int i in _Tiles)
         {
             if (i == 0) continue;
             if (!StageCreate_Table.Getins.pDic.ContainsKey(i)) continue;
@@ -37,8 +37,8 @@ public static class Utillity
                 _List.Add(1);
         }
 
-        _CObj = _Value[2]["data"] as int[];
-        foreach (int i in _CObj)
+        _Tiles = _Layers[2]["data"] as int[];
+        foreach (int i in _Tiles)
         {
             if (i == 0) continue;
             if (!StageCreate_Table.Getins.pDic.ContainsKey(i)) continue;
@@ -46,9 +46,9 @@ public static class Utillity
             // Enemies add the stage's per-enemy reward values, so the list mixes item codes and
             // reward amounts in placement order.
             if (StageCreate_Table.Getins.pDic[i].Name == "Enemy_Normal")
-                _List.Add(dData.EenmyReword);
+                _List.Add(_StageData.EenmyReword);
             else if (StageCreate_Table.Getins.pDic[i].Name == "Enemy_Boss")
-                _List.Add(dData.BossReword);
+                _List.Add(_StageData.BossReword);
         }
 
         return _List;
@@ -60,39 +60,39 @@ public static class Utillity
 	/// </summary>
 	public static void EquipItems( GameObject _obj, eEQUIP_ITEM _item  )
     {
-        Transform[] _Trons = _obj.transform.GetComponentsInChildren<Transform>();
+        Transform[] _Bones = _obj.transform.GetComponentsInChildren<Transform>();
         GameObject _Item = null;
 
-        foreach (Transform _T in _Trons)
+        foreach (Transform _Bone in _Bones)
         {
 			// A sword attaches two objects: a sheath on the spine and the blade on the right
 			// finger.
-			if (_T.gameObject.name == "Bip001 Spine1" && _item == eEQUIP_ITEM.SWORD)
+			if (_Bone.gameObject.name == "Bip001 Spine1" && _item == eEQUIP_ITEM.SWORD)
             {
                 _Item = Object.Instantiate(Resources.Load("Models/Weapon/sheath")) as GameObject;
                 _Item.name = "sheath";
-                _Item.transform.parent = _T;
+                _Item.transform.parent = _Bone;
                 // Zeroing the local transform makes the attached model sit exactly on the bone's
                 // pivot and take its scale.
                 _Item.transform.localPosition = Vector3.zero;
                 _Item.transform.localRotation = Quaternion.identity;												
                 _Item.transform.localScale    = Vector3.one;                       
             }
-            if (_T.gameObject.name == "Bip001 R Finger1Nub" && _item == eEQUIP_ITEM.SWORD)
+            if (_Bone.gameObject.name == "Bip001 R Finger1Nub" && _item == eEQUIP_ITEM.SWORD)
             {
                 _Item = Object.Instantiate(Resources.Load("Models/Weapon/Weapon")) as GameObject;
                 _Item.name = "Weapon";
-                _Item.transform.parent = _T;
+                _Item.transform.parent = _Bone;
 				_Item.transform.localPosition = Vector3.zero;
 				_Item.transform.localRotation = Quaternion.identity;												
 				_Item.transform.localScale    = Vector3.one;  
             }
 
-			if (_T.gameObject.name == "Bip001 Head" && _item == eEQUIP_ITEM.MASK)
+			if (_Bone.gameObject.name == "Bip001 Head" && _item == eEQUIP_ITEM.MASK)
             {
                 _Item = Object.Instantiate(Resources.Load("Models/Weapon/Mask")) as GameObject;
                 _Item.name = "Mask";
-                _Item.transform.parent = _T;
+                _Item.transform.parent = _Bone;
 				_Item.transform.localPosition = Vector3.zero;
 				_Item.transform.localRotation = Quaternion.identity;												
 				_Item.transform.localScale    = Vector3.one;  
@@ -330,13 +330,9 @@ public static class Utillity
         Language _Language = (Language)System.Enum.Parse(typeof(Language), _pINIDic[eINI.LANGUAGE]);
 
         MainSystem._curLanguage = (int)_Language;
-        bool _bFlg = false;
-        _bFlg = bool.Parse(_pINIDic[eINI.SOUND_EFFECT]);
-        INI.m_bSFXPlay = _bFlg;
-        _bFlg = bool.Parse(_pINIDic[eINI.BACKGROUND_MUSIC]);
-        INI.m_bBGMPlay = _bFlg;
-		_bFlg = bool.Parse(_pINIDic[eINI.DEBUG]);
-		INI.m_bDubugMode = _bFlg;        
+        INI.m_bSFXPlay = bool.Parse(_pINIDic[eINI.SOUND_EFFECT]);
+        INI.m_bBGMPlay = bool.Parse(_pINIDic[eINI.BACKGROUND_MUSIC]);
+		INI.m_bDubugMode = bool.Parse(_pINIDic[eINI.DEBUG]);        
         return true;
     }
 
@@ -387,11 +383,11 @@ public static class Utillity
             CChacter _Cat = new CChacter();
             CharacterTableData _pPlayer = null;
             // The first PLAYER-type row in the table becomes the player character.
-            foreach(CharacterTableData temp in Character_Table.Getins.pDic.Values )
+            foreach(CharacterTableData _TableData in Character_Table.Getins.pDic.Values )
             {
-                if (temp.type == eCHARACTER_TYPE.PLAYER )
+                if (_TableData.type == eCHARACTER_TYPE.PLAYER )
                 {
-                    _pPlayer = temp;
+                    _pPlayer = _TableData;
                     break;
                 }
             }
@@ -516,7 +512,7 @@ public static class Utillity
     /// </summary>
     public static ArrayList LoadText(string FileName)
     {
-        string Temp = string.Empty;
+        string Line = string.Empty;
         string FilePath = string.Empty;
         FilePath = FilePath + Application.persistentDataPath + "/" + FileName;
 
@@ -530,9 +526,9 @@ public static class Utillity
 
         StreamReader sr = new StreamReader(FilePath, Encoding.UTF8);
 
-        while ((Temp = sr.ReadLine()) != null)
+        while ((Line = sr.ReadLine()) != null)
         {
-            list.Add(Temp);
+            list.Add(Line);
         }
 
         sr.Close();
@@ -557,20 +553,20 @@ public static class Utillity
     /// </summary>
     public static void SetBtnEvent(GameObject BtnObj, global::EventDelegate BtnEvent, Object BtnParm = null)
     {    
-        UIButton _BtnMessage = BtnObj.GetComponent<UIButton>();
+        UIButton _Btn = BtnObj.GetComponent<UIButton>();
         if ( BtnParm != null )
         {
             EventDelegate.Parameter _pParm = new EventDelegate.Parameter();
             _pParm.obj = BtnParm;
             _pParm.expectedType = BtnParm.GetType();
             BtnEvent.parameters[0] = _pParm;
-            _BtnMessage.onClick.Clear();
-            _BtnMessage.onClick.Add(BtnEvent);
+            _Btn.onClick.Clear();
+            _Btn.onClick.Add(BtnEvent);
         }
         else
         {
-            _BtnMessage.onClick.Clear();
-            _BtnMessage.onClick.Add(BtnEvent);
+            _Btn.onClick.Clear();
+            _Btn.onClick.Add(BtnEvent);
         }
     }
     
@@ -584,12 +580,11 @@ public static class Utillity
 
         float _fRatio = _fWidth / _fHeight;
 
-        UIRoot _uiRoot = _pRoot;
-        int _height = _uiRoot.activeHeight;
-        float _Nt = Mathf.Floor(_height * _fRatio);
+        int _height = _pRoot.activeHeight;
+        float _fUIWidth = Mathf.Floor(_height * _fRatio);
 
         MainSystem.m_Resoul = new Vector3(_fWidth, _fHeight, 0) * 0.5f;
-        MainSystem.m_ScrRes = new Vector2(_Nt / _fWidth, _height / _fHeight);
+        MainSystem.m_ScrRes = new Vector2(_fUIWidth / _fWidth, _height / _fHeight);
 
         Debug.Log(MainSystem.m_Resoul);
         Debug.Log(MainSystem.m_ScrRes);
