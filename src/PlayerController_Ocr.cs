@@ -103,16 +103,16 @@ public class PlayerController_Ocr : MonoBehaviour
 	void MakeUp()
 	{
 		// A single-bit mask, so rays hit only objects on the layer named "Collider".
-		int m_layerMask = 1 << LayerMask.NameToLayer("Collider");
-		Vector3 m_vPos = transform.position;
+		int layerMask = 1 << LayerMask.NameToLayer("Collider");
+		Vector3 vPos = transform.position;
 
-		if (Physics.Raycast(m_vPos, Vector3.up, m_pCollider.bounds.size.y, m_layerMask))
+		if (Physics.Raycast(vPos, Vector3.up, m_pCollider.bounds.size.y, layerMask))
 		{
 			m_pPlayerAnim.PlayAnimation(eANI_DIR_PARAM.DN);
 
 		}
 
-		Debug.DrawRay(m_vPos, Vector3.up * 0.2f, Color.red);
+		Debug.DrawRay(vPos, Vector3.up * 0.2f, Color.red);
 
 	}
 
@@ -127,11 +127,11 @@ public class PlayerController_Ocr : MonoBehaviour
 	/// </summary>
 	void JUMP()
 	{
-		int m_layerMask = 1 << LayerMask.NameToLayer("Collider");
-		Vector3 m_vPos = transform.position;
+		int layerMask = 1 << LayerMask.NameToLayer("Collider");
+		Vector3 vPos = transform.position;
 		// The ray starts 0.1 above the feet so it still finds a floor the character is already
 		// touching.
-		m_vPos.y += 0.1f;
+		vPos.y += 0.1f;
 
 		Vector3 MoveVec = Vector3.zero;
 
@@ -148,23 +148,23 @@ public class PlayerController_Ocr : MonoBehaviour
 
 		// -Vector3.down points up. A ceiling within this frame's rise zeroes the power so the next
 		// frames fall.
-		if (Physics.Raycast(tempVec, -Vector3.down, MoveVec.y, m_layerMask))
+		if (Physics.Raycast(tempVec, -Vector3.down, MoveVec.y, layerMask))
 			m_fPower = 0.0f;
 
 		// As in RUN, a wall within this frame's sideways step stops the sideways move.
 		tempVec = transform.position;
 		tempVec.y += m_pCollider.bounds.size.y * 0.75f;
 		tempVec.x += (transform.right * m_pCollider.bounds.size.x * 0.5f).x;
-		if (Physics.Raycast(tempVec, transform.right, Mathf.Abs(MoveVec.x), m_layerMask))
+		if (Physics.Raycast(tempVec, transform.right, Mathf.Abs(MoveVec.x), layerMask))
 			MoveVec.x = 0.0f;
 
 		RaycastHit hit;
 
 		// This only checks while falling. The ray length is this frame's drop, so a floor closer
 		// than the step snaps the feet to hit.point instead of being passed through.
-		if (m_fPower <= 0.0f && Physics.Raycast(m_vPos, Vector3.down, out hit, -MoveVec.y, m_layerMask))
+		if (m_fPower <= 0.0f && Physics.Raycast(vPos, Vector3.down, out hit, -MoveVec.y, layerMask))
 		{
-			Debug.DrawRay(m_vPos, Vector3.down * -MoveVec.y, Color.red);
+			Debug.DrawRay(vPos, Vector3.down * -MoveVec.y, Color.red);
 
 			m_eState = eANI_PARAM.IDLE;
 
@@ -194,28 +194,28 @@ public class PlayerController_Ocr : MonoBehaviour
 	/// </summary>
 	void RUN()
 	{
-		Vector3 m_vPos = transform.position;
+		Vector3 vPos = transform.position;
 
-		float m_MovSpd = Time.deltaTime * INI.m_fRunSpeed;
+		float fMoveStep = Time.deltaTime * INI.m_fRunSpeed;
 
-		m_vPos += transform.right * m_MovSpd;
+		vPos += transform.right * fMoveStep;
 
-		Vector3 tempVec = m_vPos;
+		Vector3 tempVec = vPos;
 		tempVec.y += 0.1f;
 
 		Debug.DrawRay(tempVec, Vector3.down * 0.2f, Color.red);
 
-		int m_layerMask = 1 << LayerMask.NameToLayer("Collider");
+		int layerMask = 1 << LayerMask.NameToLayer("Collider");
 
 
-		if (!Physics.Raycast(tempVec, Vector3.down, 0.2f, m_layerMask))
+		if (!Physics.Raycast(tempVec, Vector3.down, 0.2f, layerMask))
 		{
 			//레이어 마스크가 일치할 때만 충돌. 
 
 			m_eState = eANI_PARAM.JUMP;
 			// The step is applied before falling, so leaving a ledge keeps the forward move. JUMP
 			// then starts from the current m_fPower.
-			transform.position = m_vPos;
+			transform.position = vPos;
 			
 			return;
 		}
@@ -227,17 +227,17 @@ public class PlayerController_Ocr : MonoBehaviour
 		tempVec.y += m_pCollider.bounds.size.y * 0.75f;
 		tempVec.x += (transform.right * m_pCollider.bounds.size.x * 0.5f).x;
 
-		Debug.DrawRay(tempVec, transform.right * m_MovSpd, Color.red);
+		Debug.DrawRay(tempVec, transform.right * fMoveStep, Color.red);
 
 		RaycastHit hit;
 
-		if (Physics.Raycast(tempVec, transform.right, out hit, m_MovSpd, m_layerMask))
+		if (Physics.Raycast(tempVec, transform.right, out hit, fMoveStep, layerMask))
 		{
 			m_eState = eANI_PARAM.IDLE;
 		}
 		else
 		{
-			transform.position = m_vPos;
+			transform.position = vPos;
 		}
 	}
 
@@ -255,26 +255,26 @@ public class PlayerController_Ocr : MonoBehaviour
 
 	void WALK()
 	{
-		Vector3 m_vPos = transform.position;
+		Vector3 vPos = transform.position;
 
-		float m_MovSpd = Time.deltaTime * INI.m_fWalkSpeed;
+		float fMoveStep = Time.deltaTime * INI.m_fWalkSpeed;
 
-		m_vPos += transform.right * m_MovSpd;
+		vPos += transform.right * fMoveStep;
 
-		Vector3 tempVec = m_vPos;
+		Vector3 tempVec = vPos;
 		tempVec.y += 0.1f;
 
 		Debug.DrawRay(tempVec, Vector3.down * 0.2f, Color.red);
 
-		int m_layerMask = 1 << LayerMask.NameToLayer("Collider");
+		int layerMask = 1 << LayerMask.NameToLayer("Collider");
 
 
-		if (!Physics.Raycast(tempVec, Vector3.down, 0.2f, m_layerMask))
+		if (!Physics.Raycast(tempVec, Vector3.down, 0.2f, layerMask))
 		{
 			//레이어 마스크가 일치할 때만 충돌. 
 
 			m_eState = eANI_PARAM.JUMP;
-			transform.position = m_vPos;
+			transform.position = vPos;
 			
 			return;
 		}
@@ -292,17 +292,17 @@ public class PlayerController_Ocr : MonoBehaviour
 
 		tempVec += transform.position;
 
-		Debug.DrawRay(tempVec, transform.right * m_MovSpd, Color.red);
+		Debug.DrawRay(tempVec, transform.right * fMoveStep, Color.red);
 
 		RaycastHit hit;
 
-		if (Physics.Raycast(tempVec, transform.right, out hit, m_MovSpd, m_layerMask))
+		if (Physics.Raycast(tempVec, transform.right, out hit, fMoveStep, layerMask))
 		{
 			m_eState = eANI_PARAM.IDLE;
 		}
 		else
 		{
-			transform.position = m_vPos;
+			transform.position = vPos;
 		}
 	}
 
@@ -348,16 +348,16 @@ public class PlayerController_Ocr : MonoBehaviour
 			}
 			else if(m_eDrag == eANI_DIR_PARAM.DN)
 			{
-				Vector3 m_vPos = transform.position;
+				Vector3 vPos = transform.position;
 
-				m_vPos.y += 0.1f;
+				vPos.y += 0.1f;
 
-				Debug.DrawRay(m_vPos, Vector3.down * 0.2f, Color.red);
+				Debug.DrawRay(vPos, Vector3.down * 0.2f, Color.red);
 
-				int m_layerMask = 1 << LayerMask.NameToLayer("Collider");
+				int layerMask = 1 << LayerMask.NameToLayer("Collider");
 
 
-				if (Physics.Raycast(m_vPos, Vector3.down, 0.2f, m_layerMask))
+				if (Physics.Raycast(vPos, Vector3.down, 0.2f, layerMask))
 				{
 					m_fPower = INI.m_fJumpSpeed;
 					m_eState = eANI_PARAM.JUMP;
