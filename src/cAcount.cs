@@ -32,7 +32,7 @@ public class cAcount
 		ItemTableData pItemTableData = Item_Table.Getins.pDic[_id];
 
 		Debug.Log("아이템 삽입 : " + pItemTableData.type.ToString() + "//갯수 :" + pItemTableData.Count.ToString());
-		switch((eITEM_TYPE)pItemTableData.type)
+		switch(pItemTableData.type)
 		{
 		case eITEM_TYPE.MONEY:
 			money += pItemTableData.Count;
