@@ -36,9 +36,7 @@ public class UI_TimeAttack : MonoBehaviour {
         {
             strSec = '0' + sec.ToString();
         }
-        string time = strMin + ':' + strSec;
-
-        _timeLabel.text = time;
+        _timeLabel.text = strMin + ':' + strSec;
 
         float rate           = 1f;
         float rewardTime     = Stage_Table.Getins.pDic[MainSystem.m_iSelectSceneID].RewardTime;
