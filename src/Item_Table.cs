@@ -49,8 +49,7 @@ public class Item_Table{
 
         foreach (string wLine in aryLine)
         {
-            string wStr = wLine;
-            arrLine.Add(wStr);
+            arrLine.Add(wLine);
         }
 
         // The first two lines are header rows; data begins on the third line.
@@ -69,22 +68,22 @@ public class Item_Table{
             // Plain comma split with no quoting, so a field that contains a comma shifts every
             // later column.
             string[] aryToken = strLine.Split(","[0]);
-            ItemTableData data_tech = new ItemTableData();
+            ItemTableData data = new ItemTableData();
 			
-			data_tech.Id         = int.Parse(aryToken[nIndex++]);
-			data_tech.type       = (eITEM_TYPE)Enum.Parse(typeof(eITEM_TYPE),aryToken[nIndex++]);
-            data_tech.name       = aryToken[nIndex++];
-			data_tech.NameID     = int.Parse(aryToken[nIndex++]);
-			data_tech.Count      = int.Parse(aryToken[nIndex++]);
-			data_tech.prefab	 = aryToken[nIndex++];
-			data_tech.iConRes    = aryToken[nIndex++];
-			data_tech.dic        = aryToken[nIndex++];
-			data_tech.dicid      = int.Parse(aryToken[nIndex++]);
+			data.Id         = int.Parse(aryToken[nIndex++]);
+			data.type       = (eITEM_TYPE)Enum.Parse(typeof(eITEM_TYPE),aryToken[nIndex++]);
+            data.name       = aryToken[nIndex++];
+			data.NameID     = int.Parse(aryToken[nIndex++]);
+			data.Count      = int.Parse(aryToken[nIndex++]);
+			data.prefab	 = aryToken[nIndex++];
+			data.iConRes    = aryToken[nIndex++];
+			data.dic        = aryToken[nIndex++];
+			data.dicid      = int.Parse(aryToken[nIndex++]);
 		
 			
 			// Add throws ArgumentException when an Id repeats; a parse failure leaves the table
 			// partly filled.
-			pDic.Add(data_tech.Id, data_tech);
+			pDic.Add(data.Id, data);
         }
     }
 }
