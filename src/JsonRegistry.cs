@@ -54,8 +54,7 @@ public class JsonRegistry {
 
 		// The file root must be a JSON object, because deserialization targets
 		// Dictionary<string,object>.
-		Dictionary<string,object> changedData=ToObjectJsonFx(reg);
-		jfxdata=new JFxData(changedData);
+		jfxdata=new JFxData(ToObjectJsonFx(reg));
 	}	
 	/// <summary>
 	/// Loads the file in resources.
@@ -66,8 +65,7 @@ public class JsonRegistry {
 		
 		FileIO.LoadFile(ref reg, sourcePath, null, false);
 
-		Dictionary<string,object> changedData=ToObjectJsonFx(reg);
-		jfxdata=new JFxData(changedData);
+		jfxdata=new JFxData(ToObjectJsonFx(reg));
 	}
 	
 	/// <summary>
