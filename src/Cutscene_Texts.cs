@@ -29,8 +29,8 @@ public class Cutscene_Texts : MonoBehaviour {
         // Static texts consume the first entries of _textID; typed labels use the entries after
         // them, so the array order must match.
         if(transform.Find("Texts")) {
-            foreach(var _texts in transform.Find("Texts").GetComponentsInChildren<UILabel>()) {
-                _texts.text=UI_Table.GetIns.pDic[_textID[i]].text[MainSystem._curLanguage];
+            foreach(var label in transform.Find("Texts").GetComponentsInChildren<UILabel>()) {
+                label.text=UI_Table.GetIns.pDic[_textID[i]].text[MainSystem._curLanguage];
                 i++;
             }
         }
