@@ -142,9 +142,9 @@ public class Manager_SceneCreate : MonoBehaviour
         }
         List<CTiledObject> pLayer = Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].data[layer];
 
-        GameObject parents = new GameObject();
-        parents.name = layer.ToString();
-        parents.transform.parent = mapobj.transform;
+        GameObject layerObj = new GameObject();
+        layerObj.name = layer.ToString();
+        layerObj.transform.parent = mapobj.transform;
 
         // Map size is stored globally because IndexToPosition and setMultiObject read it.
         MainSystem._widthNum   = Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].width;
@@ -158,7 +158,7 @@ public class Manager_SceneCreate : MonoBehaviour
             case eTiled_Layer.Layer_Object:
                 for (int i = 0; i < Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].data[layer].Count; i++)
                 {
-                    setObject(Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].data[layer][i].ID, Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].data[layer][i].pos, parents);
+                    setObject(Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].data[layer][i].ID, Tiled_Table.Getins.pDic[MainSystem.m_iSelectSceneID].data[layer][i].pos, layerObj);
                 }
 
                 // After all objects are placed: if no key tile was built, the stage exit is open
@@ -171,7 +171,7 @@ public class Manager_SceneCreate : MonoBehaviour
                         Debug.Log("key is noexist");
                     }
                     // The object layer is shifted half a unit in z from the other layers.
-                    parents.transform.position = parents.transform.position + new Vector3(0, 0, 0.5f);
+                    layerObj.transform.position = layerObj.transform.position + new Vector3(0, 0, 0.5f);
                 }
                 break;
             case eTiled_Layer.Layer_Enemy:
@@ -194,7 +194,7 @@ public class Manager_SceneCreate : MonoBehaviour
 
                     tmpData[(int)Data.pos.y][(int)Data.pos.x] = Data.ID;
                 }
-                setMultiObject(tmpData, layer,parents);
+                setMultiObject(tmpData, layer,layerObj);
                 break;
         }
     }
@@ -271,12 +271,12 @@ public class Manager_SceneCreate : MonoBehaviour
                
                 int ID = mapdata[y][x];
 
-                int dircnt = 0;
+                int dirIndex = 0;
 
                 mapdata[y][x] = 0;
 
                 // Finds the first direction (down before right) where the next cell has the same
-                // id. If none does, dircnt stays 0 (down), whose first step ends the run at once.
+                // id. If none does, dirIndex stays 0 (down), whose first step ends the run at once.
                 for (int i = 0; i < MoveDir.Length; i++) //찾기 먼저
                 {
                     if (y + MoveDir[i][1] >= MainSystem._heightNum || x + MoveDir[i][0] >= MainSystem._widthNum)
@@ -285,29 +285,29 @@ public class Manager_SceneCreate : MonoBehaviour
                     }
                     if (mapdata[y + MoveDir[i][1]][x + MoveDir[i][0]] == ID)
                     {
-                        dircnt = i;
+                        dirIndex = i;
                         break;
                     }
                 }
 
                 bool isEnd = false;
 
-                Debug.Log("dir : " + dircnt);
-                int tmpx = x;
-                int tmpy = y;
+                Debug.Log("dir : " + dirIndex);
+                int curX = x;
+                int curY = y;
                 Vector3 endPos;
 
                 while (!isEnd)
                 {
-                    int val_x = tmpx + MoveDir[dircnt][0];
-                    int val_y = tmpy+ MoveDir[dircnt][1];
+                    int nextX = curX + MoveDir[dirIndex][0];
+                    int nextY = curY+ MoveDir[dirIndex][1];
 
                     // The run ends at the map edge or at the first cell with another id, and that
                     // last cell becomes the end point.
-                    if (val_x >= MainSystem._widthNum || val_y >= MainSystem._heightNum || mapdata[val_y][val_x] != ID)
+                    if (nextX >= MainSystem._widthNum || nextY >= MainSystem._heightNum || mapdata[nextY][nextX] != ID)
                     {
-                        Debug.Log("endPos y : " + tmpy);
-                        endPos = IndexToPosition( new Vector2(tmpx, tmpy));
+                        Debug.Log("endPos y : " + curY);
+                        endPos = IndexToPosition( new Vector2(curX, curY));
 
                         if (layer == eTiled_Layer.Layer_Enemy)
                         {
@@ -327,9 +327,9 @@ public class Manager_SceneCreate : MonoBehaviour
                         Debug.Log("Is End");
                         break;
                     }
-                    tmpx = val_x;
-                    tmpy = val_y;
-                    mapdata[tmpy][tmpx] = 0;
+                    curX = nextX;
+                    curY = nextY;
+                    mapdata[curY][curX] = 0;
                 }
             }
         }
@@ -341,11 +341,11 @@ public class Manager_SceneCreate : MonoBehaviour
     /// </summary>
     private void CreateMultipleObj(Vector3 firstPos, Vector3 endPos, int ID ,eTiled_Layer layer, GameObject parent)
     {
-        GameObject tmp = null;
+        GameObject obj = null;
         if (layer == eTiled_Layer.Layer_Enemy)
         {
-             tmp = CreateObj(ID, firstPos);
-            Enemy_Field pControl = tmp.GetComponentInChildren<Enemy_Field>();
+             obj = CreateObj(ID, firstPos);
+            Enemy_Field pControl = obj.GetComponentInChildren<Enemy_Field>();
             Transform[] pTr = pControl._movePoints;
 
             // Boss tiles use the same path as normal enemies, with the boss flag set.
@@ -354,27 +354,27 @@ public class Manager_SceneCreate : MonoBehaviour
                 pControl._isBoss = true;
             }
 
-            pTr[0].position = tmp.transform.position;
+            pTr[0].position = obj.transform.position;
             pTr[1].position = endPos;
         }
         else if (layer == eTiled_Layer.Layer_MoveStone)
         {
-            tmp = CreateObj(ID, firstPos);
-            if(tmp ==null)
+            obj = CreateObj(ID, firstPos);
+            if(obj ==null)
             {
                 return;
             }
 
             Vector3[] poslist = new Vector3[2];
-            poslist[0] = tmp.transform.position;
+            poslist[0] = obj.transform.position;
             poslist[1] = endPos;
 
-            tmp.GetComponent<Obstacle_MoveStone>().Init(poslist, true);
+            obj.GetComponent<Obstacle_MoveStone>().Init(poslist, true);
         }
 
-        if (tmp != null)
+        if (obj != null)
         {
-            tmp.transform.parent = parent.transform;
+            obj.transform.parent = parent.transform;
         }
     }
 
@@ -384,70 +384,70 @@ public class Manager_SceneCreate : MonoBehaviour
     /// </summary>
     private GameObject CreateObj(int ID, Vector3 pos)
     {
-        string prefabPos = null;
+        string prefabPath = null;
         int stageId = MainSystem.m_iSelectSceneID;
 
-        prefabPos = StageCreate_Table.Getins.pDic[ID].Prefab;
+        prefabPath = StageCreate_Table.Getins.pDic[ID].Prefab;
         int characterId = -1;
         if (ID == (int)MapID.Enemy_normal)//3
         {
 
             characterId = Stage_Table.Getins.pDic[stageId].EnemyID;
             Debug.Log("enemyID : " + characterId);
-            prefabPos = Character_Table.Getins.pDic[characterId].FieldPrefab;
+            prefabPath = Character_Table.Getins.pDic[characterId].FieldPrefab;
         }
         else if (ID == (int)MapID.Enemy_Boss)//4
         {
             characterId = Stage_Table.Getins.pDic[stageId].BossID;
             Debug.Log("enemyID : " + characterId);
-            prefabPos = Character_Table.Getins.pDic[characterId].FieldPrefab;
+            prefabPath = Character_Table.Getins.pDic[characterId].FieldPrefab;
         }
 
         if (ID == (int)MapID.Object_Key)//11
         {
-            prefabPos = Item_Table.Getins.pDic[Stage_Table.Getins.pDic[MainSystem.m_iSelectSceneID].KeyItemID].prefab;
+            prefabPath = Item_Table.Getins.pDic[Stage_Table.Getins.pDic[MainSystem.m_iSelectSceneID].KeyItemID].prefab;
             _isKey = true;
         } else if( ID == (int)MapID.Object_Door)//2
         {
-            prefabPos = StageCreate_Table.Getins.pDic[Stage_Table.Getins.pDic[MainSystem.m_iSelectSceneID].DoorID].Prefab;
+            prefabPath = StageCreate_Table.Getins.pDic[Stage_Table.Getins.pDic[MainSystem.m_iSelectSceneID].DoorID].Prefab;
         }
 
         // Floor prefabs get a random suffix: 0, 1 or 2 with 3-in-10 odds in total, otherwise "x".
         if(ID == (int)MapID.Bg_Floor)//8
         {
-            int stonepiclv = UnityEngine.Random.Range(0, 10);
-            if (stonepiclv < 3)
+            int variant = UnityEngine.Random.Range(0, 10);
+            if (variant < 3)
             {
-                prefabPos += stonepiclv;
+                prefabPath += variant;
             }
             else
             {
-                prefabPos += "x";
+                prefabPath += "x";
             }
         }
-        return CreateObj(prefabPos, pos);
+        return CreateObj(prefabPath, pos);
     }
 
     /// <summary>
     /// Returns null and logs the path when the resource is missing; callers check for null before
     /// parenting.
     /// </summary>
-    private GameObject CreateObj(string prefabPos, Vector3 pos)
+    private GameObject CreateObj(string prefabPath, Vector3 pos)
     {
-        GameObject obj = Resources.Load(prefabPos) as GameObject;
-        GameObject instance = null;
-        if (obj == null)
+        GameObject prefab = Resources.Load(prefabPath) as GameObject;
+        GameObject clone = null;
+        if (prefab == null)
         {
-            Debug.Log(prefabPos);
+            Debug.Log(prefabPath);
             return null;
         }
 
-        instance = Instantiate(obj, pos, obj.transform.rotation) as GameObject;
-        instance.transform.localScale = obj.transform.localScale;
+        clone = Instantiate(prefab, pos, prefab.transform.rotation) as GameObject;
+        clone.transform.localScale = prefab.transform.localScale;
 
         // The instance takes the prefab name, without Unity's "(Clone)" suffix.
-        instance.name = obj.name;
-        return instance;
+        clone.name = prefab.name;
+        return clone;
     }
 
 
@@ -455,11 +455,11 @@ public class Manager_SceneCreate : MonoBehaviour
     /// Tiled row 0 is the top row, so y is flipped. On a 10-high map, cell (2,0) maps to (3,
     /// 13.5-0.55, 1).
     /// </summary>
-    private Vector3 IndexToPosition(Vector2 objPos)
+    private Vector3 IndexToPosition(Vector2 cell)
     {
-        int tmpY = MainSystem._heightNum - (int)objPos.y - 1;
+        int row = MainSystem._heightNum - (int)cell.y - 1;
 
-        Vector3 pos = GridSize * new Vector3((int)objPos.x, tmpY);
+        Vector3 pos = GridSize * new Vector3((int)cell.x, row);
         pos.y = pos.y -0.55f;
         pos.z = 1;
         return pos;
