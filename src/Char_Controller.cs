@@ -422,7 +422,7 @@ public class Char_Controller : MonoBehaviour
 
 		if ( m_pDamageQueue.Count > 0 )
 		{
-			int d = (int)m_pDamageQueue.Dequeue();
+			int damage = (int)m_pDamageQueue.Dequeue();
 			GameObject pMsg = Instantiate(Resources.Load("UI/UI_DamageMSG")) as GameObject;
 			pMsg.name = "damage";
 			pMsg.transform.parent = MainSystem.m_UIBattleHUD.transform;
@@ -436,7 +436,7 @@ public class Char_Controller : MonoBehaviour
 			pMsg.GetComponent<AwakeRemove>()._time = 1.0f;
 			pMsg.GetComponent<AwakeRemove>()._speed = 80.0f;
 			// The number is shown negated, so a hit of 36 is shown as "-36".
-			pMsg.transform.FindChild("Label").GetComponent<UILabel>().text = (-d) .ToString();
+			pMsg.transform.FindChild("Label").GetComponent<UILabel>().text = (-damage) .ToString();
 			MainSystem.m_pBattleManager.m_objDamageMsg.Add(pMsg);
 			m_fDamageMsgTime = 1.0f;
 		}
@@ -444,24 +444,24 @@ public class Char_Controller : MonoBehaviour
 
 	public bool IsSkill()
 	{
-		GameObject _skill = null;
+		GameObject skillFx = null;
 		if (m_pCharData.eType == eCHARACTER_TYPE.ENEMY)
 		{
-			_skill = m_pCharData.m_objResource.transform.FindChild("L_Red_fire").gameObject;
+			skillFx = m_pCharData.m_objResource.transform.FindChild("L_Red_fire").gameObject;
 		}
 		else
 		{
-			_skill = m_pCharData.m_objResource.transform.FindChild("L_Blue_fire").gameObject;
+			skillFx = m_pCharData.m_objResource.transform.FindChild("L_Blue_fire").gameObject;
 		}
 
 		// The fire effect is visible exactly while the cooldown counter has reached the table's
 		// SkillCoolTime.
 		if (m_iSkillCool >= m_pTable.SkillCoolTime)
 		{
-			_skill.SetActive(true);
+			skillFx.SetActive(true);
 			return true;
 		}
-		_skill.SetActive(false);
+		skillFx.SetActive(false);
 		return false;
 	}
 
@@ -492,8 +492,8 @@ public class Char_Controller : MonoBehaviour
 	{
 		// The character moves at a constant speed toward m_vTargetPos. Arrival is any distance
 		// under 0.2 units.
-		Vector3 pos = m_vTargetPos - transform.position;
-		transform.position += pos.normalized * INI.m_fAIMoveSpeed * Time.deltaTime;
+		Vector3 toTarget = m_vTargetPos - transform.position;
+		transform.position += toTarget.normalized * INI.m_fAIMoveSpeed * Time.deltaTime;
 		
 		float dis = Vector3.Distance(m_vTargetPos, transform.position);
 
@@ -550,8 +550,7 @@ public class Char_Controller : MonoBehaviour
 				}
 			}
 			// 데미지 주기.
-			Char_Controller pController = m_pTargetData.m_objResource.GetComponent<Char_Controller>();
-			pController.SetDamage(damage);
+			m_pTargetData.m_objResource.GetComponent<Char_Controller>().SetDamage(damage);
 
 
 			Vector3 pos = m_pTargetData.m_objResource.transform.position;
