@@ -22,11 +22,11 @@ public class UI_Popup_CatSelect : MonoBehaviour
     {
         m_UIMain = transform.FindChild("Root").gameObject;
 
-        GameObject val = transform.FindChild("Root/Start").gameObject;
-        Utillity.SetBtnEvent(val, new EventDelegate(this, "ClickBtn"), val);
+        GameObject btn = transform.FindChild("Root/Start").gameObject;
+        Utillity.SetBtnEvent(btn, new EventDelegate(this, "ClickBtn"), btn);
 
-        val = transform.FindChild("Root/Return").gameObject;
-        Utillity.SetBtnEvent(val, new EventDelegate(this, "ClickBtn"), val);
+        btn = transform.FindChild("Root/Return").gameObject;
+        Utillity.SetBtnEvent(btn, new EventDelegate(this, "ClickBtn"), btn);
     }
     	
     public void Open(CBObjectFunc _collback)
@@ -55,16 +55,16 @@ public class UI_Popup_CatSelect : MonoBehaviour
 
         m_pObjectList.Clear();
 
-        GameObject val = m_UIMain.transform.FindChild("Scroll/Res").gameObject;
+        GameObject template = m_UIMain.transform.FindChild("Scroll/Res").gameObject;
         // The template stays hidden; only clones are shown.
-        val.SetActive(false);
+        template.SetActive(false);
 
         m_UIMain.transform.FindChild("bg/Text").GetComponent<UILabel>().text = UI_Table.GetIns.GetString(648);
 
         /// Scroll에 보유한 고양이 정보 활성화
         for ( int i = 0; i < MainSystem.m_pAcount.m_ListCats.Count; ++i )
         {
-            GameObject obj = GameObject.Instantiate( val ) as GameObject;
+            GameObject obj = GameObject.Instantiate( template ) as GameObject;
 
             obj.SetActive(true);
 
@@ -83,13 +83,13 @@ public class UI_Popup_CatSelect : MonoBehaviour
             checkcur.SetActive(false);
 
             bool check = false;
-            int selectCount = 0;
+            int selectIndex = 0;
             for (int j = 0; j < MainSystem.m_pAcount.m_pSelectCats.Count; ++j)
             {
                 if (MainSystem.m_pAcount.m_pSelectCats[j].m_Uid == MainSystem.m_pAcount.m_ListCats[i].m_Uid)
                 {
                     check = true;
-                    selectCount = j;
+                    selectIndex = j;
                     break;
                 }
             }
@@ -98,7 +98,7 @@ public class UI_Popup_CatSelect : MonoBehaviour
             {
                 // With two selected, the first entry gets the previous mark and the later one the
                 // current mark; a single selection is the current one.
-                if (selectCount == 0 && MainSystem.m_pAcount.m_pSelectCats.Count > 1)
+                if (selectIndex == 0 && MainSystem.m_pAcount.m_pSelectCats.Count > 1)
                     checkprev.SetActive(true);
                 else
                     checkcur.SetActive(true);
@@ -143,11 +143,11 @@ public class UI_Popup_CatSelect : MonoBehaviour
             ulong uid = ulong.Parse(_obj.name);
             CChacter select = null;
 
-            foreach( CChacter chaUid in MainSystem.m_pAcount.m_ListCats )
+            foreach( CChacter cat in MainSystem.m_pAcount.m_ListCats )
             {
-                if( chaUid.m_Uid == uid )
+                if( cat.m_Uid == uid )
                 {
-                    select = chaUid;
+                    select = cat;
                     break;
                 }
             }
