@@ -322,10 +322,10 @@ public class CsPlayer : MonoBehaviour
 		// goes to idle.
 		if(_isPress == false)
 		{
-			bool bLeft = false;
+			bool bRight = false;
 			if(transform.rotation.eulerAngles.y == 0.0f)
 			{
-				bLeft = true;
+				bRight = true;
 			}
 
 			if(m_eDrag == eANI_DIR_PARAM.MID)
@@ -333,10 +333,10 @@ public class CsPlayer : MonoBehaviour
 				// - 등반 체크
 				Vector3 vStart = transform.position;
 				vStart.y += GetComponent<CapsuleCollider>().bounds.size.y * 0.75f;
-				vStart.x += GetComponent<CapsuleCollider>().bounds.size.x * (bLeft ? 0.25f : -0.25f);
+				vStart.x += GetComponent<CapsuleCollider>().bounds.size.x * (bRight ? 0.25f : -0.25f);
 
 				Vector3 vDir = -Vector3.right;
-				if(bLeft)
+				if(bRight)
 				{
 					vDir = Vector3.right;
 				}
@@ -344,10 +344,10 @@ public class CsPlayer : MonoBehaviour
 
 				RaycastHit hit;
 
-				int id = (1 << LayerMask.NameToLayer("Collider"));
+				int iLayerMask = (1 << LayerMask.NameToLayer("Collider"));
 
 				// A wall within one capsule width in front starts a climb in preference to a jump.
-				if( Physics.Raycast( vStart, vDir, out hit, vSize.x, id) )
+				if( Physics.Raycast( vStart, vDir, out hit, vSize.x, iLayerMask) )
 				{
 					m_pRigidBody.isKinematic = true;
 					m_eState = eANI_PARAM.CLIMBING;
@@ -356,7 +356,7 @@ public class CsPlayer : MonoBehaviour
 					Vector3 vWall = hit.collider.bounds.center;
 					// vWall is the top edge of the hit collider on the side facing the player, the
 					// target handed to the climb animation.
-					if(bLeft)
+					if(bRight)
 					{
 						vWall.x -= hit.collider.bounds.size.x / 2.0f;
 					}
