@@ -29,16 +29,16 @@ public class Player_Crawl : MonoBehaviour {
 
     public Vector3 _lowCenter = new Vector3(0, 0.3f, 0);
 
-    private CapsuleCollider _player;
+    private CapsuleCollider _playerCapsule;
 
 	/// <summary>
 	/// Standing capsule: height 1.4, centred at 0.7, so it spans 0 to 1.4 from the feet.
 	/// setUpperCol must keep these values the same.
 	/// </summary>
 	public void Init () {
-        _player = GameObject.Find("Player").GetComponent<CapsuleCollider>();
-        _player.height = 1.4f;
-        _player.center = new Vector3(0, 0.7f, 0f);
+        _playerCapsule = GameObject.Find("Player").GetComponent<CapsuleCollider>();
+        _playerCapsule.height = 1.4f;
+        _playerCapsule.center = new Vector3(0, 0.7f, 0f);
 	}
 
     public void CrawlStart()
@@ -57,15 +57,15 @@ public class Player_Crawl : MonoBehaviour {
     /// </summary>
     public void setLowCol()
     {
-        _player.height = 0.5f;
-        _player.center = _lowCenter;
+        _playerCapsule.height = 0.5f;
+        _playerCapsule.center = _lowCenter;
         Player_CheckCol.getInstance._upPosOffset = new Vector3(0, 0.4f, 0);
     }
 
     public void setUpperCol()
     {
-        _player.height = 1.4f;
-        _player.center = new Vector3(0, 0.7f, 0);
+        _playerCapsule.height = 1.4f;
+        _playerCapsule.center = new Vector3(0, 0.7f, 0);
         Player_CheckCol.getInstance._upPosOffset = new Vector3(0, 1f, 0);
     }
 
