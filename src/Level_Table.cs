@@ -48,8 +48,7 @@ public class Level_Table{
 
         foreach (string wLine in aryLine)
         {
-            string wStr = wLine;
-            arrLine.Add(wStr);
+            arrLine.Add(wLine);
         }
 
         // Rows 0 and 1 are headers and are skipped.

@@ -52,13 +52,11 @@ public class StoryManager : MonoBehaviour
 		ArrayList list = new ArrayList();
 		foreach (string strValue in sTokenSplit)
 		{
-			string str = strValue;
-			list.Add(str);
+			list.Add(strValue);
 		}
 
 		// The first two rows are header rows and are never parsed as data.
-		int iCnt = 2;
-		for (int i = iCnt; i < list.Count; i++)
+		for (int i = 2; i < list.Count; i++)
 		{
 			line = (string)list[i];
 			line = line.Trim();
