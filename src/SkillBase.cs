@@ -103,15 +103,11 @@ public class SkillBase
         {
             case eSKILL_TYPE.ALL_HEAL:
                 m_pTarget.m_pController.m_pCharData.m_iHP += (int)fatk;
-                Vector3 v1 = m_pTarget.m_objResource.transform.position;
-                Quaternion q1 = m_pTarget.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v1, q1 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pTarget.m_objResource.transform.position, m_pTarget.m_objResource.transform.rotation );
                 break;
             case eSKILL_TYPE.ALL_SHOT:
                 m_pTarget.m_pController.SetDamage( (int)m_pTableData.SkillAtk );
-                Vector3 v2 = m_pTarget.m_objResource.transform.position;
-                Quaternion q2 = m_pTarget.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v2, q2 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pTarget.m_objResource.transform.position, m_pTarget.m_objResource.transform.rotation );
                 break;
             case eSKILL_TYPE.ATTACK_DN:
                 m_pTarget.m_pController.m_iAttack -= (int)fatk;
@@ -129,9 +125,7 @@ public class SkillBase
                     m_pTarget.m_pController.m_iAttack = 0;
                 }
 
-                Vector3 v3 = m_pTarget.m_objResource.transform.position;
-                Quaternion q3 = m_pTarget.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v3, q3 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pTarget.m_objResource.transform.position, m_pTarget.m_objResource.transform.rotation );
                 break;
             case eSKILL_TYPE.ATTACK_UP:
                 m_pCharacter.m_pController.m_iAttack += (int)fatk;
@@ -143,30 +137,22 @@ public class SkillBase
                     m_pCharacter.m_pController.m_iAttack -= (int)fatk * m_pTableData.SkillCoolTime;
                 }
 
-                Vector3 v4 = m_pCharacter.m_objResource.transform.position;
-                Quaternion q4 = m_pCharacter.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v4, q4 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pCharacter.m_objResource.transform.position, m_pCharacter.m_objResource.transform.rotation );
                 break;
             case eSKILL_TYPE.HEAL:
                 m_pTarget.m_pController.m_pCharData.m_iHP += (int)fatk;
                 // Heal removes itself on its first tick, so it applies once whatever the cool
                 // time; UpdateCollTime may then call Remove again.
                 m_pTarget.m_pController.m_pSkill.Remove(this);
-                Vector3 v5 = m_pTarget.m_objResource.transform.position;
-                Quaternion q5 = m_pTarget.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v5, q5 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pTarget.m_objResource.transform.position, m_pTarget.m_objResource.transform.rotation );
                 break;
             case eSKILL_TYPE.SHIELD:
                 m_pTarget.m_pController.m_iShild += (int)fatk;
-                Vector3 v6 = m_pTarget.m_objResource.transform.position;
-                Quaternion q6 = m_pTarget.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v6, q6 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pTarget.m_objResource.transform.position, m_pTarget.m_objResource.transform.rotation );
                 break;
             case eSKILL_TYPE.SHOT:
                 m_pTarget.m_pController.SetDamage( (int)fatk );
-                Vector3 v7 = m_pTarget.m_objResource.transform.position;
-                Quaternion q7 = m_pTarget.m_objResource.transform.rotation;
-                GameObject.Instantiate( Resources.Load( effectname ), v7, q7 );
+                GameObject.Instantiate( Resources.Load( effectname ), m_pTarget.m_objResource.transform.position, m_pTarget.m_objResource.transform.rotation );
                 break;
         }
     }
