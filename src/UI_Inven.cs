@@ -39,7 +39,7 @@ public class UI_Inven : MonoBehaviour {
         // The tab object's name must exactly match an eSHOP_UI member, or Enum.Parse throws.
         m_eTab = (eSHOP_UI)System.Enum.Parse(typeof(eSHOP_UI), _tab.name);
 
-        GameObject obj = null;
+        GameObject model = null;
 
 
         //탭 명
@@ -82,15 +82,15 @@ public class UI_Inven : MonoBehaviour {
         }
 
 
-        foreach (GameObject objs in m_objScrolls)
+        foreach (GameObject cell in m_objScrolls)
         {
-            Destroy(objs);
+            Destroy(cell);
         }
         m_objScrolls.Clear();
 
         // Cells sit 200 units apart starting at -530, so cell 0 is at -530 and cell 3 at 70.
-        float pos = -530;
-        int num = 0;
+        float startX = -530;
+        int cellIndex = 0;
         if(m_eTab == eSHOP_UI.CHARACTER)
         {
             //고양이 구매
@@ -115,35 +115,34 @@ public class UI_Inven : MonoBehaviour {
                 }
                 // A cat counts as owned if any account cat has this ID. Unowned cats show the
                 // exclamation mark, which ClickBtn treats as "must buy".
-                bool IsCat = false;
+                bool isOwned = false;
                 for (int i = 0; i < MainSystem.m_pAcount.m_ListCats.Count; i++)
                 {
                     if(Data.Id == MainSystem.m_pAcount.m_ListCats[i].ID)
                     {
-                        IsCat = true;
+                        isOwned = true;
                     }
                 }
                 if(Data.type == eCHARACTER_TYPE.PLAYER) //플레이어인 경우
                 {
-                    IsCat = true;
+                    isOwned = true;
                 }
 
-                GameObject obj1 = (GameObject)Instantiate(Resources.Load("UI/UI_InvenCat"));
-                obj1.transform.FindChild("Exclamation").gameObject.SetActive(!IsCat);
-                obj1.transform.FindChild("Icon").gameObject.SetActive(false);
+                GameObject cell = (GameObject)Instantiate(Resources.Load("UI/UI_InvenCat"));
+                cell.transform.FindChild("Exclamation").gameObject.SetActive(!isOwned);
+                cell.transform.FindChild("Icon").gameObject.SetActive(false);
                 // The name must stay "TYPE_ID" with no extra underscore before the ID, because
                 // ClickBtn parses part [1] as an int.
-                obj1.name = Data.type.ToString() + "_" + Data.Id.ToString();
-                obj1.transform.parent = objScroll.transform;
-                obj1.transform.localPosition = new Vector3(pos + 200 * num, 0,0);
-                obj1.transform.localScale = Vector3.one;
-                GameObject pos01 = obj1.transform.FindChild("ModelPos").gameObject;
-                Utillity.SetBtnEvent(obj1, new EventDelegate(this, "ClickBtn"), obj1);
+                cell.name = Data.type.ToString() + "_" + Data.Id.ToString();
+                cell.transform.parent = objScroll.transform;
+                cell.transform.localPosition = new Vector3(startX + 200 * cellIndex, 0,0);
+                cell.transform.localScale = Vector3.one;
+                GameObject modelPos = cell.transform.FindChild("ModelPos").gameObject;
+                Utillity.SetBtnEvent(cell, new EventDelegate(this, "ClickBtn"), cell);
 
-                obj = (GameObject)Instantiate(Resources.Load(Data.ResPath));
-                obj.transform.parent = pos01.transform;
-                Transform[] Ts = obj.transform.GetComponentsInChildren<Transform>();
-                foreach (Transform child in Ts)
+                model = (GameObject)Instantiate(Resources.Load(Data.ResPath));
+                model.transform.parent = modelPos.transform;
+                foreach (Transform child in model.transform.GetComponentsInChildren<Transform>())
                 {
                     // Every child is moved to the UIObject layer so that only the UI camera
                     // renders the preview model.
@@ -151,25 +150,25 @@ public class UI_Inven : MonoBehaviour {
                 }
                 if (Data.type == eCHARACTER_TYPE.NPC)
                 {
-                    obj.GetComponent<BoxCollider>().enabled = false;
-                    obj.transform.FindChild("L_Blue_fire").gameObject.SetActive(false);
-                    obj.transform.localScale = Vector3.one * m_fCatSize;   
-                    obj.transform.localRotation = Quaternion.Euler(m_vCatRot);
-                    obj.transform.localPosition = m_vCatPos;
+                    model.GetComponent<BoxCollider>().enabled = false;
+                    model.transform.FindChild("L_Blue_fire").gameObject.SetActive(false);
+                    model.transform.localScale = Vector3.one * m_fCatSize;   
+                    model.transform.localRotation = Quaternion.Euler(m_vCatRot);
+                    model.transform.localPosition = m_vCatPos;
                 }
                 else if (Data.type == eCHARACTER_TYPE.PLAYER) // 잠시 판매안함 !!
                 {
-                    obj.GetComponent<CapsuleCollider>().enabled = false;
-                    obj.transform.FindChild("CameraTarget").gameObject.SetActive(false);
-                    obj.transform.FindChild("TalkUIPos").gameObject.SetActive(false);
-                    obj.transform.FindChild("L_Blue_fire").gameObject.SetActive(false);
-                    obj.transform.localScale = Vector3.one * m_fPlayerSize;
-                    obj.transform.localRotation = Quaternion.Euler(m_vPlayerRot);
-                    obj.transform.localPosition = m_vPlayerPos;
+                    model.GetComponent<CapsuleCollider>().enabled = false;
+                    model.transform.FindChild("CameraTarget").gameObject.SetActive(false);
+                    model.transform.FindChild("TalkUIPos").gameObject.SetActive(false);
+                    model.transform.FindChild("L_Blue_fire").gameObject.SetActive(false);
+                    model.transform.localScale = Vector3.one * m_fPlayerSize;
+                    model.transform.localRotation = Quaternion.Euler(m_vPlayerRot);
+                    model.transform.localPosition = m_vPlayerPos;
                 }
 
-                num++;
-                m_objScrolls.Add(obj1);
+                cellIndex++;
+                m_objScrolls.Add(cell);
             }
             // This throws if no non-enemy, non-player character exists, because index 0 is read
             // without a count check. The first cell is only shown: buying takes the user's own click.
@@ -200,18 +199,18 @@ public class UI_Inven : MonoBehaviour {
                 {
                     continue;
                 }
-                GameObject obj1 = (GameObject)Instantiate(Resources.Load("UI/UI_InvenCat"));
+                GameObject cell = (GameObject)Instantiate(Resources.Load("UI/UI_InvenCat"));
                 GameObject objScroll = m_objUI.transform.FindChild("Inven/Scroll").gameObject;
 
-                obj1.transform.FindChild("Exclamation").gameObject.SetActive(false);
-                obj1.transform.parent = objScroll.transform;
-                obj1.transform.localPosition = new Vector3(pos + 200 * num, 0, 0);
-                obj1.transform.localScale = Vector3.one;
-                obj1.transform.FindChild("Icon").GetComponent<UISprite>().spriteName = data.iConRes;
-                obj1.name = data.type.ToString() + "_" + data.Id.ToString();
-                Utillity.SetBtnEvent(obj1, new EventDelegate(this, "ClickBtn"), obj1);
-                num++;
-                m_objScrolls.Add(obj1);
+                cell.transform.FindChild("Exclamation").gameObject.SetActive(false);
+                cell.transform.parent = objScroll.transform;
+                cell.transform.localPosition = new Vector3(startX + 200 * cellIndex, 0, 0);
+                cell.transform.localScale = Vector3.one;
+                cell.transform.FindChild("Icon").GetComponent<UISprite>().spriteName = data.iConRes;
+                cell.name = data.type.ToString() + "_" + data.Id.ToString();
+                Utillity.SetBtnEvent(cell, new EventDelegate(this, "ClickBtn"), cell);
+                cellIndex++;
+                m_objScrolls.Add(cell);
             }
             // Owning zero story items is allowed. The info panel is then left cleared.
             if(m_objScrolls.Count > 0)
@@ -318,24 +317,23 @@ public class UI_Inven : MonoBehaviour {
                 Destroy(m_objView);
             }
 
-            GameObject objView = m_objUI.transform.FindChild("Inven/Info/CreatePos").gameObject;
+            GameObject createPos = m_objUI.transform.FindChild("Inven/Info/CreatePos").gameObject;
             m_objView = (GameObject)Instantiate(Resources.Load(mData.ResPath));
-            m_objView.transform.parent = objView.transform;
-            Transform[] Ts = m_objView.transform.GetComponentsInChildren<Transform>();
-            foreach (Transform child in Ts)
+            m_objView.transform.parent = createPos.transform;
+            foreach (Transform child in m_objView.transform.GetComponentsInChildren<Transform>())
             {
                 child.gameObject.layer = LayerMask.NameToLayer("UIObject");
             }
             #region 사용스킬 이미지, 레벨 갱신
             //사용 스킬 이미지 가져오기
-            UILabel m_label = null;
+            UILabel label = null;
             m_objUI.transform.FindChild("Inven/Info/SkillImg").GetComponent<UISprite>().spriteName = Utillity.SkillImg(mData.eSkill);
             //사용스킬 레벨 적용
-            m_label = m_objUI.transform.FindChild("Inven/Info/SkillLevel").GetComponent<UILabel>();
+            label = m_objUI.transform.FindChild("Inven/Info/SkillLevel").GetComponent<UILabel>();
             //player인경우
             if (mData.type == eCHARACTER_TYPE.PLAYER)
             {
-                m_label.text = "LV " + MainSystem.m_pAcount.m_pPlayerCharacter.Level.ToString();
+                label.text = "LV " + MainSystem.m_pAcount.m_pPlayerCharacter.Level.ToString();
                 m_objView.transform.localPosition = new Vector3(-7f, -84f, -40f);
                 m_objView.transform.localRotation = Quaternion.Euler(0f, 72f, 0f);
                 m_objView.transform.localScale = Vector3.one * 120f;
@@ -358,7 +356,7 @@ public class UI_Inven : MonoBehaviour {
                     }
                 }
 
-                m_label.text = "LV " + (charCat != null ? charCat.Level : mData.DefaultLevel).ToString();
+                label.text = "LV " + (charCat != null ? charCat.Level : mData.DefaultLevel).ToString();
                 m_objView.transform.FindChild("L_Blue_fire").gameObject.SetActive(false);
 
                 m_objView.transform.localPosition = new Vector3(0f, -55f, -62f);
@@ -484,11 +482,11 @@ public class UI_Inven : MonoBehaviour {
             GameObject objButton = m_objPopup.transform.FindChild("LackCost").gameObject;
             Utillity.SetBtnEvent(objButton, new EventDelegate(this, "ClickPopup"), m_objPopup);
 
-            UILabel m_label;
-            m_label = m_objPopup.transform.FindChild("BackGround/Title").GetComponent<UILabel>();
-            m_label.text = UI_Table.GetIns.GetString(103);
-            m_label = m_objPopup.transform.FindChild("BackGround/Text").GetComponent<UILabel>();
-            m_label.text = UI_Table.GetIns.GetString(104);
+            UILabel label;
+            label = m_objPopup.transform.FindChild("BackGround/Title").GetComponent<UILabel>();
+            label.text = UI_Table.GetIns.GetString(103);
+            label = m_objPopup.transform.FindChild("BackGround/Text").GetComponent<UILabel>();
+            label.text = UI_Table.GetIns.GetString(104);
 
         }
         else
@@ -518,9 +516,9 @@ public class UI_Inven : MonoBehaviour {
     /// </summary>
     void UpdateMoney()
     {
-        UILabel m_label;
+        UILabel label;
         //돈 갱신
-        m_label = m_objUI.transform.FindChild("Inven/Gold/Label").GetComponent<UILabel>();
-        m_label.text = MainSystem.m_pAcount.money.ToString();
+        label = m_objUI.transform.FindChild("Inven/Gold/Label").GetComponent<UILabel>();
+        label.text = MainSystem.m_pAcount.money.ToString();
     }
 }
