@@ -87,7 +87,7 @@ public class UI_Popup_StageSelect : MonoBehaviour
         int iMaxID = iBaseID + 20;
 
         GameObject renderItem = m_UIMain.transform.FindChild("Scroll/ScrollView/Res").gameObject;
-        GameObject parents = m_UIMain.transform.FindChild("Scroll/ScrollView").gameObject;
+        GameObject scrollView = m_UIMain.transform.FindChild("Scroll/ScrollView").gameObject;
 
         renderItem.SetActive(false);
 
@@ -120,7 +120,7 @@ public class UI_Popup_StageSelect : MonoBehaviour
                     stars = 1;
                 }
 
-                GameObject item = GameObject.Instantiate(renderItem) as GameObject;
+                GameObject item = GameObject.Instantiate(renderItem);
                 item.SetActive(true);
 
                 Debug.Log(stars);
@@ -145,7 +145,7 @@ public class UI_Popup_StageSelect : MonoBehaviour
                 // Five per row, 200 units apart and 178 units per row; item 7 goes to (33, 98).
                 float posX = -367.0f + 200.0f * (count % 5);
                 float posY = 276.0f - 178.0f * (count / 5);
-                item.transform.parent = parents.transform;
+                item.transform.parent = scrollView.transform;
                 item.transform.localPosition = new Vector3(posX, posY, 0);
                 item.transform.localScale = Vector3.one;
 
