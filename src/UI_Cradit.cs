@@ -21,14 +21,14 @@ public class UI_Cradit : MonoBehaviour {
         }
     }
 
-    public void Load(EventDelegate _p)
+    public void Load(EventDelegate _callback)
     {
         TweenPosition twp = transform.FindChild("Cradit").GetComponent<TweenPosition>();
 
         // Clearing first keeps a repeated Load from stacking callbacks, and the caller's callback
         // runs before the object is destroyed.
         twp.onFinished.Clear();
-        twp.AddOnFinished(_p);
+        twp.AddOnFinished(_callback);
         twp.AddOnFinished(new EventDelegate(this, "DestoryObject"));
     }
 
