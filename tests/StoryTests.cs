@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,8 +9,7 @@ public class StoryTests : World
     // The effect source keeps the last one-shot it played (an engine-internal record).
     static AudioClip LastSfx()
     {
-        AudioSource fx = Manager_Sound.getInstance.transform.FindChild("Effect").GetComponent<AudioSource>();
-        return (AudioClip)typeof(AudioSource).GetField("lastOneShot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fx);
+        return Manager_Sound.getInstance.transform.FindChild("Effect").GetComponent<AudioSource>().lastOneShot;
     }
 
     static UILabel Label(Transform root, string path) { return root.Find(path).GetComponent<UILabel>(); }
