@@ -147,7 +147,7 @@ public class FieldPlayTests : World
         Frames(60);
         Drag(H.Forward, V.Front, 120);
         Frames(10);
-        Assert.Equal(4, m_pAnim.GetInteger("AnimState"));
+        Assert.Equal((int)Player_Jump.AnimState.Climb, m_pAnim.GetInteger("AnimState"));
         Assert.InRange(Pos.x, 1.75f, 1.85f);
         Assert.True(Capsule.isTrigger);
         Frames(75);
@@ -219,7 +219,7 @@ public class FieldPlayTests : World
         x = Pos.x;
         Frames(2);
         Assert.False(Btn(H.FBack, V.Front).GetComponent<BoxCollider2D>().enabled);
-        Assert.Equal(5, m_pAnim.GetInteger("AnimState"));
+        Assert.Equal((int)Player_Jump.AnimState.Victory, m_pAnim.GetInteger("AnimState"));
         Assert.True(m_pPlayer.transform.forward.z < -0.99f);
         Assert.Equal(x, Pos.x, 2);
         Assert.Empty(EngineHost.Exceptions);
