@@ -63,17 +63,17 @@ public class Level_Table{
                 continue;
             int nIndex = 0;
             string[] aryToken = strLine.Split(","[0]);
-            LevelTableData data_tech = new LevelTableData();
+            LevelTableData data = new LevelTableData();
 			
-			data_tech.Level					= int.Parse(aryToken[nIndex++]);
-			data_tech.money					= int.Parse(aryToken[nIndex++]);		
+			data.Level					= int.Parse(aryToken[nIndex++]);
+			data.money					= int.Parse(aryToken[nIndex++]);		
 			// Parsed with the invariant culture, so the table's decimal point reads the same under
 			// every locale.
-			data_tech.DamagePer				= float.Parse(aryToken[nIndex++], System.Globalization.CultureInfo.InvariantCulture);		
-			data_tech.text    				= aryToken[nIndex++];		
+			data.DamagePer				= float.Parse(aryToken[nIndex++], System.Globalization.CultureInfo.InvariantCulture);		
+			data.text    				= aryToken[nIndex++];		
 		
 			// A repeated Level throws ArgumentException and stops the load partway through.
-			pDic.Add(data_tech.Level, data_tech);
+			pDic.Add(data.Level, data);
         }
     }
 	
