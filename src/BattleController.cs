@@ -31,7 +31,6 @@ public class BattleController : MonoBehaviour
     static string _skillTargetTag;
 
     static BattleManager _battleManager;
-    static Dictionary<string, int> fj;
 
     /// <summary>
     /// Every button goes to ClickPopup, which switches on the button object's name, so the child

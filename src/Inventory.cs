@@ -16,7 +16,6 @@ public class Inventory : MonoBehaviour {
     private GameObject _goodPrefab;
     private GameObject _badPrefab;
     private GameObject _keyPrefab;
-    static Dictionary<string, int> ez;
 
     public static Inventory getInstance
     {
