@@ -125,9 +125,9 @@ public class Scene_Main : MonoBehaviour
 
 		// Item 1001 in the inventory equips the mask on the player model. The loop stops at the
 		// first match.
-		foreach (ItemData var in MainSystem.m_pAcount.m_pListItem)
+		foreach (ItemData item in MainSystem.m_pAcount.m_pListItem)
 		{
-			if( var.Id == 1001 )
+			if( item.Id == 1001 )
 			{
 				Utillity.EquipItems( m_pPlayer ,eEQUIP_ITEM.MASK );
 				break;
@@ -171,9 +171,9 @@ public class Scene_Main : MonoBehaviour
 	/// </summary>
 	void CreateCatItem()
 	{
-		foreach( GameObject var in m_ListCatButton )
+		foreach( GameObject button in m_ListCatButton )
 		{
-			Destroy( var );
+			Destroy( button );
 		}
 		m_ListCatButton.Clear();
 
@@ -185,15 +185,15 @@ public class Scene_Main : MonoBehaviour
 		int index = 0;
 
 
-		foreach (CharacterTableData var in Character_Table.Getins.pDic.Values)
+		foreach (CharacterTableData data in Character_Table.Getins.pDic.Values)
 		{
 			// Only NPC-type entries are listed as collectable cats.
-			if (var.type != eCHARACTER_TYPE.NPC)
+			if (data.type != eCHARACTER_TYPE.NPC)
 				continue;
 
 			GameObject subcharicon = GameObject.Instantiate (icon) as GameObject;
 			subcharicon.SetActive (true);
-			subcharicon.transform.FindChild ("Icon").GetComponent<UISprite> ().spriteName = var.IconRes;
+			subcharicon.transform.FindChild ("Icon").GetComponent<UISprite> ().spriteName = data.IconRes;
 
 			GameObject lockobj = subcharicon.transform.FindChild ("Lock").gameObject;
 			// The lock overlay stays on unless the account owns a cat with this id.
@@ -201,7 +201,7 @@ public class Scene_Main : MonoBehaviour
 
 			for (int loop = 0; loop < MainSystem.m_pAcount.m_ListCats.Count; ++loop)
 			{
-				if( MainSystem.m_pAcount.m_ListCats[loop].ID == var.Id )
+				if( MainSystem.m_pAcount.m_ListCats[loop].ID == data.Id )
 				{
 					lockobj.SetActive( false );
 				}
@@ -209,7 +209,7 @@ public class Scene_Main : MonoBehaviour
 
 			// The button name holds the table id, which ClickCatItem and the buy path parse back
 			// with int.Parse.
-			subcharicon.name = var.Id.ToString ();
+			subcharicon.name = data.Id.ToString ();
 			subcharicon.transform.parent = totalscroll.transform;
 			subcharicon.transform.localScale = Vector3.one;
 			// Items are spaced 240 apart starting at x = -810, so the fourth item sits at x = -90.
@@ -441,9 +441,9 @@ public class Scene_Main : MonoBehaviour
 		{
 			// Book, Inven and Info share m_ScrollObj. Each one destroys the previous panel's
 			// generated entries before building its own.
-			foreach( GameObject var in m_ScrollObj )
+			foreach( GameObject obj in m_ScrollObj )
 			{
-				Destroy( var );
+				Destroy( obj );
 			}
 			m_ScrollObj.Clear();
 			
@@ -488,9 +488,9 @@ public class Scene_Main : MonoBehaviour
 		}
 		case "Inven":
 		{
-			foreach( GameObject var in m_ScrollObj )
+			foreach( GameObject obj in m_ScrollObj )
 			{
-				Destroy( var );
+				Destroy( obj );
 			}
 			m_ScrollObj.Clear();
 			
@@ -533,9 +533,9 @@ public class Scene_Main : MonoBehaviour
 		}
 		case "Info":
 		{
-			foreach( GameObject var in m_ScrollObj )
+			foreach( GameObject obj in m_ScrollObj )
 			{
-				Destroy( var );
+				Destroy( obj );
 			}
 			m_ScrollObj.Clear();
 			
@@ -565,29 +565,29 @@ public class Scene_Main : MonoBehaviour
 				temp.transform.FindChild("Story0").gameObject.SetActive(false);
 				temp.transform.FindChild("Story1").gameObject.SetActive(false);
 				ArrayList items = new ArrayList();
-				foreach (StageTableData var in stageDatas)
+				foreach (StageTableData stage in stageDatas)
 				{
 					// A stage whose reward list contains a 0 entry is left out of the story-item
 					// scan entirely.
-					if(var.StageReword.FindAll((n)=>{return n == 0;}).Count > 0)
+					if(stage.StageReword.FindAll((n)=>{return n == 0;}).Count > 0)
 						continue;
 
-					List<int> item = var.StageReword.FindAll((n)=>{return Item_Table.Getins.pDic[n].type == eITEM_TYPE.STORY;});
+					List<int> item = stage.StageReword.FindAll((n)=>{return Item_Table.Getins.pDic[n].type == eITEM_TYPE.STORY;});
 					items.Add(item);
 				}
 
 				int storyCount = 0;
-				foreach (List<int> var in items)
+				foreach (List<int> storyIds in items)
 				{
 					
-					for (int jndex = 0; jndex < var.Count; ++jndex)
+					for (int jndex = 0; jndex < storyIds.Count; ++jndex)
 					{
 						// Only the Story0 and Story1 slots exist, so at most two story items are
 						// shown per region. Further entries are skipped.
 						if(storyCount >= 2)
 							break;
 
-						ItemTableData storyItem = Item_Table.Getins.pDic[var[jndex]];
+						ItemTableData storyItem = Item_Table.Getins.pDic[storyIds[jndex]];
 						GameObject story = temp.transform.FindChild("Story" + storyCount.ToString()).gameObject;
 						story.SetActive(true);
 						Debug.Log(UI_Table.GetIns.GetString(storyItem.NameID));
@@ -639,11 +639,11 @@ public class Scene_Main : MonoBehaviour
 				for (int jndex = index * 20; jndex < index * 20 + 20; ++jndex)
 				{
 					StageTableData std = Stage_Table.Getins.pDic[ jndex + 1];
-					foreach (int var in std.StageReword)
+					foreach (int rewardId in std.StageReword)
 					{
-						if(var == 0)
+						if(rewardId == 0)
 							continue;
-						ItemTableData idt = Item_Table.Getins.pDic[var];
+						ItemTableData idt = Item_Table.Getins.pDic[rewardId];
 						if(idt.type == eITEM_TYPE.MONEY)
 						{
 							if(idt.Count > 0)
@@ -688,11 +688,11 @@ public class Scene_Main : MonoBehaviour
 				temp.transform.FindChild("Fish0/Label").GetComponent<UILabel>().text = fish.ToString();
 				temp.transform.FindChild("Fish1/Label").GetComponent<UILabel>().text = gold.ToString();
 				int upgradedCount = 0;
-				foreach (CChacter var in MainSystem.m_pAcount.m_ListCats)
+				foreach (CChacter cat in MainSystem.m_pAcount.m_ListCats)
 				{
 					// A cat whose level differs from its table default counts as upgraded. The
 					// first label shows the cats still at their default level.
-					if( var.Level != Character_Table.Getins.pDic[var.ID].DefaultLevel)
+					if( cat.Level != Character_Table.Getins.pDic[cat.ID].DefaultLevel)
 					{
 						++upgradedCount;
 					}
@@ -727,11 +727,11 @@ public class Scene_Main : MonoBehaviour
 				int clearCount = 0;
 				// A stage counts as cleared only when a clear record exists with a nonzero best
 				// time. The slider value is that count over 20, so 5 cleared gives 0.25.
-				foreach (StageTableData var in stageDatas)
+				foreach (StageTableData stage in stageDatas)
 				{
 					foreach (StageData record in MainSystem.m_pAcount.m_pListStageClear.Values)
 					{
-						if(record.StageId == var.StageId && record.BestTime != 0)
+						if(record.StageId == stage.StageId && record.BestTime != 0)
 							++clearCount;
 					}
 				}
@@ -839,12 +839,12 @@ public class Scene_Main : MonoBehaviour
 			decription = UI_Table.GetIns.GetString(data.SkillNameID);
 			texture = data.IconRes;
 			// Level and HP are filled only for owned cats and stay empty otherwise.
-			foreach (CChacter var in MainSystem.m_pAcount.m_ListCats)
+			foreach (CChacter cat in MainSystem.m_pAcount.m_ListCats)
 			{
-				if(var.ID == data.Id)
+				if(cat.ID == data.Id)
 				{
-					level = var.Level.ToString();
-					hp = var.m_iHP.ToString();
+					level = cat.Level.ToString();
+					hp = cat.m_iHP.ToString();
 					break;
 				}
 			}
