@@ -442,7 +442,7 @@ public class Manager_SceneCreate : MonoBehaviour
             return null;
         }
 
-        clone = Instantiate(prefab, pos, prefab.transform.rotation) as GameObject;
+        clone = Instantiate(prefab, pos, prefab.transform.rotation);
         clone.transform.localScale = prefab.transform.localScale;
 
         // The instance takes the prefab name, without Unity's "(Clone)" suffix.

@@ -239,7 +239,7 @@ public class Object_Door : MonoBehaviour
             // At most three icons are shown, spaced 185 apart starting at x -171: -171, 14, 199.
             if (cnt < 3)
             {
-                GameObject child = GameObject.Instantiate(resPref) as GameObject;
+                GameObject child = GameObject.Instantiate(resPref);
                 child.SetActive(true);
                 child.transform.parent = scroll.transform;
                 child.transform.localScale = Vector3.one;

@@ -20,7 +20,7 @@ public class Object_Waypoint : MonoBehaviour
         if (other.CompareTag(_sPlayer))
         {
             _waypoints.CurWaypoint(this);
-            GameObject childObj = Instantiate(_effectPrefab, transform) as GameObject;
+            GameObject childObj = Instantiate(_effectPrefab, transform);
             // The prefab's world position is used as the local offset under this waypoint.
             childObj.transform.localPosition = _effectPrefab.transform.position;
         }

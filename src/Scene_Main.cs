@@ -191,7 +191,7 @@ public class Scene_Main : MonoBehaviour
 			if (data.type != eCHARACTER_TYPE.NPC)
 				continue;
 
-			GameObject subcharicon = GameObject.Instantiate (icon) as GameObject;
+			GameObject subcharicon = GameObject.Instantiate (icon);
 			subcharicon.SetActive (true);
 			subcharicon.transform.FindChild ("Icon").GetComponent<UISprite> ().spriteName = data.IconRes;
 
@@ -455,7 +455,7 @@ public class Scene_Main : MonoBehaviour
 			{
 				CChacter cat = MainSystem.m_pAcount.m_ListCats[index];
 				CharacterTableData data = Character_Table.Getins.pDic[cat.ID];
-				GameObject subicon = (GameObject)Instantiate(icon);
+				GameObject subicon = Instantiate(icon);
 				subicon.SetActive(true);
 				subicon.transform.parent = scrollview.transform;
 				subicon.name = data.Id.ToString();
@@ -504,7 +504,7 @@ public class Scene_Main : MonoBehaviour
 			{
 				int id = MainSystem.m_pAcount.m_pListItem[index].Id;
 				ItemTableData data = Item_Table.Getins.pDic[id];
-				GameObject subicon = (GameObject)Instantiate(icon);
+				GameObject subicon = Instantiate(icon);
 				subicon.SetActive(true);
 				subicon.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = data.iConRes;
 				subicon.transform.parent = scrollview.transform;
@@ -548,7 +548,7 @@ public class Scene_Main : MonoBehaviour
 			// exist in Stage_Table and Tiled_Table.
 			for (int index = 0; index < 5; ++index)
 			{
-				GameObject temp = (GameObject)Instantiate(subinfo);
+				GameObject temp = Instantiate(subinfo);
 				temp.SetActive(true);
 
 				temp.transform.parent = scrollview.transform;

@@ -65,7 +65,7 @@ public class UI_BackBtn : MonoBehaviour
                     {
                         _returnPrefab.transform.Find("PopupImg/YesBtn").GetComponent<UIButton>().isEnabled = true;
                     }
-                    Open(Instantiate(_returnPrefab) as GameObject);
+                    Open(Instantiate(_returnPrefab));
                 }
                 else
                 {
@@ -108,7 +108,7 @@ public class UI_BackBtn : MonoBehaviour
             {
                 _exitPrefab = Resources.Load("UI/ClosePopup") as GameObject;
             }
-            Open(Instantiate(_exitPrefab) as GameObject);
+            Open(Instantiate(_exitPrefab));
         }
     }
     /// <summary>

@@ -64,7 +64,7 @@ public class UI_Popup_CatSelect : MonoBehaviour
         /// Scroll에 보유한 고양이 정보 활성화
         for ( int i = 0; i < MainSystem.m_pAcount.m_ListCats.Count; ++i )
         {
-            GameObject obj = GameObject.Instantiate( template ) as GameObject;
+            GameObject obj = GameObject.Instantiate( template );
 
             obj.SetActive(true);
 
